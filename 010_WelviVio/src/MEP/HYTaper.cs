@@ -1,0 +1,7 @@
+namespace WelviVio.MEP {
+    /// <summary>
+    /// 渐扩管喉口软管
+    /// </summary>
+    public class HYTaper {
+    }
+}

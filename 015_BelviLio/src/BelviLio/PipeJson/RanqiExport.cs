@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+
+using EvdeLio.PipeJson;
+
+using BelroVik.Utility;
+using BelroVik.Common;
+using Newtonsoft.Json;
+using System.Collections;
+using EvdeLio;
+
+
+
+
+namespace BelviLio.PipeJson
+{
+    /// <summary>
+    /// Exports gas pipes; beyond the common fields it adds a pressure value from the schema data.
+    /// </summary>
+    public  class RanqiExport : PipeBase
+    {
+
+        public static List<string> nameList = new List<string>() {"燃气"};
+
+        public RanqiExport()
+        {
+            xitongfenlei = "燃气";
+        }
+
+        public override  Hashtable GetJson()
+        {
+            CommonModelSchemaManager cmsm = new CommonModelSchemaManager();
+            // Pipes and family instances are merged, then narrowed by the system pipe filter
+            // below.
+            var allPipe = new List<Element>(new FilteredElementCollector(ExportSetting.curDoc).OfClass(typeof(Pipe)).ToElements().ToList().Union(new FilteredElementCollector(ExportSetting.curDoc).OfClass(typeof(FamilyInstance)).ToElements().ToList()));
+           
+
+            Hashtable retmap = new Hashtable();
+            List<Hashtable> pipel = new List<Hashtable>();
+
+
+
+            // Passed by reference into node lookup, so its value persists between elements.
+            int curHostId = int.MaxValue;
+
+            foreach (var curPipe in allPipe)
+            {
+                int stId = -1; int edId = -1;
+                if (!(new SystemPipeElementFilter(ExportSetting.curDoc, SystemElementFilter.pipeSystemNames).IsPipe(curPipe)))
+                {
+                    continue;
+                }
+                
+                XYZ st = new XYZ();
+                XYZ ed = new XYZ();
+                // Node lookup happens before the gas filter, so skipped elements may still leave
+                // entries in the shared virtual-node dictionary.
+                PipeBase.FindsStaEndNode(curPipe, ref stId, ref edId, ref st, ref ed, ref curHostId, ref ExportSetting.xujiedianDic);
+
+                Hashtable onePipe = new Hashtable();
+
+                string sysName = ExportCommonFunctions.GetSystemName(curPipe);
+                if (!nameList.Contains(sysName)) continue;
+                var cDic = cmsm.GetData(curPipe);
+
+                var projSt = Coordinate.GetProjOffXyzMi(GetEndPoint(curPipe, 0));
+                var projEd = Coordinate.GetProjOffXyzMi(GetEndPoint(curPipe, 1));
+
+                // The mapped node id is used where one exists, otherwise the element id.
+                onePipe.Add("id", ExportSetting.ElementId_Node_dic.ContainsKey(curPipe.Id) ? ExportSetting.ElementId_Node_dic[curPipe.Id] : curPipe.Id.IntegerValue);
+                onePipe.Add("sP", ExportCommonFunctions.XYZ2DoubleArray(projSt));
+                onePipe.Add("eP", ExportCommonFunctions.XYZ2DoubleArray(projEd));
+               
+                onePipe.Add("snodeid", stId);
+                onePipe.Add("enodeid", edId);
+
+                onePipe.Add("slope", GetPoDu(projSt, projEd));
+                onePipe.Add("pipelength", GetChangdu(curPipe));
+                onePipe.Add("selev", GetElev(curPipe, 0));
+                onePipe.Add("eelev", GetElev(curPipe, 1));
+                onePipe.Add("internalDn", GetNeijing(curPipe));
+                onePipe.Add("outerDn", GetWaijing(curPipe));
+                onePipe.Add("normalDn", GetNormalDn(curPipe));
+                onePipe.Add("pipeWidth", GetGuankuan(curPipe));
+                onePipe.Add("material", GetGuancaiMing(curPipe));
+
+                // Schema attributes, including pressure, are written only when the pipe-type key
+                // is present.
+                if (null != cDic && cDic.ContainsKey("管道类型"))
+                {
+                    onePipe.Add("lane", cDic["管道位置"]);
+                    onePipe.Add("sysType", cDic["管道类型"]);
+                    onePipe.Add("pipeType", cDic["管道类别"]);
+                    onePipe.Add("layType", GetLayType(cDic));
+                    onePipe.Add("safemeasure", cDic["安全防护措施"]);
+                    onePipe.Add("isInRackPipe", (cDic["是否为入廊管线"]) == "是");
+                    // The pressure level is stored as text and written as a number.
+                    onePipe.Add("pressure", (cDic["压力等级"]).ToDouble());
+                }
+
+
+
+                pipel.Add(onePipe);
+            }
+
+            retmap.Add("value", pipel);
+            return retmap;
+        }
+    }
+}
