@@ -14,8 +14,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using WelviVioUtility;
-using static BelroVik.Lib.ModelUtils.XElementExternsion;
 #endregion
 
 namespace WelviVio.Public
