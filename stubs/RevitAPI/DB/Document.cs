@@ -52,25 +52,6 @@ namespace Autodesk.Revit.DB
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
-    /// <summary>Elements keep the members marked [JsonProperty] in the model file.</summary>
-    public class Element
-    {
-        [JsonProperty(Order = -2)]
-        public ElementId Id { get; internal set; }
-
-        [JsonProperty]
-        public virtual string Name { get; set; }
-
-        [JsonIgnore]
-        public Document Document { get; internal set; }
-
-        public bool IsValidObject { get { return Document != null && Document.GetElement(Id) == this; } }
-    }
-
-    public class View : Element
-    {
-    }
-
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed, Pending, Error, Proceed }
 
     public class Transaction : IDisposable
@@ -131,12 +112,27 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Document
+    public partial class Document
     {
         private readonly SortedDictionary<int, Element> elements = new SortedDictionary<int, Element>();
         private int nextId = 1;
 
-        public Document() { Title = "Project1"; }
+        public Document() { Title = "Project1"; Settings = new Settings(this); }
+
+        public Settings Settings { get; }
+
+        /// <summary>Shared parameters bound in this document: name to GUID (kept in the model file).</summary>
+        internal Dictionary<string, Guid> SharedParameterGuids { get; } = new Dictionary<string, Guid>();
+
+        /// <summary>Throws as Revit does when the document is changed outside a transaction.</summary>
+        internal void CheckModifiable()
+        {
+            if (ActiveTransaction == null)
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("Modification of the document is forbidden outside a transaction.");
+        }
+
+        partial void SaveExtra(JObject root);
+        partial void LoadExtra(JObject root);
 
         public string Title { get; set; }
         public string PathName { get; private set; } = "";
@@ -165,6 +161,7 @@ namespace Autodesk.Revit.DB
 
         public ICollection<ElementId> Delete(ElementId id)
         {
+            CheckModifiable();
             var deleted = new List<ElementId>();
             if (id != null && elements.Remove(id.IntegerValue))
                 deleted.Add(id);
@@ -223,6 +220,8 @@ namespace Autodesk.Revit.DB
             var root = new JObject { ["Title"] = Title };
             if (ActiveView != null) root["ActiveViewId"] = ActiveView.Id.IntegerValue;
             root["Elements"] = array;
+            if (SharedParameterGuids.Count > 0) root["SharedParameters"] = JObject.FromObject(SharedParameterGuids);
+            SaveExtra(root);
             return root;
         }
 
@@ -242,6 +241,9 @@ namespace Autodesk.Revit.DB
                 nextId = Math.Max(nextId, e.Id.IntegerValue + 1);
             }
             foreach (var e in elements.Values) e.Document = this;
+            SharedParameterGuids.Clear();
+            foreach (var kv in (JObject)root["SharedParameters"] ?? new JObject()) SharedParameterGuids[kv.Key] = (Guid)kv.Value;
+            LoadExtra(root);
             ActiveView = root["ActiveViewId"] == null ? null : GetElement(new ElementId((int)root["ActiveViewId"])) as View;
         }
 

@@ -34,14 +34,14 @@ namespace Autodesk.Revit.UI
         public View View { get { return Application.ActiveUIDocument?.ActiveView; } }
     }
 
-    public class UIApplication
+    public partial class UIApplication
     {
         public UIApplication(Application application) { Application = application; }
         public Application Application { get; }
         public UIDocument ActiveUIDocument { get; set; }
     }
 
-    public class UIDocument
+    public partial class UIDocument
     {
         public UIDocument(Document document) { Document = document; }
         public Document Document { get; }
@@ -125,14 +125,14 @@ namespace Autodesk.Revit.UI.Events
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    public class ControlledApplication
+    public partial class ControlledApplication
     {
         public string VersionNumber { get { return "2019"; } }
         public string VersionName { get { return "Autodesk Revit 2019"; } }
         public string VersionBuild { get { return "20190225_1515(x64)"; } }
     }
 
-    public class Application : ControlledApplication
+    public partial class Application : ControlledApplication
     {
         public Document OpenDocumentFile(string fileName) { return Document.Load(fileName); }
     }

@@ -1,0 +1,72 @@
+// Stand-in for Revit's API (RevitAPI.dll): views and references.
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace Autodesk.Revit.DB
+{
+    public enum ViewType
+    {
+        Undefined = 0, FloorPlan = 1, EngineeringPlan = 115, AreaPlan = 116, CeilingPlan = 2, Elevation = 3, Section = 117,
+        Detail = 118, ThreeD = 4, Schedule = 5, DraftingView = 10, DrawingSheet = 6, Legend = 11, Report = 8,
+        ProjectBrowser = 7, SystemBrowser = 12, CostReport = 119, LoadsReport = 120, PresureLossReport = 121,
+        ColumnSchedule = 122, PanelSchedule = 123, Walkthrough = 124, Rendering = 125, Internal = 214,
+    }
+
+    public partial class View : Element
+    {
+        [JsonProperty("ViewType")]
+        internal ViewType ViewTypeValue { get; set; } = ViewType.FloorPlan;
+
+        [JsonProperty]
+        public bool IsTemplate { get; set; }
+
+        [JsonProperty]
+        public int Scale { get; set; } = 100;
+
+        [JsonProperty("Hidden")]
+        internal List<int> HiddenIds { get; set; } = new List<int>();
+
+        public ViewType ViewType { get { return ViewTypeValue; } }
+        public string ViewName { get { return Name; } set { Name = value; } }
+        public string Title { get { return Name; } }
+        public XYZ ViewDirection { get { return ViewTypeValue == ViewType.ThreeD ? new XYZ(-1, 1, -1).Normalize() : XYZ.BasisZ.Negate(); } }
+        public XYZ RightDirection { get { return XYZ.BasisX; } }
+        public XYZ UpDirection { get { return XYZ.BasisY; } }
+        public XYZ Origin { get { return XYZ.Zero; } }
+        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Coarse;
+        public bool CanBePrinted { get { return !IsTemplate; } }
+        public Level GenLevel { get { return Document?.GetElement(LevelId) as Level; } }
+
+        public void HideElements(ICollection<ElementId> ids)
+        {
+            Document.CheckModifiable();
+            foreach (var id in ids) if (!HiddenIds.Contains(id.IntegerValue)) HiddenIds.Add(id.IntegerValue);
+        }
+
+        public void UnhideElements(ICollection<ElementId> ids)
+        {
+            Document.CheckModifiable();
+            foreach (var id in ids) HiddenIds.Remove(id.IntegerValue);
+        }
+    }
+
+    public enum ElementReferenceType { REFERENCE_TYPE_NONE = 0, REFERENCE_TYPE_LINEAR = 1, REFERENCE_TYPE_SURFACE = 2, REFERENCE_TYPE_FOREIGN = 3, REFERENCE_TYPE_INSTANCE = 4, REFERENCE_TYPE_CUT_EDGE = 5, REFERENCE_TYPE_MESH = 6 }
+
+    public partial class Reference
+    {
+        public Reference(Element element) { ElementId = element.Id; }
+        internal Reference(ElementId id, XYZ globalPoint) { ElementId = id; GlobalPoint = globalPoint; }
+
+        public ElementId ElementId { get; }
+        public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
+        public XYZ GlobalPoint { get; internal set; }
+        public UV UVPoint { get; internal set; }
+        public ElementReferenceType ElementReferenceType { get; internal set; } = ElementReferenceType.REFERENCE_TYPE_NONE;
+
+        public string ConvertToStableRepresentation(Document document) { return ElementId.IntegerValue.ToString(); }
+        public static Reference ParseFromStableRepresentation(Document document, string representation) { return new Reference(new ElementId(int.Parse(representation.Split(':')[0])), null); }
+        public Reference CreateLinkReference(RevitLinkInstance linkInstance) { return new Reference(linkInstance.Id, GlobalPoint) { LinkedElementId = ElementId }; }
+        public Reference CreateReferenceInLink() { return new Reference(LinkedElementId, GlobalPoint); }
+    }
+}
