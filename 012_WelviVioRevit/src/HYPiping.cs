@@ -898,6 +898,39 @@ namespace WelviVio.Revit
             return xyzIntersections;
         }
 
+        /// <summary>
+        /// 在点处将管道打断为两段，返回起点段与终点段；原终点端的连接转到终点段
+        /// </summary>
+        /// <param name="point">打断点（投影到管道上）</param>
+        /// <returns></returns>
+        public List<T> Separate(XYZ point)
+        {
+            Document document = this.piping.Document;
+            LocationCurve locationCurve = this.piping.Location as LocationCurve;
+            XYZ start = locationCurve.Curve.GetEndPoint(0);
+            XYZ end = locationCurve.Curve.GetEndPoint(1);
+            XYZ breakPoint = locationCurve.Curve.Project(point).XYZPoint;
+
+            Connector endConn = this.GetNearConnectorToPoint(end);
+            Connector linkedConn = endConn.IsConnected ? GetConnectConnector(endConn) : null;
+            if (linkedConn != null)
+            {
+                endConn.DisconnectFrom(linkedConn);
+            }
+
+            T newPiping = document.GetElement(ElementTransformUtils.CopyElement(document, this.piping.Id, XYZ.Zero).First()) as T;
+            locationCurve.Curve = Line.CreateBound(start, breakPoint);
+            (newPiping.Location as LocationCurve).Curve = Line.CreateBound(breakPoint, end);
+            document.Regenerate();
+            if (linkedConn != null)
+            {
+                new HYPiping<T>(newPiping).GetNearConnectorToPoint(end).ConnectTo(linkedConn);
+            }
+            this.ChangePiping(this.piping);
+            this.isSeparate = true;
+            return new List<T> { this.piping, newPiping };
+        }
+
         private void ChangePiping(T newPiping)
         {
             this.piping = newPiping;

@@ -412,6 +412,22 @@ namespace WelviVio.Revit
             return connectors == null ? Enumerable.Empty<Connector>() : connectors.Where(predicate);
         }
 
+        /// <summary>
+        /// 所有构件的连接件
+        /// </summary>
+        public static IEnumerable<Connector> GetAllConnectors(this IEnumerable<Element> elements)
+        {
+            return elements.SelectMany(elem => elem.GetConnectors());
+        }
+
+        /// <summary>
+        /// 是否为端部、曲线或物理连接件（不含逻辑连接件）
+        /// </summary>
+        public static bool IsEndOrCurveOrPhysical(this Connector connector)
+        {
+            return connector.ConnectorType == ConnectorType.End || connector.ConnectorType == ConnectorType.Curve || connector.ConnectorType == ConnectorType.Physical;
+        }
+
         public static IEnumerable<Connector> GetConnectors(this Element element, ConnectorType connType)
         {
             return element.GetConnectors(con => con.ConnectorType == connType);
