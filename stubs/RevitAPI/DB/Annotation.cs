@@ -1,0 +1,399 @@
+// Stand-in for Revit's API (RevitAPI.dll): curve elements (model and detail lines), sketch planes, text
+// notes, dimensions, tags and annotation symbols.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>A line element: "Location" (its curve), "LineStyleId" (a GraphicsStyle under Lines),
+    /// "SketchPlaneId"; detail curves also "OwnerViewId".</summary>
+    public abstract class CurveElement : Element
+    {
+        [JsonProperty("LineStyleId")]
+        internal ElementId LineStyleIdValue { get; set; }
+
+        [JsonProperty("SketchPlaneId")]
+        internal ElementId SketchPlaneIdValue { get; set; }
+
+        public Curve GeometryCurve
+        {
+            get { return (Location as LocationCurve)?.Curve; }
+            set { Document.CheckModifiable(); LocationValue = new LocationCurve(value); }
+        }
+
+        public bool IsReferenceLine { get; set; }
+        public CurveElementType CurveElementType { get { return CurveElementType.ModelCurve; } }
+
+        public SketchPlane SketchPlane
+        {
+            get { return Document?.GetElement(SketchPlaneIdValue) as SketchPlane; }
+            set { Document.CheckModifiable(); SketchPlaneIdValue = value?.Id; }
+        }
+
+        /// <summary>The line style: a GraphicsStyle element of a Lines subcategory.</summary>
+        public Element LineStyle
+        {
+            get { return Document?.GetElement(LineStyleIdValue); }
+            set { Document.CheckModifiable(); LineStyleIdValue = value?.Id; }
+        }
+
+        /// <summary>The ids of the graphics styles this curve may take: the subcategories of Lines.</summary>
+        public ICollection<ElementId> GetLineStyleIds()
+        {
+            int lines = (int)BuiltInCategory.OST_Lines;
+            return Document.Elements.OfType<GraphicsStyle>().Where(g => g.ParentCategoryId == lines).Select(g => g.Id).ToList();
+        }
+
+        public void SetGeometryCurve(Curve curve, bool overrideJoins) { GeometryCurve = curve; }
+        public void SetSketchPlaneAndCurve(SketchPlane sketchPlane, Curve curve) { SketchPlane = sketchPlane; GeometryCurve = curve; }
+
+        public override GeometryElement get_Geometry(Options options)
+        {
+            var g = base.get_Geometry(options);
+            foreach (var o in g) o.GraphicsStyleId = LineStyleIdValue ?? ElementId.InvalidElementId;
+            return g;
+        }
+
+        internal override Parameter GetComputedParameter(BuiltInParameter parameterId)
+        {
+            switch (parameterId)
+            {
+                case BuiltInParameter.BUILDING_CURVE_GSTYLE:
+                    return new Parameter(this, parameterId, StorageType.ElementId, () => LineStyleIdValue ?? ElementId.InvalidElementId,
+                        v =>
+                        {
+                            var id = v as ElementId;
+                            if (id == null || !(Document.GetElement(id) is GraphicsStyle)) return false;
+                            LineStyleIdValue = id;
+                            return true;
+                        });
+                case BuiltInParameter.CURVE_ELEM_LENGTH:
+                    return new Parameter(this, parameterId, StorageType.Double, () => GeometryCurve?.Length ?? 0);
+            }
+            return base.GetComputedParameter(parameterId);
+        }
+
+        /// <summary>Makes the curve element of the right class for the curve (line, arc or other).</summary>
+        internal static CurveElement Make(Document document, Curve curve, SketchPlane sketchPlane, View detailView)
+        {
+            document.CheckModifiable();
+            if (curve == null) throw new System.ArgumentNullException("curve");
+            CurveElement e;
+            if (detailView != null)
+                e = curve is Line ? new DetailLine() : curve is Arc ? new DetailArc() : (CurveElement)new DetailCurve();
+            else
+                e = curve is Line ? new ModelLine() : curve is Arc ? new ModelArc() : (CurveElement)new ModelCurve();
+            e.LocationValue = new LocationCurve(curve);
+            e.CategoryName = BuiltInCategory.OST_Lines.ToString();
+            e.SketchPlaneIdValue = sketchPlane?.Id;
+            if (detailView != null) e.OwnerViewIdValue = detailView.Id;
+            return document.AddElement(e);
+        }
+    }
+
+    public enum CurveElementType { Invalid = 0, ModelCurve = 1, DetailCurve = 2, SymbolicCurve = 3, CurveByPoints = 4, RoomSeparation = 5, SpaceSeparation = 6, AreaSeparation = 7 }
+
+    public class ModelCurve : CurveElement { }
+    public class ModelLine : ModelCurve { }
+    public class ModelArc : ModelCurve { }
+    public class DetailCurve : CurveElement { }
+    public class DetailLine : DetailCurve { }
+    public class DetailArc : DetailCurve { }
+    public class DetailCurveArray : APIArray<DetailCurve> { }
+    public class ModelCurveArray : APIArray<ModelCurve> { }
+
+    /// <summary>A work plane: "Origin", "Normal", "XVec".</summary>
+    public class SketchPlane : Element
+    {
+        [JsonProperty] internal XYZ Origin { get; set; }
+        [JsonProperty] internal XYZ Normal { get; set; }
+        [JsonProperty] internal XYZ XVec { get; set; }
+
+        public Plane GetPlane()
+        {
+            return XVec == null ? Plane.CreateByNormalAndOrigin(Normal, Origin) : Plane.CreateByOriginAndBasis(Origin, XVec, Normal.CrossProduct(XVec));
+        }
+
+        public static SketchPlane Create(Document document, Plane plane)
+        {
+            document.CheckModifiable();
+            return document.AddElement(new SketchPlane { Origin = plane.Origin, Normal = plane.Normal, XVec = plane.XVec, Name = "" });
+        }
+
+        public static SketchPlane Create(Document document, ElementId levelId)
+        {
+            var level = (Level)document.GetElement(levelId);
+            var sp = Create(document, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level.Elevation)));
+            sp.Name = level.Name;
+            return sp;
+        }
+
+        public static SketchPlane Create(Document document, Reference reference)
+        {
+            var e = document.GetElement(reference.ElementId);
+            if (e is ReferencePlane rp) return Create(document, rp.GetPlane());
+            if (e is Level l) return Create(document, l.Id);
+            return Create(document, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero));
+        }
+    }
+
+    [Flags]
+    public enum TextAlignFlags { TEF_ALIGN_LEFT = 64, TEF_ALIGN_RIGHT = 128, TEF_ALIGN_CENTER = 256, TEF_ALIGN_TOP = 512, TEF_ALIGN_BOTTOM = 1024, TEF_ALIGN_MIDDLE = 2048 }
+
+    public enum HorizontalTextAlignment { Left = 0, Center = 1, Right = 2 }
+    public enum VerticalTextAlignment { Top = 0, Middle = 1, Bottom = 2 }
+    public enum TextNoteLeaderTypes { TNLT_STRAIGHT_L = 0, TNLT_STRAIGHT_R = 1, TNLT_ARC_L = 2, TNLT_ARC_R = 3 }
+    public enum TextNoteLeaderStyles { TNLS_ONE = 0, TNLS_TWO = 1, TNLS_THREE = 2 }
+
+    public class TextNoteOptions
+    {
+        public TextNoteOptions() { }
+        public TextNoteOptions(ElementId typeId) { TypeId = typeId; }
+        public ElementId TypeId { get; set; }
+        public double Rotation { get; set; }
+        public HorizontalTextAlignment HorizontalAlignment { get; set; }
+        public VerticalTextAlignment VerticalAlignment { get; set; }
+        public bool KeepRotatedTextReadable { get; set; }
+    }
+
+    public class Leader : APIObject
+    {
+        public XYZ Anchor { get; internal set; }
+        public XYZ Elbow { get; set; }
+        public XYZ End { get; set; }
+    }
+
+    public class LeaderArray : APIArray<Leader> { }
+
+    public class TextElement : Element
+    {
+        [JsonProperty("Text")] internal string TextValue { get; set; } = "";
+        [JsonProperty("Coord")] internal XYZ CoordValue { get; set; } = XYZ.Zero;
+        [JsonProperty] public double Width { get; set; }
+        [JsonProperty("Rotation")] internal double RotationValue { get; set; }
+        [JsonProperty] public HorizontalTextAlignment HorizontalAlignment { get; set; }
+        [JsonProperty] public VerticalTextAlignment VerticalAlignment { get; set; }
+
+        public string Text { get { return TextValue; } set { Document.CheckModifiable(); TextValue = value; } }
+        public XYZ Coord { get { return CoordValue; } set { Document.CheckModifiable(); CoordValue = value; } }
+        public XYZ BaseDirection { get { return Transform.CreateRotation(XYZ.BasisZ, RotationValue).OfVector(XYZ.BasisX); } }
+        public XYZ UpDirection { get { return Transform.CreateRotation(XYZ.BasisZ, RotationValue).OfVector(XYZ.BasisY); } }
+        public double GetMinimumAllowedWidth() { return 0.25 / 304.8 * 10; }
+        public double GetMaximumAllowedWidth() { return 2000 / 304.8; }
+        public TextElementType Symbol { get { return Document.GetElement(GetTypeId()) as TextElementType; } }
+
+        public override BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            return new BoundingBoxXYZ { Min = CoordValue, Max = CoordValue + BaseDirection * Width };
+        }
+
+        public override Location Location { get { return new LocationPoint(CoordValue, RotationValue); } }
+    }
+
+    public class TextElementType : ElementType { }
+
+    /// <summary>A text note: "Text", "Coord", "Width", "Rotation", "TypeId", "OwnerViewId", "Leaders".</summary>
+    public class TextNote : TextElement
+    {
+        [JsonProperty("Leaders")] internal List<Leader> LeaderList { get; set; } = new List<Leader>();
+
+        public TextNoteType TextNoteType
+        {
+            get { return Document.GetElement(GetTypeId()) as TextNoteType; }
+            set { Document.CheckModifiable(); TypeIdValue = value.Id; }
+        }
+
+        /// <summary>The height of the text: the type's TEXT_SIZE (2.5 mm by default) per line.</summary>
+        public double Height
+        {
+            get
+            {
+                var size = Symbol?.get_Parameter(BuiltInParameter.TEXT_SIZE);
+                double h = size != null && size.HasValue ? size.AsDouble() : 2.5 / 304.8;
+                return h * Math.Max(1, TextValue.Split('\r').Length);
+            }
+        }
+
+        public LeaderArray Leaders { get { var a = new LeaderArray(); foreach (var l in LeaderList) a.Append(l); return a; } }
+        public IList<Leader> GetLeaders() { return new List<Leader>(LeaderList); }
+        public void RemoveLeaders() { Document.CheckModifiable(); LeaderList.Clear(); }
+
+        public Leader AddLeader(TextNoteLeaderTypes leaderType)
+        {
+            Document.CheckModifiable();
+            var l = new Leader { Anchor = CoordValue, Elbow = CoordValue, End = CoordValue };
+            LeaderList.Add(l);
+            return l;
+        }
+
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
+        {
+            return Create(document, viewId, position, 0, text, new TextNoteOptions(typeId));
+        }
+
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
+        {
+            return Create(document, viewId, position, 0, text, options);
+        }
+
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, double width, string text, ElementId typeId)
+        {
+            return Create(document, viewId, position, width, text, new TextNoteOptions(typeId));
+        }
+
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, double width, string text, TextNoteOptions options)
+        {
+            document.CheckModifiable();
+            return document.AddElement(new TextNote
+            {
+                OwnerViewIdValue = viewId, CoordValue = position, Width = width, TextValue = text ?? "", TypeIdValue = options.TypeId,
+                RotationValue = options.Rotation, HorizontalAlignment = options.HorizontalAlignment, VerticalAlignment = options.VerticalAlignment,
+                CategoryName = BuiltInCategory.OST_TextNotes.ToString(),
+            });
+        }
+
+        public FormattedText GetFormattedText() { return new FormattedText(TextValue); }
+        public void SetFormattedText(FormattedText formattedText) { Text = formattedText.GetPlainText(); }
+    }
+
+    public class FormattedText
+    {
+        private readonly string text;
+        public FormattedText(string text) { this.text = text ?? ""; }
+        public string GetPlainText() { return text; }
+    }
+
+    /// <summary>A text type: its "Parameters" hold TEXT_SIZE, TEXT_FONT, TEXT_WIDTH_SCALE, …</summary>
+    public class TextNoteType : TextElementType { }
+
+    public enum DimensionStyleType { Linear = 0, Angular = 1, Radial = 2, ArcLength = 3, SpotElevation = 4, SpotCoordinate = 5, SpotSlope = 6, Diameter = 7, LinearFixed = 8, AlignmentStationLabel = 9 }
+
+    public class DimensionType : ElementType
+    {
+        [JsonProperty("StyleType")] internal DimensionStyleType StyleTypeValue { get; set; }
+        public DimensionStyleType StyleType { get { return StyleTypeValue; } }
+    }
+
+    public class DimensionSegment : APIObject
+    {
+        public double? Value { get; internal set; }
+        public string ValueString { get { return Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : ""; } }
+        public string ValueOverride { get; set; } = "";
+        public string Prefix { get; set; } = "";
+        public string Suffix { get; set; } = "";
+        public string Above { get; set; } = "";
+        public string Below { get; set; } = "";
+        public XYZ Origin { get; internal set; }
+        public XYZ TextPosition { get; set; }
+        public XYZ LeaderEndPosition { get; set; }
+        public bool IsTextPositionAdjustable() { return true; }
+    }
+
+    public class DimensionSegmentArray : APIArray<DimensionSegment> { }
+
+    /// <summary>A dimension: "Curve", "References" (element ids), "TypeId", "OwnerViewId".</summary>
+    public class Dimension : Element
+    {
+        [JsonProperty("Curve")] internal Curve CurveValue { get; set; }
+        [JsonProperty("References")] internal List<ElementId> ReferenceIds { get; set; } = new List<ElementId>();
+        [JsonProperty] public string ValueOverride { get; set; } = "";
+        [JsonProperty] public string Prefix { get; set; } = "";
+        [JsonProperty] public string Suffix { get; set; } = "";
+        [JsonProperty] public string Above { get; set; } = "";
+        [JsonProperty] public string Below { get; set; } = "";
+        [JsonProperty] public XYZ TextPosition { get; set; }
+
+        public Curve Curve { get { return CurveValue; } }
+        public DimensionType DimensionType
+        {
+            get { return Document.GetElement(GetTypeId()) as DimensionType; }
+            set { Document.CheckModifiable(); TypeIdValue = value.Id; }
+        }
+
+        public View View { get { return Document.GetElement(OwnerViewId) as View; } }
+        public int NumberOfSegments { get { return ReferenceIds.Count > 2 ? ReferenceIds.Count - 1 : 0; } }
+        public DimensionShape DimensionShape { get { return CurveValue is Arc ? DimensionShape.Radial : DimensionShape.Linear; } }
+        public XYZ Origin { get { return CurveValue is Line l ? (l.GetEndPoint(0) + l.GetEndPoint(1)) / 2 : CurveValue?.Evaluate(0.5, true); } }
+        public double? Value { get { var c = CurveValue; return c is Arc a ? a.Radius : (double?)(c != null && c.IsBound ? c.Length : 0); } }
+        public string ValueString { get { return Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : ""; } }
+
+        public ReferenceArray References
+        {
+            get { var a = new ReferenceArray(); foreach (var id in ReferenceIds) a.Append(new Reference(id, null)); return a; }
+        }
+
+        public DimensionSegmentArray Segments
+        {
+            get
+            {
+                var a = new DimensionSegmentArray();
+                for (int i = 0; i < NumberOfSegments; i++) a.Append(new DimensionSegment { Origin = Origin });
+                return a;
+            }
+        }
+
+        public bool AreSegmentsEqual { get { return false; } }
+        public bool IsTextPositionAdjustable() { return true; }
+        public bool HasLeader { get; set; }
+        public XYZ LeaderEndPosition { get; set; }
+    }
+
+    public enum DimensionShape { Unknown = 0, Linear = 1, Angular = 2, Radial = 3, Diameter = 4, ArcLength = 5, SpotElevation = 6, SpotCoordinate = 7, SpotSlope = 8 }
+
+    public enum TagMode { TM_ADDBY_CATEGORY = 0, TM_ADDBY_MULTICATEGORY = 1, TM_ADDBY_MATERIAL = 2 }
+    public enum TagOrientation { Horizontal = 0, Vertical = 1, AnyModelDirection = 2 }
+    public enum LeaderEndCondition { Attached = 0, Free = 1 }
+
+    /// <summary>A tag: "TaggedId", "HeadPosition", "HasLeader", "TypeId", "OwnerViewId".</summary>
+    public class IndependentTag : Element
+    {
+        [JsonProperty("TaggedId")] internal ElementId TaggedIdValue { get; set; }
+        [JsonProperty("HeadPosition")] internal XYZ HeadPositionValue { get; set; } = XYZ.Zero;
+        [JsonProperty] public bool HasLeader { get; set; }
+        [JsonProperty] public TagOrientation TagOrientation { get; set; }
+        [JsonProperty] public XYZ LeaderEnd { get; set; }
+        [JsonProperty] public XYZ LeaderElbow { get; set; }
+
+        public XYZ TagHeadPosition { get { return HeadPositionValue; } set { Document.CheckModifiable(); HeadPositionValue = value; } }
+        public ElementId TaggedLocalElementId { get { return TaggedIdValue ?? ElementId.InvalidElementId; } }
+        public Element GetTaggedLocalElement() { return Document.GetElement(TaggedIdValue); }
+        public string TagText { get { return GetTaggedLocalElement()?.Name ?? ""; } }
+        public LeaderEndCondition LeaderEndCondition { get; set; }
+        public bool IsOrphaned { get { return GetTaggedLocalElement() == null; } }
+        public override Location Location { get { return new LocationPoint(HeadPositionValue, 0); } }
+
+        public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
+        {
+            document.CheckModifiable();
+            var tagged = document.GetElement(referenceToTag.ElementId);
+            return document.AddElement(new IndependentTag
+            {
+                OwnerViewIdValue = ownerDBViewId, TaggedIdValue = referenceToTag.ElementId, HasLeader = addLeader, TagOrientation = tagOrientation,
+                HeadPositionValue = pnt, CategoryName = TagCategory(tagged),
+            });
+        }
+
+        private static string TagCategory(Element tagged)
+        {
+            var c = tagged?.CategoryName;
+            if (c == null) return null;
+            BuiltInCategory bic;
+            if (!Enum.TryParse(c, out bic)) return null;
+            string name = bic.ToString();
+            string tag = name.EndsWith("s") ? name.Substring(0, name.Length - 1) + "Tags" : name + "Tags";
+            return Enum.TryParse(tag, out bic) ? tag : null;
+        }
+    }
+
+    /// <summary>A generic annotation placed in a view (a family instance of an annotation family).</summary>
+    public partial class AnnotationSymbol : FamilyInstance
+    {
+        public AnnotationSymbolType AnnotationSymbolType { get { return Document.GetElement(GetTypeId()) as AnnotationSymbolType; } }
+        public IList<Leader> GetLeaders() { return new List<Leader>(); }
+        public void addLeader() { }
+    }
+
+    public class AnnotationSymbolType : FamilySymbol { }
+}

@@ -1,0 +1,306 @@
+// Stand-in for Revit's API (RevitAPI.dll): FilteredElementCollector and the element filters; they
+// really filter the document's elements.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public abstract class ElementFilter : IDisposable
+    {
+        public bool Inverted { get; protected set; }
+
+        /// <summary>The filter's own test, before inversion.</summary>
+        internal abstract bool Matches(Element element);
+
+        internal bool Passes(Element element) { return Matches(element) != Inverted; }
+
+        public bool PassesFilter(Element element) { return Passes(element); }
+        public bool PassesFilter(Document document, ElementId id) { var e = document.GetElement(id); return e != null && Passes(e); }
+        public bool IsValidObject { get { return true; } }
+        public void Dispose() { }
+    }
+
+    public abstract class ElementQuickFilter : ElementFilter { }
+    public abstract class ElementSlowFilter : ElementFilter { }
+    public abstract class ElementLogicalFilter : ElementFilter
+    {
+        protected readonly List<ElementFilter> filters;
+        protected ElementLogicalFilter(IEnumerable<ElementFilter> filters) { this.filters = filters.ToList(); }
+        public IList<ElementFilter> GetFilters() { return new List<ElementFilter>(filters); }
+        public void SetFilters(IList<ElementFilter> newFilters) { filters.Clear(); filters.AddRange(newFilters); }
+    }
+
+    /// <summary>Matches elements of the class or of a subclass (as Revit does).</summary>
+    public class ElementClassFilter : ElementQuickFilter
+    {
+        public ElementClassFilter(Type type) : this(type, false) { }
+        public ElementClassFilter(Type type, bool inverted) { ElementClass = type; Inverted = inverted; }
+        public Type ElementClass { get; }
+        internal override bool Matches(Element element) { return ElementClass.IsInstanceOfType(element); }
+    }
+
+    public class ElementMulticlassFilter : ElementQuickFilter
+    {
+        private readonly List<Type> types;
+        public ElementMulticlassFilter(IList<Type> types) : this(types, false) { }
+        public ElementMulticlassFilter(IList<Type> types, bool inverted) { this.types = types.ToList(); Inverted = inverted; }
+        internal override bool Matches(Element element) { return types.Any(t => t.IsInstanceOfType(element)); }
+    }
+
+    public class ElementCategoryFilter : ElementQuickFilter
+    {
+        public ElementCategoryFilter(BuiltInCategory category) : this(new ElementId((int)category), false) { }
+        public ElementCategoryFilter(BuiltInCategory category, bool inverted) : this(new ElementId((int)category), inverted) { }
+        public ElementCategoryFilter(ElementId categoryId) : this(categoryId, false) { }
+        public ElementCategoryFilter(ElementId categoryId, bool inverted) { CategoryId = categoryId; Inverted = inverted; }
+        public ElementId CategoryId { get; }
+        internal override bool Matches(Element element) { return FilteredElementCollector.CategoryIdOf(element) == CategoryId.IntegerValue; }
+    }
+
+    public class ElementMulticategoryFilter : ElementQuickFilter
+    {
+        private readonly List<int> ids;
+        public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories) : this(categories, false) { }
+        public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories, bool inverted) { ids = categories.Select(c => (int)c).ToList(); Inverted = inverted; }
+        public ElementMulticategoryFilter(ICollection<ElementId> categoryIds) : this(categoryIds, false) { }
+        public ElementMulticategoryFilter(ICollection<ElementId> categoryIds, bool inverted) { ids = categoryIds.Select(c => c.IntegerValue).ToList(); Inverted = inverted; }
+        internal override bool Matches(Element element) { var id = FilteredElementCollector.CategoryIdOf(element); return id.HasValue && ids.Contains(id.Value); }
+    }
+
+    public class LogicalOrFilter : ElementLogicalFilter
+    {
+        public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) : base(new[] { filter1, filter2 }) { }
+        public LogicalOrFilter(IList<ElementFilter> filters) : base(filters) { }
+        internal override bool Matches(Element element) { return filters.Any(f => f.Passes(element)); }
+    }
+
+    public class LogicalAndFilter : ElementLogicalFilter
+    {
+        public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) : base(new[] { filter1, filter2 }) { }
+        public LogicalAndFilter(IList<ElementFilter> filters) : base(filters) { }
+        internal override bool Matches(Element element) { return filters.All(f => f.Passes(element)); }
+    }
+
+    public class ElementIsElementTypeFilter : ElementQuickFilter
+    {
+        public ElementIsElementTypeFilter() : this(false) { }
+        public ElementIsElementTypeFilter(bool inverted) { Inverted = inverted; }
+        internal override bool Matches(Element element) { return element is ElementType; }
+    }
+
+    /// <summary>Matches the view-specific elements owned by a view.</summary>
+    public class ElementOwnerViewFilter : ElementQuickFilter
+    {
+        public ElementOwnerViewFilter(ElementId viewId) : this(viewId, false) { }
+        public ElementOwnerViewFilter(ElementId viewId, bool inverted) { ViewId = viewId; Inverted = inverted; }
+        public ElementId ViewId { get; }
+        internal override bool Matches(Element element) { return element.OwnerViewId == ViewId; }
+    }
+
+    public class ElementLevelFilter : ElementQuickFilter
+    {
+        public ElementLevelFilter(ElementId levelId) : this(levelId, false) { }
+        public ElementLevelFilter(ElementId levelId, bool inverted) { LevelId = levelId; Inverted = inverted; }
+        public ElementId LevelId { get; }
+        internal override bool Matches(Element element) { return element.LevelId == LevelId; }
+    }
+
+    public class ExclusionFilter : ElementQuickFilter
+    {
+        private readonly HashSet<ElementId> ids;
+        public ExclusionFilter(ICollection<ElementId> idsToExclude) { ids = new HashSet<ElementId>(idsToExclude); }
+        internal override bool Matches(Element element) { return !ids.Contains(element.Id); }
+    }
+
+    public class FamilyInstanceFilter : ElementQuickFilter
+    {
+        public FamilyInstanceFilter(Document document, ElementId familySymbolId) { FamilySymbolId = familySymbolId; }
+        public ElementId FamilySymbolId { get; }
+        internal override bool Matches(Element element) { return element is FamilyInstance && element.GetTypeId() == FamilySymbolId; }
+    }
+
+    /// <summary>Matches elements whose bounding box meets the outline (touching counts, within the tolerance).</summary>
+    public class BoundingBoxIntersectsFilter : ElementQuickFilter
+    {
+        public BoundingBoxIntersectsFilter(Outline outline) : this(outline, 0, false) { }
+        public BoundingBoxIntersectsFilter(Outline outline, bool inverted) : this(outline, 0, inverted) { }
+        public BoundingBoxIntersectsFilter(Outline outline, double tolerance) : this(outline, tolerance, false) { }
+        public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) { Outline = outline; Tolerance = tolerance; Inverted = inverted; }
+        public Outline Outline { get; }
+        public double Tolerance { get; }
+        internal override bool Matches(Element element)
+        {
+            var box = element.get_BoundingBox(null);
+            return box != null && FilteredElementCollector.BoxesMeet(box.Min, box.Max, Outline.MinimumPoint, Outline.MaximumPoint, Tolerance + 1e-9);
+        }
+    }
+
+    /// <summary>Matches elements whose bounding box lies inside the outline.</summary>
+    public class BoundingBoxIsInsideFilter : ElementQuickFilter
+    {
+        public BoundingBoxIsInsideFilter(Outline outline) : this(outline, 0, false) { }
+        public BoundingBoxIsInsideFilter(Outline outline, bool inverted) : this(outline, 0, inverted) { }
+        public BoundingBoxIsInsideFilter(Outline outline, double tolerance) : this(outline, tolerance, false) { }
+        public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted) { Outline = outline; Tolerance = tolerance; Inverted = inverted; }
+        public Outline Outline { get; }
+        public double Tolerance { get; }
+        internal override bool Matches(Element element)
+        {
+            var box = element.get_BoundingBox(null);
+            if (box == null) return false;
+            double t = Tolerance + 1e-9;
+            var lo = Outline.MinimumPoint; var hi = Outline.MaximumPoint;
+            return box.Min.X >= lo.X - t && box.Min.Y >= lo.Y - t && box.Min.Z >= lo.Z - t && box.Max.X <= hi.X + t && box.Max.Y <= hi.Y + t && box.Max.Z <= hi.Z + t;
+        }
+    }
+
+    /// <summary>Matches elements whose geometry meets the given element's; the stand-in compares their
+    /// bounding boxes (touching counts). The element itself is not matched.</summary>
+    public class ElementIntersectsElementFilter : ElementSlowFilter
+    {
+        private readonly Element element;
+        public ElementIntersectsElementFilter(Element element) : this(element, false) { }
+        public ElementIntersectsElementFilter(Element element, bool inverted) { this.element = element; Inverted = inverted; }
+        public ElementId GetElement() { return element.Id; }
+        internal override bool Matches(Element other)
+        {
+            if (other == element || (other.Document == element.Document && other.Id == element.Id)) return false;
+            var a = element.get_BoundingBox(null);
+            var b = other.get_BoundingBox(null);
+            return a != null && b != null && FilteredElementCollector.BoxesMeet(a.Min, a.Max, b.Min, b.Max, 1e-6);
+        }
+    }
+
+    /// <summary>Collects the document's elements, or those of one view, through filters that combine as AND.</summary>
+    public class FilteredElementCollector : IEnumerable<Element>, IDisposable
+    {
+        private readonly Document document;
+        private readonly View view;
+        private readonly List<ElementFilter> filters = new List<ElementFilter>();
+        private HashSet<ElementId> restrictTo;
+
+        public FilteredElementCollector(Document document) { this.document = document; }
+
+        /// <summary>The elements of a view: its own view-specific elements and the model elements it shows.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId)
+        {
+            this.document = document;
+            view = document.GetElement(viewId) as View;
+            if (view == null) throw new Autodesk.Revit.Exceptions.ArgumentException("viewId is not a view.");
+        }
+
+        public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
+        {
+            this.document = document;
+            restrictTo = new HashSet<ElementId>(elementIds);
+        }
+
+        internal static int? CategoryIdOf(Element element)
+        {
+            var stored = element.CategoryName;
+            if (string.IsNullOrEmpty(stored)) return null;
+            BuiltInCategory bic;
+            if (Enum.TryParse(stored, out bic)) return (int)bic;
+            int id;
+            return int.TryParse(stored, out id) ? id : (int?)null;
+        }
+
+        internal static bool BoxesMeet(XYZ aMin, XYZ aMax, XYZ bMin, XYZ bMax, double t)
+        {
+            return aMin.X <= bMax.X + t && bMin.X <= aMax.X + t && aMin.Y <= bMax.Y + t && bMin.Y <= aMax.Y + t && aMin.Z <= bMax.Z + t && bMin.Z <= aMax.Z + t;
+        }
+
+        /// <summary>Whether a view shows an element: its own view-specific elements, and the model
+        /// elements (not types, views or other non-graphic elements) not hidden in it.</summary>
+        internal static bool IsInView(Element e, View view)
+        {
+            if (view.HiddenIds.Contains(e.Id.IntegerValue)) return false;
+            if (e.ViewSpecific) return e.OwnerViewId == view.Id;
+            if (e is ElementType || e is View || e is Family || e is GraphicsStyle || e is Material || e is SketchPlane || e is ProjectInfo
+                || e is ProjectLocation || e is SiteLocation)
+                return false;
+            return e.Location != null || e is Group || e is Level || e is Grid;
+        }
+
+        private IEnumerable<Element> Candidates()
+        {
+            IEnumerable<Element> all = document.Elements.ToList();
+            if (view != null) all = all.Where(e => IsInView(e, view));
+            if (restrictTo != null) all = all.Where(e => restrictTo.Contains(e.Id));
+            foreach (var f in filters.ToList()) { var filter = f; all = all.Where(e => filter.Passes(e)); }
+            return all;
+        }
+
+        public FilteredElementCollector WherePasses(ElementFilter filter) { filters.Add(filter); return this; }
+        public FilteredElementCollector OfClass(Type type) { return WherePasses(new ElementClassFilter(type)); }
+        public FilteredElementCollector OfCategory(BuiltInCategory category) { return WherePasses(new ElementCategoryFilter(category)); }
+        public FilteredElementCollector OfCategoryId(ElementId categoryId) { return WherePasses(new ElementCategoryFilter(categoryId)); }
+        public FilteredElementCollector WhereElementIsElementType() { return WherePasses(new ElementIsElementTypeFilter()); }
+        public FilteredElementCollector WhereElementIsNotElementType() { return WherePasses(new ElementIsElementTypeFilter(true)); }
+        public FilteredElementCollector OwnedByView(ElementId viewId) { return WherePasses(new ElementOwnerViewFilter(viewId)); }
+        public FilteredElementCollector WhereElementIsViewIndependent() { return WherePasses(new ElementOwnerViewFilter(ElementId.InvalidElementId)); }
+
+        public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
+        {
+            if (idsToExclude.Count > 0) filters.Add(new ExclusionFilter(idsToExclude));
+            return this;
+        }
+
+        public FilteredElementCollector UnionWith(FilteredElementCollector other)
+        {
+            var ids = new HashSet<ElementId>(Candidates().Select(e => e.Id).Concat(other.Candidates().Select(e => e.Id)));
+            filters.Clear();
+            restrictTo = ids;
+            return this;
+        }
+
+        public FilteredElementCollector IntersectWith(FilteredElementCollector other)
+        {
+            var ids = new HashSet<ElementId>(Candidates().Select(e => e.Id).Intersect(other.Candidates().Select(e => e.Id)));
+            filters.Clear();
+            restrictTo = ids;
+            return this;
+        }
+
+        public IList<Element> ToElements() { return Candidates().ToList(); }
+        public ICollection<ElementId> ToElementIds() { return Candidates().Select(e => e.Id).ToList(); }
+        public Element FirstElement() { return Candidates().FirstOrDefault(); }
+        public ElementId FirstElementId() { return Candidates().FirstOrDefault()?.Id ?? ElementId.InvalidElementId; }
+        public int GetElementCount() { return Candidates().Count(); }
+        public FilteredElementIterator GetElementIterator() { return new FilteredElementIterator(Candidates().ToList()); }
+        public FilteredElementIdIterator GetElementIdIterator() { return new FilteredElementIdIterator(Candidates().Select(e => e.Id).ToList()); }
+
+        public IEnumerator<Element> GetEnumerator() { return Candidates().ToList().GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        public void Dispose() { }
+    }
+
+    public class FilteredElementIterator : IEnumerator<Element>
+    {
+        private readonly IList<Element> items;
+        private int index = -1;
+        internal FilteredElementIterator(IList<Element> items) { this.items = items; }
+        public Element Current { get { return index >= 0 && index < items.Count ? items[index] : null; } }
+        object IEnumerator.Current { get { return Current; } }
+        public bool MoveNext() { return ++index < items.Count; }
+        public void Reset() { index = -1; }
+        public bool IsDone() { return index >= items.Count; }
+        public Element GetCurrent() { return Current; }
+        public void Dispose() { }
+    }
+
+    public class FilteredElementIdIterator : IEnumerator<ElementId>
+    {
+        private readonly IList<ElementId> items;
+        private int index = -1;
+        internal FilteredElementIdIterator(IList<ElementId> items) { this.items = items; }
+        public ElementId Current { get { return index >= 0 && index < items.Count ? items[index] : null; } }
+        object IEnumerator.Current { get { return Current; } }
+        public bool MoveNext() { return ++index < items.Count; }
+        public void Reset() { index = -1; }
+        public bool IsDone() { return index >= items.Count; }
+        public void Dispose() { }
+    }
+}
