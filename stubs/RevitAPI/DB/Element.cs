@@ -439,6 +439,9 @@ namespace Autodesk.Revit.DB
 
         public int Size { get { return Enum.GetValues(typeof(BuiltInCategory)).Length - 1; } }
 
+        public Category this[BuiltInCategory category] { get { return get_Item(category); } }
+        public Category this[string name] { get { return get_Item(name); } }
+
         public Category get_Item(BuiltInCategory category)
         {
             if (category == BuiltInCategory.INVALID) return null;
