@@ -1,4 +1,3 @@
-using BelroVik.Lib;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;

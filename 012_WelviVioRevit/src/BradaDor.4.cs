@@ -6,15 +6,8 @@ using Autodesk.Revit.UI.Selection;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using WelviVio.WangLuo.Common;
-using WelviVio.WangLuo.ZhuXian;
-using WelviVio.WangLuo.Tools;
-using WelviVio.WangLuo.FenZhi;
-using WelviVio.WangLuo.SheBei.Common;
-using WelviVio.WangLuo.Common.ShiTiLog;
 using System.IO;
 using System.Windows;
-using static WelviVio.WangLuo.SheBei.Common.Tools;
 
 namespace WelviVio.Revit
 {

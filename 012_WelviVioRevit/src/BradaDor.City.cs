@@ -1,11 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using WelviVio.LIB;
-using WelviVio.Lib;
 using WelviVio.Revit.RevitExtension;
-using WelviVio.Revit.ZhuDingLib;
-using BelroVik.Lib;
-using cytariaMEPDiscriminate;
 using Mechanical = Autodesk.Revit.DB.Mechanical;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
-using SelsaNo.Common;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using BelroVik.Lib;
 
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.ApplicationServices;
-using BelroVik.Lib;
 using WelviVio.Controls;
 using System.Windows.Forms;
 

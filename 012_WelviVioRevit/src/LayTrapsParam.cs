@@ -4,7 +4,6 @@ using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using WelviVio.Revit;
-using BelroVik.Lib;
 using System.Windows.Forms;
 
 namespace WelviVio.Revit

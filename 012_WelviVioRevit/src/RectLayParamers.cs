@@ -15,7 +15,6 @@ using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.DB.Architecture;
 
 using WelviVio.Revit;
-using BelroVik.Lib;
 using WelviVio.LIB;
 using Autodesk.Revit.UI;
 

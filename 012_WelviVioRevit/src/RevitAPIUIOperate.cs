@@ -1,5 +1,5 @@
 using WelviVio.Controls;
-using WelviVio.Revit.Assist;
+using Assist;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;

@@ -628,7 +628,7 @@ namespace WelviVio.Revit
             if (strMark.Trim() != "")
             {
                 FilteredElementCollector docMarkSymbCollector = new FilteredElementCollector(docBaseFile);
-                ICollection<Element> docMarkSymbList = docMarkSymbCollector.OfClass(typeof(ElementType)).ToElements();
+                ICollection<Element> docMarkSymbList = docMarkSymbCollector.OfClass(typeof(Autodesk.Revit.DB.ElementType)).ToElements();
                 foreach (Element c in docMarkSymbList)
                 {
                     if (c.Name == strMark)

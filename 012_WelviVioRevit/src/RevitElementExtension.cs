@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using HyRebar.Lib.Enums;
 using System.Linq;
 using Autodesk.Revit.DB.Structure;
 using System.Collections.Generic;

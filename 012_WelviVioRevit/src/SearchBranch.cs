@@ -493,7 +493,7 @@ namespace WelviVio.Revit
 			
 			if(tempi == 1)
 			{
-				WelviVio.Revit.Assist.RevitVersionFuncs.AddToSelection( sel , en.Element );//选中第一个管道单元
+				Assist.RevitVersionFuncs.AddToSelection( sel , en.Element );//选中第一个管道单元
 			}
 			// The model is regenerated once for each node displayed.
 			doc.Regenerate();

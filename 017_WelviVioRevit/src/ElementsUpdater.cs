@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Mechanical;
-using HYRevitAPI;
 using WelviVio.Controls;
 using Autodesk.Revit.DB.ExtensibleStorage;
 

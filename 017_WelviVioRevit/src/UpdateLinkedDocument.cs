@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
-using HYRevitAPI;
 using WelviVio.Controls;
 
 namespace WelviVio.Revit

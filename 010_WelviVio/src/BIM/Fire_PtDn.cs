@@ -1,4 +1,3 @@
-using SelsaNo.City;
 
 namespace WelviVio.BIM
 {

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using HYRevitAPI.City;
 using WelviVio.Controls;
 using WelviVio.LIB;
 using System;

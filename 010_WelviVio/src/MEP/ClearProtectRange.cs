@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using WelviVio.Revit;
-using HYRevitAPI.City;
 using System;
 using System.Collections.Generic;
 using System.Linq;

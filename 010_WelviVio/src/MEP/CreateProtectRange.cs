@@ -10,7 +10,6 @@ namespace WelviVio.MEP
     using Autodesk.Revit.UI;
     using Autodesk.Revit.UI.Selection;
     using WelviVio.Revit;
-    using BelroVik;
     /// <summary>
     /// Draws protection-radius circles for fire devices and tracks each circle's id on its device
     /// so a later run can remove it first.

@@ -1,7 +1,6 @@
 namespace WelviVio.MEP
 {
     using Autodesk.Revit.DB;
-    using BelroVik;
     /// <summary>
     /// Chooses a per-category line style for a protection circle and creates the style on first
     /// use.
