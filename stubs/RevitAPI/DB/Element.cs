@@ -439,7 +439,9 @@ namespace Autodesk.Revit.DB
 
         public int Size { get { return Enum.GetValues(typeof(BuiltInCategory)).Length - 1; } }
 
+        [System.Runtime.CompilerServices.IndexerName("Indexer")]
         public Category this[BuiltInCategory category] { get { return get_Item(category); } }
+        [System.Runtime.CompilerServices.IndexerName("Indexer")]
         public Category this[string name] { get { return get_Item(name); } }
 
         public Category get_Item(BuiltInCategory category)
