@@ -832,7 +832,7 @@ namespace WelviVio.Revit
             else if (room is Autodesk.Revit.DB.Mechanical.Space)
                 IsBoundarySegments = (room as Autodesk.Revit.DB.Mechanical.Space).GetBoundarySegments(new SpatialElementBoundaryOptions());
             // The boundary loops are joined into one curve list. Inner loops are included too.
-            foreach (Curve item in IsBoundarySegments.SelectMany(item => item.Select(roomBS => roomBS.GetBoundarySegmentCurve())))
+            foreach (Curve item in IsBoundarySegments.SelectMany(item => item.Select(roomBS => UnifiedModified.GetBoundarySegmentCurve(roomBS))))
             {
                 a.Append(item); // 获得曲线列表
             }

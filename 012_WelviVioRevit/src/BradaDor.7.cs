@@ -222,7 +222,7 @@ namespace WelviVio.Revit
         /// <param name="doc"></param>
         /// <param name="view"></param>
         /// <returns></returns>
-        public static HYViewRange GetFloorHeigh(Document doc, View view)
+        public static HYViewRange GetFloorHeigh(Document doc, Autodesk.Revit.DB.View view)
         {
             HYViewRange range = new HYViewRange();
             try

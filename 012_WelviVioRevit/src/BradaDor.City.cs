@@ -191,7 +191,7 @@ namespace WelviVio.Revit
         public static List<Parameter> GetSpecificDuctParameter(Mechanical.Duct duct, XYZ vector)
         {
             List<Parameter> paraList = new List<Parameter>();
-            IList<Edge> edges = duct.GetDuctEdges();
+            IList<Edge> edges = UnifiedModified.GetDuctEdges(duct);
             Edge specificEdge = null;
 
             foreach (Edge edge in edges)

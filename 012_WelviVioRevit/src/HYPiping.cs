@@ -87,7 +87,7 @@ namespace WelviVio.Revit
         /// <summary>
         /// 是否是立管
         /// </summary>
-        public bool IsRiserPipe { get =>  piping.isRiserPiping(); }
+        public bool IsRiserPipe { get =>  BradaDor.isRiserPiping(piping); }
         private IList<Connector> sideConnector = null;
         /// <summary>
         /// This is only a default until InitCustomConnector reads the start connector's shape.
@@ -556,7 +556,7 @@ namespace WelviVio.Revit
             // terminal's connector face. It applies only when this duct is a rectangular riser.
             if (this.Shape != ConnectorSharp.Rect || !BradaDor.IsRiserDuct(this.Piping as Duct))
                 return false;
-            Connector connector = terminal.GetElementConnector();
+            Connector connector = BradaDor.GetElementConnector(terminal);
             if (connector.Shape != ConnectorSharp.Rect)
                 return false;
             //计算宽高
@@ -596,7 +596,7 @@ namespace WelviVio.Revit
             // Same as the terminal overload above, but without the riser check.
             if (this.Shape != ConnectorSharp.Rect)
                 return false;
-            Connector connector = terminal.GetElementConnector();
+            Connector connector = BradaDor.GetElementConnector(terminal);
             if (connector.Shape != ConnectorSharp.Rect)
                 return false;
             //计算宽高
@@ -1254,8 +1254,8 @@ namespace WelviVio.Revit
             HYPiping<T> hyPiping = new HYPiping<T>(otherPiping);
 
             //立管暂考虑Z值，暂时不考虑其他的问题
-            if ((this.piping.isRiserPiping() && !otherPiping.isRiserPiping())
-                || (!this.piping.isRiserPiping() && otherPiping.isRiserPiping()))
+            if ((BradaDor.isRiserPiping(this.piping) && !BradaDor.isRiserPiping(otherPiping))
+                || (!BradaDor.isRiserPiping(this.piping) && BradaDor.isRiserPiping(otherPiping)))
                 return false;
 
             // Z is dropped, so sloped runs compare only their plan directions.
@@ -2223,7 +2223,7 @@ namespace WelviVio.Revit
         /// <returns></returns>
         public XYZ GetProject(FamilyInstance fi)
         {
-            XYZ point = fi.GetLoctaionPoint();
+            XYZ point = BradaDor.GetLoctaionPoint(fi);
             return this.GetProject(point);
         }
         /// <summary>
@@ -2246,7 +2246,7 @@ namespace WelviVio.Revit
         /// <returns></returns>
         public XYZ GetProject(FamilyInstance fi, bool unBound)
         {
-            XYZ point = fi.GetLoctaionPoint();
+            XYZ point = BradaDor.GetLoctaionPoint(fi);
             return this.GetProject(point, true);
         }
 

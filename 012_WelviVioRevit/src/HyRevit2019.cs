@@ -9,6 +9,7 @@ using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.ApplicationServices;
 using WelviVio.Controls;
 using System.Windows.Forms;
+using View = Autodesk.Revit.DB.View;
 
 namespace WelviVio.Revit
 {

@@ -397,7 +397,7 @@ namespace WelviVio.Revit
             view3D.SetSectionBox(boundingBox);
         }
         #endregion 三维视图
-        public static Line CreatHYLine(this Document doc, XYZ point, XYZ endOrDirection, bool bound)
+        public static Line CreatHYLine(this Document doc, XYZ point, XYZ endOrDirection, bool bound = true)
         {
             Line result = null;
             if (bound)

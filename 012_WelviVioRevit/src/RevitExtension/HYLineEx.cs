@@ -15,7 +15,7 @@ namespace WelviVio.Revit.RevitExtension
         /// <param name="startPoint"></param>
         /// <param name="endPoint"></param>
         /// <returns></returns>
-        public static Line HYGetBound(XYZ startPoint, XYZ endPoint)
+        public static Line HYGetBound(this XYZ startPoint, XYZ endPoint)
         {
             Line line = null;
             // The line runs from startPoint to endPoint.

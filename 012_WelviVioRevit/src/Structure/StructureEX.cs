@@ -1,3 +1,4 @@
+using System.Text;
 namespace WelviVio.Revit.Structure
 {
     public static class StructureEX

@@ -180,8 +180,8 @@ namespace Autodesk.Revit.DB
         public XYZ Coord { get { return CoordValue; } set { Document.CheckModifiable(); CoordValue = value; } }
         public XYZ BaseDirection { get { return Transform.CreateRotation(XYZ.BasisZ, RotationValue).OfVector(XYZ.BasisX); } }
         public XYZ UpDirection { get { return Transform.CreateRotation(XYZ.BasisZ, RotationValue).OfVector(XYZ.BasisY); } }
-        public double GetMinimumAllowedWidth() { return 0.25 / 304.8 * 10; }
-        public double GetMaximumAllowedWidth() { return 2000 / 304.8; }
+        public static double GetMinimumAllowedWidth(Document document, ElementId typeId) { return 0.25 / 304.8 * 10; }
+        public static double GetMaximumAllowedWidth(Document document, ElementId typeId) { return 2000 / 304.8; }
         public TextElementType Symbol { get { return Document.GetElement(GetTypeId()) as TextElementType; } }
 
         public override BoundingBoxXYZ get_BoundingBox(View view)

@@ -41,7 +41,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class ElementSet : IEnumerable
+    public partial class ElementSet : IEnumerable
     {
         private readonly List<Element> items = new List<Element>();
         public int Size { get { return items.Count; } }

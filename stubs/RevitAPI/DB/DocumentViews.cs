@@ -37,8 +37,6 @@ namespace Autodesk.Revit.DB
         public Units GetUnits() { return units ?? (units = new Units(UnitSystem.Metric)); }
         internal void SetUnits(Units units) { this.units = units; }
 
-        public ModelPath GetWorksharingCentralModelPath() { return null; }
-
         public void SaveAs(string filepath, SaveAsOptions options)
         {
             if (File.Exists(filepath) && (options == null || !options.OverwriteExistingFile))
@@ -50,7 +48,9 @@ namespace Autodesk.Revit.DB
 
         public bool Close(bool saveModified)
         {
-            if (saveModified && !string.IsNullOrEmpty(PathName)) Save();
+            if (ActiveTransaction != null)
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The document has an open transaction.");
+            if (saveModified && !string.IsNullOrEmpty(PathName) && File.Exists(PathName)) Save();
             application?.Unregister(this);
             return true;
         }

@@ -407,7 +407,7 @@ namespace Autodesk.Revit.DB
         public static Category GetCategory(Document document, ElementId categoryId) { return document.Settings.Categories.FromStoredName(categoryId.IntegerValue.ToString()); }
     }
 
-    public class CategoryNameMap : IEnumerable
+    public partial class CategoryNameMap : IEnumerable
     {
         private readonly SortedDictionary<string, Category> items = new SortedDictionary<string, Category>();
         public int Size { get { return items.Count; } }

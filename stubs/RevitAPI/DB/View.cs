@@ -1,4 +1,5 @@
 // Stand-in for Revit's API (RevitAPI.dll): views and references.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -68,5 +69,52 @@ namespace Autodesk.Revit.DB
         public static Reference ParseFromStableRepresentation(Document document, string representation) { return new Reference(new ElementId(int.Parse(representation.Split(':')[0])), null); }
         public Reference CreateLinkReference(RevitLinkInstance linkInstance) { return new Reference(linkInstance.Id, GlobalPoint) { LinkedElementId = ElementId }; }
         public Reference CreateReferenceInLink() { return new Reference(LinkedElementId, GlobalPoint); }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public enum FindReferenceTarget { Element = 0, Mesh = 1, Edge = 2, Curve = 3, Face = 4, All = 5 }
+
+    public class ReferenceWithContext
+    {
+        internal ReferenceWithContext(Reference reference, double proximity) { reference_ = reference; Proximity = proximity; }
+        private readonly Reference reference_;
+        public double Proximity { get; }
+        public Reference GetReference() { return reference_; }
+        public Transform GetInstanceTransform() { return Transform.Identity; }
+    }
+
+    /// <summary>Casts a ray and reports the elements passing the filter whose bounding box it meets, nearest first.</summary>
+    public class ReferenceIntersector
+    {
+        private readonly ElementFilter filter;
+        private readonly View3D view;
+
+        public ReferenceIntersector(ElementFilter filter, FindReferenceTarget targetType, View3D view3d) { this.filter = filter; view = view3d; }
+
+        public IList<ReferenceWithContext> Find(XYZ origin, XYZ direction)
+        {
+            var dir = direction.Normalize();
+            var hits = new List<ReferenceWithContext>();
+            foreach (var e in new FilteredElementCollector(view.Document).WherePasses(filter))
+            {
+                var box = e.get_BoundingBox(null);
+                if (box == null) continue;
+                double tMin = 0, tMax = double.MaxValue;
+                bool hit = true;
+                for (int i = 0; i < 3 && hit; i++)
+                {
+                    double o = origin[i], d = dir[i], lo = box.Min[i], hi = box.Max[i];
+                    if (Math.Abs(d) < 1e-12) { hit = o >= lo - 1e-9 && o <= hi + 1e-9; continue; }
+                    double t1 = (lo - o) / d, t2 = (hi - o) / d;
+                    tMin = Math.Max(tMin, Math.Min(t1, t2));
+                    tMax = Math.Min(tMax, Math.Max(t1, t2));
+                    hit = tMin <= tMax;
+                }
+                if (hit) hits.Add(new ReferenceWithContext(new Reference(e.Id, origin + dir * tMin), tMin));
+            }
+            return hits.OrderBy(h => h.Proximity).ToList();
+        }
     }
 }
