@@ -56,8 +56,7 @@ namespace BelroVik.Utility
             {
                 return systemNames.Contains(splits[1]);
             }
-            // Throws when the value is empty or only dashes, since no parts are left.
-            return systemNames.Contains(splits[0]);
+            return systemNames.Contains(splits.FirstOrDefault());
         }
         public virtual bool AllowReference(Reference reference, XYZ position)
         {

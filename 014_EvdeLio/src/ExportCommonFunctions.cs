@@ -2,7 +2,6 @@ using Assist;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
 using BelroVik.Utility;
-using SelsaNo.City.SPEntities;
 using EvdeLio.XDATA.Model;
 using Newtonsoft.Json;
 using System;
@@ -479,8 +478,8 @@ namespace EvdeLio
             {
                 Dimension strNote = eleTxt as Dimension;
                 string strNotequeryString = strNote.DimensionType.FamilyName;
-                if (strNote != null ||
-                    (strNote == null && strNotequeryString.Contains(dim)))
+                if (strNote != null &&
+                    (strNotequeryString.Contains(dim)))
                     bzs.Add(eleTxt);
             }
             return bzs;
