@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelviVio.LIB;
-using WelviVio.LIB.Revit;
 
 namespace CommonMethod
 {

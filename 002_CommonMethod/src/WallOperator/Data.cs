@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using BelroVikLib;
-using HYRevitAPI.City;
 using NSGeometry;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,7 @@ namespace WelviVio.Public
 {
     [Autodesk.Revit.Attributes.Transaction(Autodesk.Revit.Attributes.TransactionMode.Manual)]
     [Autodesk.Revit.Attributes.Regeneration(RegenerationOption.Manual)]
-    class CmdParaSetVisibility : IExternalCommand
+    public class CmdParaSetVisibility : IExternalCommand
     {
         /// <summary>
         /// Works only on the first selected element; any further selected ids are ignored.
