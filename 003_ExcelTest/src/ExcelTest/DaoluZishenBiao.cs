@@ -3,6 +3,7 @@ using BelroVik.Utility;
 using EvdeLio;
 using NPOI.SS.Formula.Functions;
 using NPOI.XSSF.UserModel;
+using System.Text;
 using System;
 using System.Collections;
 using System.Collections.Generic;

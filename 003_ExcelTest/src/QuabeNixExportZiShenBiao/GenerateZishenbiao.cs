@@ -1,3 +1,4 @@
+using System.Text;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,11 +7,9 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using HYRevitAPI.RevitTool.SharedParameter;
 using EvdeLio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using EvdeLio.GenerateJsonExport;
 using ExcelTest;
 
 namespace QuabeNixExportZiShenBiao

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using BelroVik.Utility;
-using BelroVik.Utility.Coordinate;
 using Newtonsoft.Json;
 using EvdeLio;
 using BelviLio;
@@ -326,7 +325,7 @@ namespace GarveVo
 
                 //子节点及父节点
                 int staNodeId = -1, endNodeId = -1;
-                PipeJson.PipeBase.JustFindsStaEndNode(element, ref staNodeId, ref endNodeId);
+                EvdeLio.PipeJson.PipeBase.JustFindsStaEndNode(element, ref staNodeId, ref endNodeId);
 
                 //获取该element的edgeId
                 if (ExportSetting.ElementId_Node_dic.ContainsKey(element.Id))

@@ -228,6 +228,30 @@ namespace GarveVo
             return model;
         }
 
+        /// <summary>
+        /// Switches to the document being exported (the host, a link, the host again); the first time a document
+        /// comes, builds the tube of each of its straight pipes.
+        /// </summary>
+        public void OnChangeDocument(Document doc)
+        {
+            m_CurDoc = doc;
+            if (!IsEnabled() || m_mapDoc_IDModel.ContainsKey(doc.PathName))
+            {
+                return;
+            }
+            Dictionary<ElementId, DataModel> models = new Dictionary<ElementId, DataModel>();
+            foreach (Element element in new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)))
+            {
+                Line line = (element.Location as LocationCurve)?.Curve as Line;
+                double diameter = ((Autodesk.Revit.DB.Plumbing.Pipe)element).Diameter;
+                if (line != null && diameter > 0)
+                {
+                    models[element.Id] = BuildPipeModel(line.GetEndPoint(0), line.GetEndPoint(1), diameter);
+                }
+            }
+            m_mapDoc_IDModel[doc.PathName] = models;
+        }
+
         public bool OnElementBegin(ElementId elementId)
         {
             if (!IsEnabled())

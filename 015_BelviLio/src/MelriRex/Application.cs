@@ -32,7 +32,7 @@ namespace MelriRex
             PushButtonData exeButton = new PushButtonData("HCHIMCommand",
                           "轻量化导出HIM",
                           assemblyName,
-                          "MelriRex.CmdExport");
+                          "BelviLio.CmdExport");
             exeButton.ToolTip = "将数据模型导出为HIM格式";
             string imgdir = Path.GetDirectoryName(assemblyName);
             //Large Image

@@ -317,7 +317,7 @@ namespace ObleLio
             // ref or by key in the else branch. Its only lasting effect is as the initial value
             // passed by ref.
             string paramName = ExportSetting.propRule.GetAlias("项目信息", key);
-            if (ExportSetting.propRule.GetAlias("项目信息", "其他", key, ref stageType, ref paramName))
+            if (ExportSetting.propRule.GetAlias("项目信息", "其他", key, out stageType, out paramName))
             {
 
             }

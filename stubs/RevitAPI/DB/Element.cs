@@ -303,6 +303,26 @@ namespace Autodesk.Revit.DB
 
     public enum BuiltInParameterGroup { INVALID = -1, PG_TEXT = -5000174, PG_GEOMETRY = -5000165, PG_DATA = -5000159, PG_IDENTITY_DATA = -5000162, PG_CONSTRAINTS = -5000157, PG_MECHANICAL = -5000178, PG_PLUMBING = -5000176, PG_GENERAL = -5000226 }
 
+    public static class LabelUtils
+    {
+        /// <summary>The group's label as Revit's Chinese user interface shows it.</summary>
+        public static string GetLabelFor(BuiltInParameterGroup group)
+        {
+            switch (group)
+            {
+                case BuiltInParameterGroup.PG_TEXT: return "文字";
+                case BuiltInParameterGroup.PG_GEOMETRY: return "尺寸标注";
+                case BuiltInParameterGroup.PG_DATA: return "数据";
+                case BuiltInParameterGroup.PG_IDENTITY_DATA: return "标识数据";
+                case BuiltInParameterGroup.PG_CONSTRAINTS: return "约束";
+                case BuiltInParameterGroup.PG_MECHANICAL: return "机械";
+                case BuiltInParameterGroup.PG_PLUMBING: return "管道";
+                case BuiltInParameterGroup.PG_GENERAL: return "常规";
+                default: return "其他";
+            }
+        }
+    }
+
     public enum ParameterType { Invalid = 0, Text = 1, Integer = 2, Number = 3, Length = 4, Area = 5, Volume = 6, Angle = 7, URL = 8, Material = 9, YesNo = 10 }
 
     public enum UnitType { UT_Undefined = -2, UT_Custom = -1, UT_Length = 0, UT_Area = 1, UT_Volume = 2, UT_Angle = 3, UT_Number = 4, UT_HVAC_Velocity = 15, UT_Piping_Flow = 70, UT_Piping_Velocity = 74, UT_PipeSize = 117 }

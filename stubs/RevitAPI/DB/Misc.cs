@@ -134,6 +134,15 @@ namespace Autodesk.Revit.DB
         internal Mesh(IList<XYZ> vertices) { Vertices = vertices; }
         public IList<XYZ> Vertices { get; }
         public int NumTriangles { get { return Math.Max(0, Vertices.Count - 2); } }
+        /// <summary>Triangle i of the fan: vertices 0, i + 1, i + 2.</summary>
+        public MeshTriangle get_Triangle(int index) { return new MeshTriangle(0, (uint)index + 1, (uint)index + 2); }
+    }
+
+    public class MeshTriangle : APIObject
+    {
+        private readonly uint[] indices;
+        internal MeshTriangle(uint a, uint b, uint c) { indices = new[] { a, b, c }; }
+        public uint get_Index(int i) { return indices[i]; }
     }
 
     public partial class PlanarFace

@@ -3,6 +3,7 @@ using Autodesk.Revit.DB.Plumbing;
 using BelroVik.Utility;
 using EvdeLio;
 using EvdeLio.PipeJson;
+using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +56,7 @@ namespace BelviLio.PipeJson
                 }
                 // Runs before the system name check, so elements of other systems still pass
                 // through the shared virtual node dictionary.
-                FindsStaEndNode(item, out sNodeid, out eNodeid, out sP, out eP, out nodeIndex, ref ExportSetting.xujiedianDic);
+                FindsStaEndNode(item, ref sNodeid, ref eNodeid, ref sP, ref eP, ref nodeIndex, ref ExportSetting.xujiedianDic);
                 Hashtable pipesHa = new Hashtable();
                 string systemName = ExportCommonFunctions.GetSystemName(item);
                 if (!nameList.Contains(systemName)) continue;

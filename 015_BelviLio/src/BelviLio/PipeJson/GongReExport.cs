@@ -49,7 +49,7 @@ namespace BelviLio.PipeJson
                 if (!sysfilter.IsPipe(item)) continue;
                 // Runs for every pipe before the system name check, so other systems still pass
                 // through the shared virtual node dictionary.
-                FindsStaEndNode(item, out sNodeid, out eNodeid, out sP, out eP, out nodeIndex, ref ExportSetting.xujiedianDic);
+                FindsStaEndNode(item, ref sNodeid, ref eNodeid, ref sP, ref eP, ref nodeIndex, ref ExportSetting.xujiedianDic);
                 Hashtable pipesHa = new Hashtable();
                 string systemName = ExportCommonFunctions.GetSystemName(item);
                 if (!nameList.Contains(systemName)) continue;

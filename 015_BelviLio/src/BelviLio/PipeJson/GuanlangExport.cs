@@ -1,3 +1,4 @@
+using System.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +7,6 @@ using Autodesk.Revit.DB;
 using EvdeLio.PipeJson;
 
 using BelroVik.Utility;
-using BelroVik.Common;
 using Newtonsoft.Json;
 using System.Collections;
 using EvdeLio;
@@ -121,7 +121,7 @@ namespace BelviLio.PipeJson
                     var tLine = curArc.GeometryCurve as Arc;
                     if (null != tLine)
                     {
-                        retRlt.type = RoadLineType.Type.Arc;
+                        retRlt.type = RoadLineType.Type.RoadArc;
                         retRlt.sta = tLine.GetEndPoint(0);
                         retRlt.end = tLine.GetEndPoint(1);
                         retRlt.onArc = ExportCommonFunctions.CalculatMidPoint(tLine);
@@ -133,7 +133,7 @@ namespace BelviLio.PipeJson
                     var tLine = modelLine.GeometryCurve as Line;
                     if (null != tLine)
                     {
-                        retRlt.type = RoadLineType.Type.Line;
+                        retRlt.type = RoadLineType.Type.RoadLine;
                         retRlt.sta = tLine.GetEndPoint(0);
                         retRlt.end = tLine.GetEndPoint(1);
                         retRlt.len = tLine.Length;

@@ -1,3 +1,4 @@
+using System.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,6 @@ using Autodesk.Revit.DB.Plumbing;
 using EvdeLio.PipeJson;
 
 using BelroVik.Utility;
-using BelroVik.Common;
 using Newtonsoft.Json;
 using System.Collections;
 using EvdeLio;

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 
 using BelroVik.Utility;
-using BelroVik.Common;
 using Newtonsoft.Json;
 using System.Collections;
 using EvdeLio.PipeJson;

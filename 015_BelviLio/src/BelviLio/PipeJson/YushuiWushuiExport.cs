@@ -4,6 +4,7 @@ using Autodesk.Revit.DB.Plumbing;
 using BelroVik.Utility;
 using EvdeLio;
 using EvdeLio.PipeJson;
+using System.Text;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -204,7 +204,7 @@ namespace BelviLio.Road
                     Autodesk.Revit.DB.Arc arc = marc.GeometryCurve as Autodesk.Revit.DB.Arc;
                     if (arc != null)
                     {
-                        roadLineType.type = RoadLineType.Type.弧形;
+                        roadLineType.type = RoadLineType.Type.RoadArc;
 
                         roadLineType.sta = arc.GetEndPoint(0);
                         roadLineType.end = arc.GetEndPoint(1);
@@ -220,7 +220,7 @@ namespace BelviLio.Road
                     Line line = ml.GeometryCurve as Line;
                     if (line != null)
                     {
-                        roadLineType.type = RoadLineType.Type.直线;
+                        roadLineType.type = RoadLineType.Type.RoadLine;
 
                         roadLineType.sta = line.GetEndPoint(0);
                         roadLineType.end = line.GetEndPoint(1);

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using BelroVik.Lib.RevitWpfControl;
 using BelroVik.Utility;
 using EvdeLio;
 using System;
