@@ -92,7 +92,8 @@ public class ExportTool
     }
 
     public static Dictionary<string,TongjiVal> GetAllShenchaData(NJZiShenBiaoExcel zishenbiao, Dictionary<string, List<KeyValuePair<string, double>>> allShemchaNeirong) {
-        Dictionary<string, TongjiVal> allShenchaData = new Dictionary<string, TongjiVal>();
+        // The tallies are the exporter's (Program copies them in before this is called).
+        Dictionary<string, TongjiVal> allShenchaData = zishenbiao.allShenchaData ?? new Dictionary<string, TongjiVal>();
         string baojiandalei = zishenbiao.GetProjectInfo("报建大类");
         if (baojiandalei == "市政管线")
         {

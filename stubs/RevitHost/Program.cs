@@ -62,7 +62,14 @@ namespace RevitHost
 
                     string className = (string)addIn.Element("FullClassName");
                     var app = (IExternalApplication)Activator.CreateInstance(assembly.GetType(className, true));
-                    Result result = app.OnStartup(uiControlled);
+                    Result result;
+                    try { result = app.OnStartup(uiControlled); }
+                    catch (Exception e)
+                    {
+                        // As Revit does, an application whose start throws is reported and left out.
+                        Console.WriteLine("OnStartup " + className + " failed: " + e.Message);
+                        continue;
+                    }
                     Console.WriteLine("OnStartup " + className + ": " + result);
                     started.Add(app);
                 }

@@ -20,11 +20,12 @@ namespace RvtExporterFormat
         string m_OutPath, m_ExtraFileDir, m_DwgDir;
 
         /// <summary>Opens the package at scenePath; its extra files go into extraFileDir (files already there win).
-        /// ExportEnd writes the result to outPath.</summary>
+        /// ExportEnd writes the result to outPath (its folder is made here).</summary>
         public bool Export(string scenePath, string outPath, string extraFileDir, string rvtPath, string rvtMd5, string dllDir, string dwgDir, string anjianhao)
         {
             if (!File.Exists(scenePath)) return false;
             Directory.CreateDirectory(extraFileDir);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(outPath)));
             m_Scene = Package.Read(scenePath, extraFileDir);
             m_Scene["rvtMd5"] = rvtMd5;
             m_Scene["rvtFile"] = Path.GetFileName(rvtPath);

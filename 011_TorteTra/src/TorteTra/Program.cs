@@ -15,7 +15,6 @@ using System.Windows.Forms;
             {
                 System.Diagnostics.Debug.WriteLine($"MSCE args[{i}]={args[i]}");
             }
-            System.Windows.Forms.MessageBox.Show("Test2");
 
 
             // Seven arguments are needed, because indexes 0 to 6 are read below. With fewer

@@ -35,6 +35,7 @@ namespace Autodesk.Revit.DB
         public XYZ RightDirection { get { return XYZ.BasisX; } }
         public XYZ UpDirection { get { return XYZ.BasisY; } }
         public XYZ Origin { get { return XYZ.Zero; } }
+        [Newtonsoft.Json.JsonProperty("DetailLevel"), Newtonsoft.Json.JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
         public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Coarse;
         public bool CanBePrinted { get { return !IsTemplate; } }
         public Level GenLevel { get { return Document?.GetElement(LevelId) as Level; } }

@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using BelroVik.Utility;
+using Newtonsoft.Json.Linq;
+using NPOI.XSSF.UserModel;
+using Xunit;
+
+namespace BelroVik.Tests
+{
+    public class ExportTests
+    {
+        // A storm-water submission: two pipes between two manholes, a fine realistic 3D view, a plan view for the DWG.
+        const string RainModel = @"{ ""Title"": ""rain"", ""ActiveViewId"": 6, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""View3D"", ""Id"": 6, ""Name"": ""{三维}"", ""ViewType"": 4, ""DetailLevel"": ""Fine"", ""DisplayStyle"": ""Realistic"" },
+  { ""Class"": ""ProjectInfo"", ""Id"": 100, ""Category"": ""OST_ProjectInformation"", ""Parameters"": {
+      ""报建大类"": ""市政管线"", ""报建事项"": ""雨水"", ""坐标转换"": ""100,200,0"", ""项目名称"": ""雨水工程"", ""案件号"": ""NJ2024-001"",
+      ""项目编号"": ""P1"", ""建设地址"": ""南京"", ""建设单位"": ""建设方"", ""机构名称"": ""设计院"", ""组织机构代码"": ""ORG1"",
+      ""设计资质"": ""甲级"", ""项目负责人名称"": ""张三"", ""执业资格"": ""R1"", ""联系电话"": ""123"", ""电子邮箱"": ""a@b.c"" } },
+  { ""Class"": ""Material"", ""Id"": 30, ""Name"": ""混凝土"", ""Color"": { ""Red"": 200, ""Green"": 190, ""Blue"": 180 } },
+  { ""Class"": ""Family"", ""Id"": 40, ""Name"": ""检查井"", ""Category"": ""OST_PipeAccessory"" },
+  { ""Class"": ""FamilySymbol"", ""Id"": 41, ""Name"": ""1000"", ""FamilyId"": 40, ""Category"": ""OST_PipeAccessory"" },
+  { ""Class"": ""FamilyInstance"", ""Id"": 42, ""TypeId"": 41, ""Category"": ""OST_PipeAccessory"", ""Location"": { ""Point"": [0, 0, 0] }, ""Parameters"": { ""系统类型"": ""雨水"" } },
+  { ""Class"": ""FamilyInstance"", ""Id"": 43, ""TypeId"": 41, ""Category"": ""OST_PipeAccessory"", ""Location"": { ""Point"": [60, 0, -0.6] }, ""Parameters"": { ""系统类型"": ""雨水"" } },
+  { ""Class"": ""Pipe"", ""Id"": 20, ""Diameter"": 1.0, ""GroupId"": 50, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, 0], ""End"": [30, 0, -0.3] } },
+    ""Parameters"": { ""系统类型"": ""雨水"", ""长度"": 30.0, ""开始偏移"": 0.0, ""端点偏移"": -0.3, ""内径"": 0.98, ""外径"": 1.1, ""材质"": { ""ElementId"": 30 } } },
+  { ""Class"": ""Pipe"", ""Id"": 21, ""Diameter"": 1.0, ""GroupId"": 50, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [30, 0, -0.3], ""End"": [60, 0, -0.6] } },
+    ""Parameters"": { ""系统类型"": ""雨水"", ""长度"": 30.0, ""开始偏移"": -0.3, ""端点偏移"": -0.6, ""内径"": 0.98, ""外径"": 1.1 } },
+  { ""Class"": ""Group"", ""Id"": 50, ""Name"": ""雨水干管"", ""Category"": ""OST_IOSModelGroups"", ""MemberIds"": [20, 21] }
+] }";
+
+        static Dictionary<string, string> Map(params string[] kv)
+        {
+            var map = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) map[kv[i]] = kv[i + 1];
+            return map;
+        }
+
+        static Document Rain()
+        {
+            var doc = TestHost.Model(RainModel);
+            var manager = new CommonModelSchemaManager();
+            using (var t = new Transaction(doc, "定义属性"))
+            {
+                t.Start();
+                foreach (int id in new[] { 20, 21 })
+                    manager.StoreData(doc.GetElement(new ElementId(id)), Map("管道类型", "雨水管道", "管道位置", "东侧", "管道类别", "圆管", "安全防护措施", "无", "是否为入廊管线", "否"));
+                foreach (int id in new[] { 42, 43 })
+                    manager.StoreData(doc.GetElement(new ElementId(id)), Map("节点类型", "雨水检查井"));
+                t.Commit();
+            }
+            return doc;
+        }
+
+        static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>Runs the export command, filling the dialog (folder, level of detail) and pressing 导出.</summary>
+        static Result Export(Document doc, string outdir, List<string> messages, out string output)
+        {
+            return TestHost.Run("BelviLio.CmdExport", doc, "", f =>
+            {
+                if (!(f is BelviLio.view.MainDialog)) { messages.Add(TestHost.CloseMessageBox(f)); return; }
+                Assert.False(TestHost.Find<GroupBox>(f, "groupBox_dixing").Visible);
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "textBox_outdir").Text = outdir;
+                TestHost.Find<NumericUpDown>(f, "numericUpDown_lod").Value = 4;
+                TestHost.Find<Button>(f, "button_export").PerformClick();
+            }, out output);
+        }
+
+        static string Entry(ZipArchive zip, string name)
+        {
+            using (var r = new StreamReader(zip.GetEntry(name).Open())) return r.ReadToEnd();
+        }
+
+        static List<string[]> Rows(string xlsx)
+        {
+            using (var file = File.OpenRead(xlsx))
+            {
+                var sheet = new XSSFWorkbook(file).GetSheetAt(0);
+                return Enumerable.Range(0, sheet.LastRowNum + 1).Select(r => sheet.GetRow(r))
+                    .Select(row => row == null ? new string[0] : row.Cells.Select(c => c.ToString()).ToArray()).ToList();
+            }
+        }
+
+        [Fact]
+        public void ExportWritesThePackageWithSideFilesTheBackupAndTheSelfReviewTable()
+        {
+            var doc = Rain();
+            string outdir = NewDir(), output;
+            var messages = new List<string>();
+            var result = Export(doc, outdir, messages, out output);
+
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Empty(messages);
+            // Named after the case number; the backup keeps the model file's extension; the temp folder is gone.
+            Assert.True(File.Exists(Path.Combine(outdir, "NJ2024-001.json")));
+            Assert.Empty(Directory.GetDirectories(outdir));
+            using (var zip = ZipFile.OpenRead(Path.Combine(outdir, "NJ2024-001.njm")))
+            {
+                var names = zip.Entries.Select(e => e.FullName).ToList();
+                foreach (var f in new[] { "hc_proj.json", "groups.json", "param_NJ2024-001.json", "hc_pipe.json", "自审.json", "自审.xml", "自审表.xlsx", "市政管线/市政管线.dwg" })
+                    Assert.Contains("files/" + f, names);
+
+                var scene = JObject.Parse(Entry(zip, "scene.json"));
+                Assert.Equal(HashCheck.Md5Gen.Create(Path.Combine(outdir, "NJ2024-001.json")), (string)scene["rvtMd5"]);
+                Assert.Equal("NJ2024-001", (string)scene["anjianhao"]);
+                Assert.Equal("files/市政管线", (string)scene["dwg"]);
+                Assert.Contains(scene["customData"], c => (string)c[0] == "项目参数已完整");
+                var elements = scene["views"].Single()["children"].ToList();
+                Assert.Equal(4, elements.Count);
+                // Node ids come in export order; each node's properties carry its Revit id.
+                var nodeOf = elements.ToDictionary(e => (string)scene["properties"][(string)e["id"]]["元素"]["RevitId"], e => (int)e["id"]);
+                Assert.Equal("混凝土", (string)scene["materials"]["30"]["name"]);
+                // A pipe is sent as the remodelled tube of 16 samples; the manholes share one symbol written once.
+                var pipeMesh = elements.Single(e => (int)e["id"] == nodeOf["20"])["children"].Single();
+                Assert.Equal(32 * 3, pipeMesh["vertices"].Count());
+                Assert.Equal(30, (int)pipeMesh["material"]);
+                Assert.Equal(2, elements.Count(e => (int?)e["children"][0]["symbol"] == 41));
+                Assert.Equal(8 * 3, scene["symbols"]["41"].Single()["vertices"].Count());
+                // The pipe's network ends: manhole 42 at its start.
+                var pipeLink = scene["pipes"].Single(p => (int)p["edge"] == nodeOf["20"]);
+                Assert.Equal(nodeOf["42"], (int)pipeLink["start"]);
+
+                var proj = JObject.Parse(Entry(zip, "files/hc_proj.json"));
+                Assert.Equal("市政管线", (string)proj["reportType"]);
+                Assert.Equal((string)scene["rvtMd5"], (string)proj["designFileMD5"]);
+                var param = JObject.Parse(Entry(zip, "files/param_NJ2024-001.json"));
+                Assert.Equal(new[] { 1.0, 0, 0, 100, 0, 1, 0, 200, 0, 0, 1, 0, 0, 0, 0, 1 }, param["integrateParams"]["matrix"].Select(v => (double)v));
+                var group = JObject.Parse(Entry(zip, "files/groups.json"))["groups"].Single();
+                Assert.Equal(new[] { nodeOf["20"], nodeOf["21"] }, group["nodes"].Select(n => (int)n["nodeId"]));
+
+                var pipeJson = JObject.Parse(Entry(zip, "files/hc_pipe.json"));
+                Assert.Equal("雨水", (string)pipeJson["info"]["sysName"]);
+                var pipe20 = pipeJson["pipe"]["value"].Single(p => (int)p["id"] == nodeOf["20"]);
+                Assert.Equal(nodeOf["42"], (int)pipe20["snodeid"]);
+                Assert.Equal(new[] { 100.0, 200, 0 }, pipe20["sP"].Select(v => (double)v));
+                Assert.Equal(2, pipeJson["node"]["value"].Count());
+                // The pipes meet at (30, 0, -0.3) with no manhole: one virtual node.
+                Assert.Equal(nodeOf["43"], (int)pipeJson["pipe"]["value"].Single(p => (int)p["id"] == nodeOf["21"])["enodeid"]);
+                Assert.Single(pipeJson["node"]["common"]);
+            }
+
+            var rows = Rows(Path.Combine(outdir, "NJ2024-001.xlsx"));
+            Assert.Equal("BIM市政管线自审表", rows[0][0]);
+            Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水管道" && r[2] == "管径=d299" && Math.Abs(double.Parse(r[3]) - 18.288) < 1e-9);
+            Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水检查井" && r[4] == "2");
+        }
+
+        [Fact]
+        public void ExportRefusesAViewThatIsNotFine()
+        {
+            var doc = TestHost.Model(RainModel.Replace(@"""DetailLevel"": ""Fine""", @"""DetailLevel"": ""Medium"""));
+            var messages = new List<string>();
+            string output;
+            var result = TestHost.Run("BelviLio.CmdExport", doc, "", f => messages.Add(TestHost.CloseMessageBox(f)), out output);
+
+            Assert.Equal(Result.Failed, result);
+            Assert.Contains("请先将视图的详细程度设为精细！", messages.Single());
+        }
+
+        [Fact]
+        public void TorteTraRepackagesAnExportAndWritesItsSelfReviewTable()
+        {
+            var doc = Rain();
+            string outdir = NewDir(), output;
+            Assert.True(Export(doc, outdir, new List<string>(), out output) == Result.Succeeded, output);
+            string extra = NewDir(), repackaged = Path.Combine(outdir, "again", "NJ2024-001B.njm"), rvt = Path.Combine(outdir, "NJ2024-001.json");
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(ExcelTest.NJZiShenBiaoExcel).Assembly.Location), "TorteTra.exe");
+            var args = new[] { Path.Combine(outdir, "NJ2024-001.njm"), repackaged, extra, rvt, Path.GetDirectoryName(exe), Path.Combine(extra, "市政管线"), "NJ2024-001B" };
+            var start = new ProcessStartInfo("mono", string.Join(" ", new[] { exe }.Concat(args).Select(a => "\"" + a + "\""))) { UseShellExecute = false, RedirectStandardError = true };
+            using (var process = Process.Start(start))
+            {
+                string error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0, error);
+            }
+
+            // The tallies are the export's (its 自审.json); the table is named after the case number given.
+            var rows = Rows(Path.Combine(outdir, "again", "NJ2024-001B.xlsx"));
+            Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水管道" && r[2] == "管径=d299" && Math.Abs(double.Parse(r[3]) - 18.288) < 1e-9);
+            Assert.True(File.Exists(Path.Combine(extra, "自审.xml")));
+            using (var zip = ZipFile.OpenRead(repackaged))
+            {
+                var scene = JObject.Parse(Entry(zip, "scene.json"));
+                Assert.Equal(HashCheck.Md5Gen.Create(rvt), (string)scene["rvtMd5"]);
+                Assert.Equal("NJ2024-001B", (string)scene["anjianhao"]);
+                Assert.Equal("files/市政管线", (string)scene["dwg"]);
+                Assert.Contains("files/自审表.xlsx", zip.Entries.Select(e => e.FullName));
+                Assert.Equal(4, scene["views"].Single()["children"].Count());
+            }
+        }
+    }
+}
