@@ -159,6 +159,81 @@ namespace BelroVik.Tests
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水检查井" && r[4] == "2");
         }
 
+        // A road submission: a review road of two centre-line segments with a crossing mark, a lamp to export.
+        const string RoadModel = @"{ ""Title"": ""road"", ""ActiveViewId"": 6, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""View3D"", ""Id"": 6, ""Name"": ""{三维}"", ""ViewType"": 4, ""DetailLevel"": ""Fine"", ""DisplayStyle"": ""RealisticWithEdges"" },
+  { ""Class"": ""ProjectInfo"", ""Id"": 100, ""Category"": ""OST_ProjectInformation"", ""Parameters"": {
+      ""报建大类"": ""道路交通"", ""报建事项"": ""城市道路"", ""道路名称"": ""中山路"", ""坐标转换"": ""100,200,0"", ""项目名称"": ""中山路工程"", ""案件号"": ""NJ2024-002"",
+      ""项目编号"": ""P2"", ""建设地址"": ""南京"", ""建设单位"": ""建设方"", ""机构名称"": ""设计院"", ""组织机构代码"": ""ORG1"",
+      ""设计资质"": ""甲级"", ""项目负责人名称"": ""张三"", ""执业资格"": ""R1"", ""联系电话"": ""123"", ""电子邮箱"": ""a@b.c"" } },
+  { ""Class"": ""ModelLine"", ""Id"": 60, ""Category"": ""OST_Lines"", ""GroupId"": 70, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, 0], ""End"": [100, 0, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 61, ""Category"": ""OST_Lines"", ""GroupId"": 70, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [100, 0, 0], ""End"": [200, 0, 0] } } },
+  { ""Class"": ""Group"", ""Id"": 70, ""Name"": ""道路中心线-中山路"", ""Category"": ""OST_IOSModelGroups"", ""MemberIds"": [60, 61] },
+  { ""Class"": ""Family"", ""Id"": 40, ""Name"": ""路灯"", ""Category"": ""OST_LightingFixtures"" },
+  { ""Class"": ""FamilySymbol"", ""Id"": 41, ""Name"": ""单臂"", ""FamilyId"": 40, ""Category"": ""OST_LightingFixtures"" },
+  { ""Class"": ""FamilyInstance"", ""Id"": 42, ""TypeId"": 41, ""Category"": ""OST_LightingFixtures"", ""Location"": { ""Point"": [50, 20, 0] } },
+  { ""Class"": ""Family"", ""Id"": 43, ""Name"": ""交叉口标记"", ""Category"": ""OST_GenericAnnotation"" },
+  { ""Class"": ""FamilySymbol"", ""Id"": 44, ""Name"": ""交叉口"", ""FamilyId"": 43, ""Category"": ""OST_GenericAnnotation"" },
+  { ""Class"": ""FamilyInstance"", ""Id"": 80, ""TypeId"": 44, ""Category"": ""OST_GenericAnnotation"", ""OwnerViewId"": 2, ""Location"": { ""Point"": [150, 0, 0] } }
+] }";
+
+        [Fact]
+        public void RoadExportWritesTheRoadFileTerrainAndRoadTallies()
+        {
+            var doc = TestHost.Model(RoadModel);
+            var manager = new CommonModelSchemaManager();
+            using (var t = new Transaction(doc, "定义属性"))
+            {
+                t.Start();
+                manager.StoreData(doc.GetElement(new ElementId(70)), Map("中心线类型", "审查道路", "道路名称", "中山路", "专业类型", "城市道路", "起始线段ID", "60",
+                    "分段信息", "{\"lstFragmentationData\":[{\"RoadClass\":\"城市主干路\",\"StandardWidth\":40,\"CrossSectionStyle\":\"四幅路\",\"CheDaoNum\":6}]}"));
+                manager.StoreData(doc.GetElement(new ElementId(80)), Map("标记类型", "交叉口", "审查标记类型", "交叉口", "道路名称", "中山路", "交叉口形式", "十字"));
+                t.Commit();
+            }
+            string outdir = NewDir(), terrain = Path.Combine(NewDir(), "dx.xyz"), output;
+            File.WriteAllText(terrain, "1 2 3\n4 5 6\nbad\n");
+            var messages = new List<string>();
+            var result = TestHost.Run("BelviLio.CmdExport", doc, "", f =>
+            {
+                if (!(f is BelviLio.view.MainDialog)) { messages.Add(TestHost.CloseMessageBox(f)); return; }
+                Assert.True(TestHost.Find<GroupBox>(f, "groupBox_dixing").Visible);
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "textBox_outdir").Text = outdir;
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "textBox_name").Text = "中山路";
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "textBox_dixing").Text = terrain;
+                TestHost.Find<Button>(f, "button_export").PerformClick();
+            }, out output);
+
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Empty(messages);
+            using (var zip = ZipFile.OpenRead(Path.Combine(outdir, "中山路.njm")))
+            {
+                Assert.Equal("1.000 2.000 3.000\n4.000 5.000 6.000\n", Entry(zip, "files/地形.xyz").Replace("\r", ""));
+                // The lamp is the one element shown: the centre lines are lines, the mark is in a plan view.
+                Assert.Single(JObject.Parse(Entry(zip, "scene.json"))["views"].Single()["children"]);
+                Assert.Empty(JObject.Parse(Entry(zip, "files/groups.json"))["groups"]);
+                Assert.Equal("道路", (string)JObject.Parse(Entry(zip, "files/param_中山路.json"))["integrateParams"]["directory"]);
+
+                var road = JObject.Parse(Entry(zip, "files/hc_road.json"));
+                Assert.Equal(new[] { "中山路" }, road["info"]["roadNames"].Select(n => (string)n));
+                Assert.Equal(new[] { 100.0, 200, 0 }, road["positionParam"].Select(v => (double)v));
+                var data = road["roadDatas"].Single();
+                Assert.Equal("中山路", (string)data["roadName"]);
+                Assert.Equal(60.96, (double)data["length"], 9);
+                Assert.Equal(new[] { 100.0, 200, 0 }, data["centerLine"][0]["sP"].Select(v => (double)v));
+                Assert.Equal("城市主干路", (string)data["fragments"][0]["RoadClass"]);
+                var mark = data["marks"].Single();
+                Assert.Equal("交叉口", (string)mark["markType"]);
+                Assert.Equal(new[] { 100 + 150 * 0.3048, 200 }, mark["markDatas"].Single()["position"].Select(v => (double)v));
+                Assert.Equal("十字", (string)mark["markDatas"].Single()["attributes"]["交叉口形式"]);
+            }
+            var rows = Rows(Path.Combine(outdir, "中山路.xlsx"));
+            Assert.Equal("BIM交通自审表", rows[0][0]);
+            Assert.Contains(rows, r => r.Length == 6 && r[1] == "主干路" && r[2] == "标准断面宽/宽度=40；横断面形式=四幅路；双向机动车道数=6" && Math.Abs(double.Parse(r[3]) - 60.96) < 1e-9);
+            Assert.Contains(rows, r => r.Length == 6 && r[1] == "交叉口" && r[4] == "1");
+        }
+
         [Fact]
         public void ExportRefusesAViewThatIsNotFine()
         {

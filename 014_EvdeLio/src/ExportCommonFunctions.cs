@@ -32,9 +32,12 @@ namespace EvdeLio
 
         [DllImport("kernel32.dll", CharSet = CharSet.Auto)]
         public static extern void OutputDebugString(string message);
+        /// <summary>
+        /// The string's bytes with a terminating NUL: the native side reads a byte[] as a C string.
+        /// </summary>
         private static byte[] getBytes(string s, string encodingName = "utf-8")
         {
-            return s == null ? null : Encoding.GetEncoding(encodingName).GetBytes(s);
+            return s == null ? null : Encoding.GetEncoding(encodingName).GetBytes(s + "\0");
         }
         /// <summary>
         /// Byte-array parameters use the ANSI entry point, so the bytes pass through untouched and
