@@ -37,10 +37,9 @@ namespace GarveVo
         private String GetAssemblyFilePathName()
         {
             String AssemblyFileName = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;//获取程序集文件的完整路径（file:///格式）
-            // Strips the first 8 characters of the CodeBase URI so the rest can be used as a file
-            // path.
-            AssemblyFileName = AssemblyFileName.Substring(8, AssemblyFileName.Length - 8);//去掉"file:///"前缀
-            return AssemblyFileName;
+            // The URI's local path ("C:\..." on Windows, "/..." elsewhere); cutting "file:///" off lost the
+            // leading "/" of an absolute path outside Windows.
+            return new Uri(AssemblyFileName).LocalPath;
         }
 
 
