@@ -109,7 +109,10 @@ namespace BelviLio.view
             ExportSetting.filename = name;
             Directory.CreateDirectory(ExportSetting.tempdir);
             if (groupBox_dixing.Visible && textBox_dixing.Text.Trim() != "" && !ExportDixing(textBox_dixing.Text.Trim()))
+            {
+                Directory.Delete(ExportSetting.tempdir, true);
                 return;
+            }
 
             Document doc = m_View.Document;
             string file = Path.Combine(dir, name + ".njm");
