@@ -37,10 +37,9 @@ namespace GarveVo
         private String GetAssemblyFilePathName()
         {
             String AssemblyFileName = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;//获取程序集文件的完整路径（file:///格式）
-            // Strips the first 8 characters of the CodeBase URI so the rest can be used as a file
-            // path.
-            AssemblyFileName = AssemblyFileName.Substring(8, AssemblyFileName.Length - 8);//去掉"file:///"前缀
-            return AssemblyFileName;
+            // The URI's local path ("C:\..." on Windows, "/..." elsewhere); cutting "file:///" off lost the
+            // leading "/" of an absolute path outside Windows.
+            return new Uri(AssemblyFileName).LocalPath;
         }
 
 
@@ -226,6 +225,30 @@ namespace GarveVo
                 }
             }
             return model;
+        }
+
+        /// <summary>
+        /// Switches to the document being exported (the host, a link, the host again); the first time a document
+        /// comes, builds the tube of each of its straight pipes.
+        /// </summary>
+        public void OnChangeDocument(Document doc)
+        {
+            m_CurDoc = doc;
+            if (!IsEnabled() || m_mapDoc_IDModel.ContainsKey(doc.PathName))
+            {
+                return;
+            }
+            Dictionary<ElementId, DataModel> models = new Dictionary<ElementId, DataModel>();
+            foreach (Element element in new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)))
+            {
+                Line line = (element.Location as LocationCurve)?.Curve as Line;
+                double diameter = ((Autodesk.Revit.DB.Plumbing.Pipe)element).Diameter;
+                if (line != null && diameter > 0)
+                {
+                    models[element.Id] = BuildPipeModel(line.GetEndPoint(0), line.GetEndPoint(1), diameter);
+                }
+            }
+            m_mapDoc_IDModel[doc.PathName] = models;
         }
 
         public bool OnElementBegin(ElementId elementId)
