@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Belrovik.UI.Utils;
-using Belrovik.Lib.DBTools.Sqlite;
 using System.IO;
 using System.Diagnostics;
 using System.Runtime.InteropServices;

@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Threading;
 using CommonMethod;
-using BelviLio;
 using Belrovik.UI.Check;
 using Belrovik.UI.Utils;
 using Belrovik.UI.TreeListViewData;
@@ -15,6 +14,8 @@ using ListViewItem = System.Windows.Forms.ListViewItem;
 using TreeListView = System.Windows.Forms.TreeListView;
 using TreeListViewItem = System.Windows.Forms.TreeListViewItem;
 using UIApplication = Autodesk.Revit.UI.UIApplication;
+using Point = System.Drawing.Point;
+using Rectangle = System.Drawing.Rectangle;
 using Belrovik.UI.CheckUC;
 
 namespace Belrovik.UI
@@ -142,16 +143,18 @@ namespace Belrovik.UI
             // earlier copy. Each run therefore starts from the same template, and results from
             // earlier runs are lost.
             string originalPath = WelviVio.LIB.Product.DataLocation + "\\NanJingCheckReport.db3";
-            if (Directory.Exists("C:\\Data\\"))
+            // The working copy is C:\Data\CheckReport_v2.0.db3 on Windows (see ReportDataSqliteDbManage).
+            string reportPath = ReportDataSqliteDbManage.ReportDatabasePath;
+            if (Directory.Exists(Path.GetDirectoryName(reportPath)))
             {
-                File.Copy(originalPath, "C:\\Data\\CheckReport_v2.0.db3", true);
+                File.Copy(originalPath, reportPath, true);
             }
             else
             {
                 // CreateDirectory must run before the copy, because File.Copy does not create a
                 // missing target folder.
-                Directory.CreateDirectory("C:\\Data");
-                File.Copy(originalPath, "C:\\Data\\CheckReport_v2.0.db3", true);
+                Directory.CreateDirectory(Path.GetDirectoryName(reportPath));
+                File.Copy(originalPath, reportPath, true);
             }
             UICheckItemCtrl uiCheckCtrl = new UICheckItemCtrl();
             uiCheckCtrl.m_uiApp = m_uiApp;
@@ -870,7 +873,8 @@ namespace Belrovik.UI
         private void btnExport_Click(object sender, EventArgs e)
         {
             bool isWall = false;
-            CmdExport.NjProjEntry(m_uiApp);
+            // 015's exporter BelviLio.CmdExport.NjProjEntry(UIApplication), found by name in this assembly.
+            GetType().Assembly.GetType("BelviLio.CmdExport")?.GetMethod("NjProjEntry")?.Invoke(null, new object[] { m_uiApp });
         }
 
         #endregion

@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
+using Point = System.Drawing.Point;
 using System.Windows.Forms;
 
 namespace Belrovik.UI

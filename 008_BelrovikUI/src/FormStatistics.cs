@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
-using BelroVik.Lib;
 using BelroVik.Utility;
 using System;
 using System.Collections.Generic;
@@ -12,6 +11,8 @@ using System.Drawing;
 using System.IO;        // Directory() and File()
 using System.Linq;
 using System.Windows.Forms;
+using TextBox = System.Windows.Forms.TextBox;
+using Point = System.Drawing.Point;
 
 namespace Belrovik.UI
 {

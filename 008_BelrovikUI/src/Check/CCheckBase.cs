@@ -61,10 +61,13 @@ namespace Belrovik.UI.Check
 
         /// <summary>
         /// SendMessage is synchronous: each Send method blocks until the main window has handled
-        /// the message, and returns its result.
+        /// the message, and returns its result. It is delivered in managed code, since Mono's
+        /// user32 answers SendMessage without delivering it.
         /// </summary>
-        [DllImport("user32.dll")]
-        private static extern int SendMessage(IntPtr hwnd, int wMsg, int wParam, ref MessageData lParam);
+        private static int SendMessage(IntPtr hwnd, int wMsg, int wParam, ref MessageData lParam)
+        {
+            return FormMsgUntil.SendMsg(hwnd, wMsg, ref lParam);
+        }
         /// <summary>
         /// 将报告数据包结构写入临时文件
         /// </summary>

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.Structure;
-using HYRevitAPI.City;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using CommonMethod;
 

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using CommonMethod;
 using WelviVio.Revit;
-using WelviVio.Revit.Common;
 using BelroVik.Utility;
 using Belrovik.UI.Utils;
 using Newtonsoft.Json.Linq;

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using CommonMethod;
 using WelviVio.Revit;
-using WelviVio.Revit.Common;
 using BelroVik.Utility;
 using Belrovik.UI.Utils;
 using System;
@@ -99,7 +98,8 @@ namespace Belrovik.UI.Check
         {
             // The search runs in the active UI document, so that document must be the one being
             // checked.
-            SearchSystem ss = new SearchSystem((UIApp as UIApplication).ActiveUIDocument, SearchSystemFilter.Pipes);
+            // SearchSystemFilter has no Pipes: ByName follows the connectors within the same pipe system.
+            SearchSystem ss = new SearchSystem((UIApp as UIApplication).ActiveUIDocument, SearchSystemFilter.ByName);
             if (!ss.RunAll(selEle)) return null;
             List<Element> secEles = new List<Element>();
             foreach (SearchNode node in ss.Nodes)

@@ -1,5 +1,4 @@
 using WelviVio.Controls;
-using WelviVio.Controls.Extension;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

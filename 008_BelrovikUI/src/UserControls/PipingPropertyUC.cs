@@ -1,5 +1,4 @@
 using WelviVio.LIB.HYControls;
-using WelviVio.LIB.HYSnipaste;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

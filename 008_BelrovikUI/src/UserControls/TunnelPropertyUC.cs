@@ -1,10 +1,5 @@
-using BaseDate;
-using Belrovik.UI.CommonMethod;
-using HYRevitAPI;
-using HYRevitAPI.City;
 using WelviVio.LIB.HYControls;
 using WelviVio.Controls;
-using BelviLio.City;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

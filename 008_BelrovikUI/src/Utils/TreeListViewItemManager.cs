@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml;
 using Belrovik.UI.CheckUC;
 using Belrovik.UI.TreeListViewData;
-using HYRevitAPI.City.ModelQc.ComprehensiveCheck.BLL;
 
 namespace Belrovik.UI.Utils
 {

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Belrovik.UI.Check;
-using HYRevitAPI.City;
-using SystemSearch.City;
 using Document = Autodesk.Revit.DB.Document;
 using Form = System.Windows.Forms.Form;
 using View = Autodesk.Revit.DB.View;
