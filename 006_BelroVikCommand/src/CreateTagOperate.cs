@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Belrovik.UI;
 using BelroVik.Command;
-using BelroVik.Lib.ExternalCommand;
 using BelroVik.Utility;
 using Belrovik.UI.Utils;
 using WelviVio.LIB;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using System.Windows;
 using System.Windows.Forms;
 using Autodesk.Revit.Attributes;
@@ -18,7 +19,6 @@ using WelviVio.LIB;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
 using Belrovik.UI;
-using Belrovik.Revit;
 
 namespace BelroVik.Command
 {
@@ -740,7 +740,7 @@ namespace BelroVik.Command
                 string strFileName = "";
                 // ImportAxisData returns false when the user does not pick a file. The command
                 // then returns Succeeded without changing anything.
-                bool flag = HYImportAxisCSharp.HYImportAxisCSharp.ImportAxisData(ref strFilePath, ref strFileName);
+                bool flag = HYImportAxisCSharp.HYImportAxisCSharp.ImportAxisData(out strFilePath, out strFileName);
                 if (flag == true)
                 {
                     // The outer list holds one centerline. Each inner list holds the straight and

@@ -28,7 +28,7 @@ namespace BelroVik.Command
                 var sharePath =  Product.DataLocation + "\\BelroVikShareData.txt";
                 if (File.Exists(sharePath))
                 {
-                    result = uiApp.SetInstanceParameter(sharePath, groupName, listPro, (BuiltInCategory)element.Category.Id.IntegerValue);
+                    result = BradaDor.SetInstanceParameter(uiApp, sharePath, groupName, listPro, (BuiltInCategory)element.Category.Id.IntegerValue, true);
                 }
                 trans.Commit();
             }
