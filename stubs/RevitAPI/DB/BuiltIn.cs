@@ -47,6 +47,7 @@ namespace Autodesk.Revit.DB
         OST_StructuralColumns = -2001330,
         OST_StructuralFraming = -2001320,
         OST_RvtLinks = -2001352,
+        OST_ProjectInformation = -2003101,
         OST_MEPSpaces = -2003600,
         OST_AreaTags = -2005020,
         OST_SpaceTypes = -2008003,

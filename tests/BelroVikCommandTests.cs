@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using BelroVik.Utility;
+using Xunit;
+
+namespace BelroVik.Tests
+{
+    /// <summary>The commands of 006 (BelroVik.Command) run through the host with their forms answered.</summary>
+    public class BelroVikCommandTests
+    {
+        const string EmptyModel = @"{ ""Title"": ""t"", ""ActiveViewId"": 2, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 } ] }";
+
+        /// <summary>Runs a command; forms of type T go to answer, message boxes are closed and their texts kept.</summary>
+        static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
+        {
+            var texts = new List<string>();
+            var firstChance = new List<string>();
+            EventHandler<System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs> fc = (s, e) => firstChance.Add(e.Exception.ToString());
+            AppDomain.CurrentDomain.FirstChanceException += fc;
+            var result = TestHost.Run(command, doc, input, f =>
+            {
+                if (f.GetType().Namespace == "Belrovik.UI" || f.GetType().Namespace == "BelroVik.Command")
+                    answer(f);
+                else
+                    texts.Add(TestHost.CloseMessageBox(f));
+            }, out output);
+            AppDomain.CurrentDomain.FirstChanceException -= fc;
+            if (Environment.GetEnvironmentVariable("P006_DEBUG") != null) output += string.Join("\n----\n", firstChance);
+            messages = texts;
+            return result;
+        }
+
+        static string ProjectValue(Document doc, string name)
+        {
+            Parameter p = doc.ProjectInformation.LookupParameter(name);
+            return p == null ? null : p.AsString();
+        }
+
+        static void Choose(Form f, string combo, string item)
+        {
+            var cb = TestHost.Find<System.Windows.Forms.ComboBox>(f, combo);
+            Assert.Contains(item, cb.Items.Cast<object>().Select(o => o.ToString()));
+            cb.SelectedItem = item;
+        }
+
+        static void Ok(Form f)
+        {
+            TestHost.Find<Button>(f, "btnOk").PerformClick();
+        }
+
+        static Document PermitModel(string bjdl, string bjsx)
+        {
+            var doc = TestHost.Model(EmptyModel);
+            List<string> messages;
+            string output;
+            var result = Run("BelroVik.Command.BaoJianSetting", doc, "", f =>
+            {
+                Choose(f, "cbBjdl", bjdl);
+                Choose(f, "cbBjsx", bjsx);
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            return doc;
+        }
+
+        [Fact]
+        public void BaoJianSettingBindsThePermitParametersAndWritesTheChoice()
+        {
+            var doc = TestHost.Model(EmptyModel);
+            List<string> messages;
+            string output;
+            Type formType = null;
+            var result = Run("BelroVik.Command.BaoJianSetting", doc, "", f =>
+            {
+                formType = f.GetType();
+                Choose(f, "cbBjdl", "市政管线");
+                Choose(f, "cbBjsx", "雨水");
+                Ok(f);
+            }, out messages, out output);
+
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("Belrovik.UI.FormBaoJianSetting", formType.FullName);
+            Assert.Equal(new[] { "报建信息设置成功" }, messages);
+            Assert.Equal("市政管线", ProjectValue(doc, "报建大类"));
+            Assert.Equal("雨水", ProjectValue(doc, "报建事项"));
+
+            // A second run shows the stored choice and changes it.
+            string shown = null;
+            Run("BelroVik.Command.BaoJianSetting", doc, "", f =>
+            {
+                shown = TestHost.Find<System.Windows.Forms.ComboBox>(f, "cbBjsx").SelectedItem as string;
+                Choose(f, "cbBjdl", "道路交通");
+                Choose(f, "cbBjsx", "城市道路");
+                Ok(f);
+            }, out messages, out output);
+            Assert.Equal("雨水", shown);
+            Assert.Equal("道路交通", ProjectValue(doc, "报建大类"));
+            Assert.Equal("城市道路", ProjectValue(doc, "报建事项"));
+        }
+    
+        [Fact]
+        public void ProjectInfoSettingNeedsThePermitThenWritesTheFormsFields()
+        {
+            var doc = TestHost.Model(EmptyModel);
+            List<string> messages;
+            string output;
+            var refused = Run("BelroVik.Command.ProjectInfoSetting", doc, "", f => Assert.True(false, "no form before the permit is set"), out messages, out output);
+            Assert.Equal(Result.Cancelled, refused);
+            Assert.Equal(new[] { "在进行项目信息设置之前，请先进行报建设置" }, messages);
+
+            doc = PermitModel("道路交通", "城市道路");
+            var values = new Dictionary<string, string>
+            {
+                { "tbXmmc", "幸福路改造工程" }, { "tbCaseId", "2024-001" }, { "tbJsdw", "市政建设公司" }, { "tbJgmc", "市政设计院" },
+                { "tbZzjg", "12345678-9" }, { "tbSjzz", "甲级" }, { "tbXmfzr", "张工" }, { "tbZyzg", "注册土木工程师" },
+                { "tbTel", "13912345678" }, { "tbEmail", "zhang@example.cn" }, { "tbRoadNames", "幸福路,和平路" }, { "tbLijiaoNames", "幸福立交" },
+            };
+            var result = Run("BelroVik.Command.ProjectInfoSetting", doc, "", f =>
+            {
+                Assert.Equal("Belrovik.UI.FormProjectInfoSetting", f.GetType().FullName);
+                foreach (var pair in values)
+                    TestHost.Find<Control>(f, pair.Key).Text = pair.Value;
+                TestHost.Find<System.Windows.Forms.ComboBox>(f, "tbJsdz").SelectedItem = "建邺区";
+                Ok(f);
+            }, out messages, out output);
+
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "项目信息设置成功" }, messages);
+            Assert.Equal("幸福路改造工程", ProjectValue(doc, "项目名称"));
+            Assert.Equal("建邺区", ProjectValue(doc, "建设地址"));
+            Assert.Equal("13912345678", ProjectValue(doc, "联系电话"));
+            Assert.Equal("幸福路,和平路", ProjectValue(doc, "道路名称"));
+            Assert.Equal("幸福立交", ProjectValue(doc, "立交名称"));
+            Assert.Null(ProjectValue(doc, "权属单位"));
+        }
+
+        [Fact]
+        public void CoordinateConversionStoresTheBasePointInMetres()
+        {
+            var doc = TestHost.Model(EmptyModel);
+            List<string> messages;
+            string output;
+            var result = Run("BelroVik.Command.CmdCoordinateConversion", doc, "", f =>
+            {
+                Assert.Equal("Belrovik.UI.FormCoordinateConversion", f.GetType().FullName);
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbX").Text = "abc";
+                Ok(f); // refused: the form stays open and says why
+                Assert.True(f.Visible);
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbX").Text = "500123.5";
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbY").Text = "3500456.25";
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbZ").Text = "8";
+                Ok(f);
+            }, out messages, out output);
+
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "请输入正确的基准点坐标(米)", "坐标转换向量设置成功" }, messages);
+            Assert.Equal("500123.5,3500456.25,8", ProjectValue(doc, "坐标转换"));
+
+            // The form shows the stored point again.
+            Run("BelroVik.Command.CmdCoordinateConversion", doc, "", f =>
+            {
+                Assert.Equal("3500456.25", TestHost.Find<System.Windows.Forms.TextBox>(f, "tbY").Text);
+                TestHost.Find<Button>(f, "btnCancel").PerformClick();
+            }, out messages, out output);
+        }
+    }
+}
