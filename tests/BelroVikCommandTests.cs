@@ -170,5 +170,75 @@ namespace BelroVik.Tests
                 TestHost.Find<Button>(f, "btnCancel").PerformClick();
             }, out messages, out output);
         }
+    
+        const string PipeModel = @"{ ""Title"": ""pipes"", ""ActiveViewId"": 2, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""PipeType"", ""Id"": 5, ""Name"": ""HDPE"" },
+  { ""Class"": ""Pipe"", ""Id"": 20, ""Category"": ""OST_PipeCurves"", ""TypeId"": 5, ""LevelId"": 1, ""Diameter"": 1.64,
+    ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, -6], ""End"": [100, 0, -6.5] } },
+    ""Parameters"": { ""系统类型"": ""雨水-雨水管道"", ""长度"": 100.0, ""开始偏移"": -6.0, ""端点偏移"": -6.5 } },
+  { ""Class"": ""Pipe"", ""Id"": 21, ""Category"": ""OST_PipeCurves"", ""TypeId"": 5, ""LevelId"": 1, ""Diameter"": 1.64,
+    ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [100, 0, -6.5], ""End"": [200, 0, -7] } },
+    ""Parameters"": { ""系统类型"": ""雨水-雨水管道"", ""长度"": 100.0, ""开始偏移"": -6.5, ""端点偏移"": -7.0 } },
+  { ""Class"": ""Pipe"", ""Id"": 22, ""Category"": ""OST_PipeCurves"", ""TypeId"": 5, ""LevelId"": 1, ""Diameter"": 0.66,
+    ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 20, -4], ""End"": [100, 20, -4] } },
+    ""Parameters"": { ""系统类型"": ""给水-自来水"", ""长度"": 100.0, ""开始偏移"": -4.0, ""端点偏移"": -4.0 } }
+] }";
+
+        static Dictionary<string, string> Data(Document doc, int id)
+        {
+            return new CommonModelSchemaManager().GetData(doc.GetElement(new ElementId(id)));
+        }
+
+        [Fact]
+        public void DefinePipeSystemStoresThePanelsValuesOnThePickedPipesAndShowSystemInfoEditsThem()
+        {
+            var doc = TestHost.Model(PipeModel);
+            List<string> messages;
+            string output, title = null, panel = null;
+            // The mixed pick (rain and water) opens no form; the rain pair does; the empty line ends.
+            var result = Run("BelroVik.Command.DefinePipeSystemCmd", doc, "20 22\n20 21\n\n", f =>
+            {
+                title = f.Text;
+                panel = TestHost.Find<Control>(f, "propertyUC").GetType().Name;
+                Choose(f, "cmbPipeCategory", "预埋管道");
+                Choose(f, "cmbPipeTypes", "雨水管道");
+                Choose(f, "cmbPipeLocation", "机动车道");
+                Choose(f, "cmbIsLayInTunnel", "否");
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbSecuritymeasures").Text = "混凝土包封";
+                Ok(f);
+            }, out messages, out output);
+
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("定义管道属性", title);
+            Assert.Equal("CivilPipesPropertyUC", panel);
+            Assert.Equal(new[] { "定义完成" }, messages);
+            foreach (int id in new[] { 20, 21 })
+            {
+                var data = Data(doc, id);
+                Assert.Equal("管道属性", data["数据类型"]);
+                Assert.Equal("预埋管道", data["管道类别"]);
+                Assert.Equal("机动车道", data["管道位置"]);
+                Assert.Equal("混凝土包封", data["安全防护措施"]);
+            }
+            Assert.Null(Data(doc, 22));
+
+            // 查看修改属性: the stored values are shown and a change is written back.
+            string shownLocation = null;
+            result = Run("BelroVik.Command.ShowSystemInfoCmd", doc, "21\n\n", f =>
+            {
+                title = f.Text;
+                shownLocation = TestHost.Find<System.Windows.Forms.ComboBox>(f, "cmbPipeLocation").SelectedItem as string;
+                Choose(f, "cmbPipeLocation", "非机动车道(含人行道)");
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("查看修改属性", title);
+            Assert.Equal("机动车道", shownLocation);
+            Assert.Equal("非机动车道(含人行道)", Data(doc, 21)["管道位置"]);
+            Assert.Equal("管道属性", Data(doc, 21)["数据类型"]);
+            Assert.Equal("机动车道", Data(doc, 20)["管道位置"]);
+        }
     }
 }
