@@ -240,5 +240,35 @@ namespace BelroVik.Tests
             Assert.Equal("管道属性", Data(doc, 21)["数据类型"]);
             Assert.Equal("机动车道", Data(doc, 20)["管道位置"]);
         }
+    
+        [Fact]
+        public void UpstreamPipeIsMarkedWithTheEndNearestThePickAndCancelUnmarksIt()
+        {
+            var doc = TestHost.Model(PipeModel);
+            List<string> messages;
+            string output;
+            // Water pipe 22 cannot be picked; rain pipe 20 is picked near its start.
+            var result = Run("BelroVik.Command.DefineUpstreamPipingCmd", doc, "22\n20 2 0 -6\n\n", f => Assert.True(false, "no form"), out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Contains("Element 22 cannot be picked here", output);
+            Assert.Equal(new[] { "操作完成，可以在属性面板查看" }, messages);
+            var pipe = doc.GetElement(new ElementId(20));
+            Assert.Equal("是", pipe.LookupParameter("上游管道").AsString());
+            Assert.Equal("0", Data(doc, 20)["上游管道端点"]);
+
+            // The downstream end of pipe 21, picked near its end.
+            result = Run("BelroVik.Command.DefineDownstreamPipingCmd", doc, "21 195 0 -7\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded && messages.SequenceEqual(new[] { "操作完成，可以在属性面板查看" }), output + string.Join("\n", messages));
+            Assert.Equal("是", doc.GetElement(new ElementId(21)).LookupParameter("下游管道").AsString());
+            Assert.Equal("1", Data(doc, 21)["下游管道端点"]);
+
+            // Cancelling refuses a pipe that is not upstream, then unmarks pipe 20.
+            result = Run("BelroVik.Command.CancelDefineUpstreamPipingCmd", doc, "21\n20\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "该管道没有定义为上游管道，请重选选择！", "操作完成，可以在属性面板查看" }, messages);
+            Assert.Equal("", pipe.LookupParameter("上游管道").AsString());
+            var left = Data(doc, 20);
+            Assert.True(left == null || !left.ContainsKey("上游管道端点"));
+        }
     }
 }
