@@ -270,5 +270,44 @@ namespace BelroVik.Tests
             var left = Data(doc, 20);
             Assert.True(left == null || !left.ContainsKey("上游管道端点"));
         }
+    
+        const string LineModel = @"{ ""Title"": ""lines"", ""ActiveViewId"": 2, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""ModelLine"", ""Id"": 10, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, 0], ""End"": [100, 0, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 11, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [100, 0, 0], ""End"": [150, 50, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 12, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [150, 50, 0], ""End"": [150, 150, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 13, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [300, 0, 0], ""End"": [400, 0, 0] } } }
+] }";
+
+        [Fact]
+        public void TunnelCenterLineGetsTheRedLineStyleAndAGroupOnlyWhenTheLinesAreContinuous()
+        {
+            var doc = TestHost.Model(LineModel);
+            List<string> messages;
+            string output;
+            var result = Run("BelroVik.Command.DefineTunnelCenterLineCmd", doc, "10 13\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "请选择连续的线段！" }, messages);
+            Assert.Empty(doc.Elements.OfType<Group>());
+
+            result = Run("BelroVik.Command.DefineTunnelCenterLineCmd", doc, "12 10 11\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Empty(messages);
+            var group = doc.Elements.OfType<Group>().Single();
+            Assert.Equal("管廊中心线-" + group.Id.IntegerValue, group.GroupType.Name);
+            Assert.Equal(new[] { 10, 11, 12 }, group.GetMemberIds().Select(id => id.IntegerValue).OrderBy(i => i));
+            var style = (GraphicsStyle)((ModelCurve)doc.GetElement(new ElementId(11))).LineStyle;
+            Assert.Equal("管廊中心线", style.Name);
+            Assert.Equal(255, style.GraphicsStyleCategory.LineColor.Red);
+            Assert.Equal(5, style.GraphicsStyleCategory.GetLineWeight(GraphicsStyleType.Projection));
+            Assert.Null(((ModelCurve)doc.GetElement(new ElementId(13))).LineStyle);
+
+            // 定义廊体 marks a picked group; a line is not a group and is refused.
+            result = Run("BelroVik.Command.DefineTunnelGroupCmd", doc, "13\n" + group.Id.IntegerValue + "\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "定义廊体成功" }, messages);
+            Assert.Equal("廊体", Data(doc, group.Id.IntegerValue)["数据类型"]);
+        }
     }
 }

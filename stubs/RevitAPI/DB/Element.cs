@@ -376,7 +376,19 @@ namespace Autodesk.Revit.DB
         public bool AllowsBoundParameters { get { return CategoryType == CategoryType.Model; } }
         public bool CanAddSubcategory { get { return Parent == null; } }
         public bool IsCuttable { get { return false; } }
-        public Color LineColor { get; set; } = new Color(0, 0, 0);
+        internal Color lineColor = new Color(0, 0, 0);
+        /// <summary>The line colour; a subcategory keeps it in its graphics style element.</summary>
+        public Color LineColor
+        {
+            get { return lineColor; }
+            set { lineColor = value; var gs = OwnStyle; if (gs != null) gs.LineColor = value; }
+        }
+
+        /// <summary>The graphics style element that stands for this subcategory, or null.</summary>
+        private GraphicsStyle OwnStyle
+        {
+            get { return Parent == null || Document == null ? null : Document.GetElement(Id) as GraphicsStyle; }
+        }
         public Material Material { get; set; }
 
         public CategoryNameMap SubCategories
@@ -397,7 +409,7 @@ namespace Autodesk.Revit.DB
         }
 
         public int? GetLineWeight(GraphicsStyleType type) { return LineWeight; }
-        public void SetLineWeight(int weight, GraphicsStyleType type) { LineWeight = weight; }
+        public void SetLineWeight(int weight, GraphicsStyleType type) { LineWeight = weight; var gs = OwnStyle; if (gs != null) gs.LineWeight = weight; }
         internal int? LineWeight { get; set; } = 1;
         public ElementId GetLinePatternId(GraphicsStyleType type) { return LinePatternId ?? ElementId.InvalidElementId; }
         public void SetLinePatternId(ElementId id, GraphicsStyleType type) { LinePatternId = id; }
@@ -497,6 +509,9 @@ namespace Autodesk.Revit.DB
         [JsonProperty]
         internal Color LineColor { get; set; }
 
+        [JsonProperty]
+        internal int? LineWeight { get; set; }
+
         public GraphicsStyleType GraphicsStyleType { get { return GraphicsStyleType.Projection; } }
 
         public Category GraphicsStyleCategory
@@ -505,7 +520,8 @@ namespace Autodesk.Revit.DB
             {
                 var parent = Document.Settings.Categories.get_Item((BuiltInCategory)ParentCategoryId);
                 var c = new Category(Document, Id, Name, CategoryType.Model, parent);
-                c.LineColor = LineColor ?? new Color(0, 0, 0);
+                c.lineColor = LineColor ?? new Color(0, 0, 0);
+                if (LineWeight.HasValue) c.LineWeight = LineWeight;
                 return c;
             }
         }
