@@ -309,5 +309,98 @@ namespace BelroVik.Tests
             Assert.Equal(new[] { "定义廊体成功" }, messages);
             Assert.Equal("廊体", Data(doc, group.Id.IntegerValue)["数据类型"]);
         }
+    
+        const string RoadModel = @"{ ""Title"": ""road"", ""ActiveViewId"": 2, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""ProjectInfo"", ""Id"": 3, ""Name"": ""幸福路"", ""Category"": ""OST_ProjectInformation"",
+    ""Parameters"": { ""报建大类"": ""道路交通"", ""报建事项"": ""城市道路"", ""道路名称"": ""幸福路，和平路"", ""立交名称"": ""幸福立交"", ""坐标转换"": ""500000,3500000,0"" } },
+  { ""Class"": ""ModelLine"", ""Id"": 10, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, 0], ""End"": [100, 0, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 11, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [100, 0, 0], ""End"": [200, 0, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 12, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 50, 0], ""End"": [100, 50, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 13, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 80, 0], ""End"": [100, 80, 0] } } }
+] }";
+
+        static FamilyInstance Tag(Document doc, string name)
+        {
+            return doc.Elements.OfType<FamilyInstance>().Single(i => i.Name == name);
+        }
+
+        [Fact]
+        public void CreateEditAndDeleteReviewTags()
+        {
+            var doc = TestHost.Model(RoadModel);
+            List<string> messages;
+            string output;
+            // 交叉口标记: the kind, its panel, then the point.
+            var result = Run("BelroVik.Command.CmdCreateTag", doc, "10 20 0\n", f =>
+            {
+                if (f is Belrovik.UI.FormLayShenChaTag)
+                {
+                    Choose(f, "cbGroup", "交叉口");
+                    TestHost.Find<ListBox>(f, "lbTags").SelectedItem = "交叉口标记";
+                    Ok(f);
+                    return;
+                }
+                Assert.Equal("交叉口标记属性设置", f.Text);
+                Choose(f, "cbRoadName", "和平路");
+                Choose(f, "cbMarkType", "平A类");
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbCrossRoad").Text = "友谊路";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            var cross = Tag(doc, "交叉口标记");
+            Assert.Equal("审查标记", cross.Symbol.Family.Name);
+            Assert.True(new XYZ(10, 20, 0).IsAlmostEqualTo(((LocationPoint)cross.Location).Point));
+            var data = Data(doc, cross.Id.IntegerValue);
+            Assert.Equal("交叉口标记", data["审查标记类型"]);
+            Assert.Equal("和平路", data["道路名称"]);
+            Assert.Equal("平A类", data["交叉口类型"]);
+            Assert.Equal("友谊路", data["相交道路名称"]);
+
+            // 进口道标记: picks the intersection tag it belongs to first; the family is loaded once.
+            result = Run("BelroVik.Command.CmdCreateTag", doc, cross.Id.IntegerValue + "\n30 20 0\n", f =>
+            {
+                if (f is Belrovik.UI.FormLayShenChaTag)
+                {
+                    Choose(f, "cbGroup", "交叉口");
+                    TestHost.Find<ListBox>(f, "lbTags").SelectedItem = "进口道标记";
+                    Ok(f);
+                    return;
+                }
+                Assert.Equal(cross.Id.IntegerValue.ToString(), TestHost.Find<System.Windows.Forms.TextBox>(f, "tbGuanLianId").Text);
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tblanesNum").Text = "4";
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbRoadSectionlanesNum").Text = "3";
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tblaneWidth").Text = "3.25";
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbzkdLength").Text = "50";
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbjkdLength").Text = "30";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Single(doc.Elements.OfType<Family>().Where(x => x.Name == "审查标记"));
+            var entry = Data(doc, Tag(doc, "进口道标记").Id.IntegerValue);
+            Assert.Equal(cross.Id.IntegerValue.ToString(), entry["交叉口标记ID"]);
+            Assert.Equal("4", entry["车道数"]);
+            Assert.Equal("进口道标记", entry["审查标记类型"]);
+
+            // Edit shows the stored values; the change is written back.
+            string shownRoad = null;
+            result = Run("BelroVik.Command.CmdEditTag", doc, cross.Id.IntegerValue + "\n", f =>
+            {
+                shownRoad = TestHost.Find<System.Windows.Forms.ComboBox>(f, "cbRoadName").SelectedItem as string;
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbCrossRoad").Text = "建设路";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("和平路", shownRoad);
+            Assert.Equal("建设路", Data(doc, cross.Id.IntegerValue)["相交道路名称"]);
+            Assert.Equal("交叉口标记", Data(doc, cross.Id.IntegerValue)["审查标记类型"]);
+
+            // Delete takes the data off the picked tags until the pick is cancelled.
+            result = Run("BelroVik.Command.CmdDeleteTag", doc, cross.Id.IntegerValue + "\n" + cross.Id.IntegerValue + "\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "删除成功", "该审查标记没有定义数据" }, messages);
+            Assert.Null(Data(doc, cross.Id.IntegerValue));
+        }
     }
 }
