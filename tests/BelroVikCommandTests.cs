@@ -312,7 +312,8 @@ namespace BelroVik.Tests
     
         const string RoadModel = @"{ ""Title"": ""road"", ""ActiveViewId"": 2, ""Elements"": [
   { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
-  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1, ""SketchPlaneId"": 4 },
+  { ""Class"": ""SketchPlane"", ""Id"": 4, ""Name"": ""1F"", ""Origin"": [0, 0, 0], ""Normal"": [0, 0, 1] },
   { ""Class"": ""ProjectInfo"", ""Id"": 3, ""Name"": ""幸福路"", ""Category"": ""OST_ProjectInformation"",
     ""Parameters"": { ""报建大类"": ""道路交通"", ""报建事项"": ""城市道路"", ""道路名称"": ""幸福路，和平路"", ""立交名称"": ""幸福立交"", ""坐标转换"": ""500000,3500000,0"" } },
   { ""Class"": ""ModelLine"", ""Id"": 10, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, 0], ""End"": [100, 0, 0] } } },
@@ -401,6 +402,140 @@ namespace BelroVik.Tests
             Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
             Assert.Equal(new[] { "删除成功", "该审查标记没有定义数据" }, messages);
             Assert.Null(Data(doc, cross.Id.IntegerValue));
+        }
+    
+        // One centre line in metres (survey coordinates): a straight piece, then a quarter arc round (500040, 3500025).
+        const string AxisJson = @"[ { ""AxisData"": [
+  { ""type"": ""0"", ""start"": [""500010"", ""3500005""], ""end"": [""500040"", ""3500005""] },
+  { ""type"": ""1"", ""start"": [""500040"", ""3500005""], ""end"": [""500060"", ""3500025""], ""ptOnArc"": [""500054.1421356"", ""3500010.8578644""] } ] } ]";
+
+        [Fact]
+        public void ImportCenterLineThenMarkSectionsSetItsDataAndDeleteIt()
+        {
+            var doc = TestHost.Model(RoadModel);
+            List<string> messages;
+            string output;
+            string axisFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.WriteAllText(axisFile, AxisJson);
+            Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", axisFile);
+            Result result;
+            try
+            {
+                result = Run("BelroVik.Command.CmsImportRoandCenterLine", doc, "", f => { }, out messages, out output);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", null);
+            }
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "导入成功" }, messages);
+            var group = doc.Elements.OfType<Group>().Single();
+            Assert.StartsWith("道路中心线-", group.Name);
+            var curves = group.GetMemberIds().Select(id => ((CurveElement)doc.GetElement(id)).GeometryCurve).ToList();
+            Assert.Equal(2, curves.Count);
+            const double ft = 0.3048;
+            Assert.True(new XYZ(10 / ft, 5 / ft, 0).IsAlmostEqualTo(curves[0].GetEndPoint(0)));
+            Assert.True(new XYZ(40 / ft, 5 / ft, 0).IsAlmostEqualTo(curves[0].GetEndPoint(1)));
+            var arc = Assert.IsType<Arc>(curves[1]);
+            Assert.Equal(20 / ft, arc.Radius, 6);
+            Assert.True(new XYZ(40 / ft, 25 / ft, 0).IsAlmostEqualTo(arc.Center));
+            int straightId = group.GetMemberIds()[0].IntegerValue;
+
+            // Two section marks on the centre line.
+            result = Run("BelroVik.Command.CmdAddFragmentationFlag", doc, group.Id.IntegerValue + "\n80 16 0\n120 16 0\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            var marks = doc.Elements.OfType<FamilyInstance>().Where(i => i.Symbol.Family.Name == "分段标记").ToList();
+            Assert.Equal(2, marks.Count);
+            foreach (var mark in marks)
+            {
+                Assert.Equal("分段标记", Data(doc, mark.Id.IntegerValue)["标记类型"]);
+                Assert.Equal(group.Id.ToString(), Data(doc, mark.Id.IntegerValue)["关联Id"]);
+            }
+
+            // 审查道路: three sections (two marks); "选择起始线段" closes the form, the line is picked, the form comes back.
+            int rows = -1;
+            result = Run("BelroVik.Command.CmdSetRoandCenterLine", doc, group.Id.IntegerValue + "\n" + straightId + "\n", f =>
+            {
+                var grid = TestHost.Find<DataGridView>(f, "dgvSections");
+                rows = grid.Rows.Count;
+                Choose(f, "cbLineType", "审查道路");
+                Choose(f, "cb道路名称", "和平路");
+                Ok(f); // refused: no start segment yet
+                f.VisibleChanged += (s, e) =>
+                {
+                    if (!f.Visible) return;
+                    f.BeginInvoke(new Action(() =>
+                    {
+                        foreach (DataGridViewRow row in grid.Rows)
+                        {
+                            row.Cells["DesignSpeed"].Value = "50";
+                            row.Cells["CheDaoNum"].Value = (row.Index + 2).ToString();
+                        }
+                        grid.Rows[0].Cells["RoadClass"].Value = "主干路";
+                        Ok(f);
+                    }));
+                };
+                TestHost.Find<Button>(f, "btnPick").PerformClick();
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(3, rows);
+            Assert.Equal(new[] { "请选择该道路中心线的起始线段", "道路中心线数据设置成功" }, messages);
+            var line = Data(doc, group.Id.IntegerValue);
+            Assert.Equal("审查道路", line["中心线类型"]);
+            Assert.Equal("城市道路", line["专业类型"]);
+            Assert.Equal("和平路", line["道路名称"]);
+            Assert.Equal(straightId.ToString(), line["起始线段ID"]);
+            var sections = new EvdeLio.ShenChaRoadInfo();
+            sections.LoadJson(line["分段信息"]);
+            Assert.Equal(3, sections.lstFragmentationData.Count);
+            Assert.Equal("主干路", sections.lstFragmentationData[0].RoadClass);
+            Assert.Equal(4, sections.lstFragmentationData[2].CheDaoNum);
+
+            // Editing shows the stored type; 相交道路 uses its own panel.
+            result = Run("BelroVik.Command.CmdSetRoandCenterLine", doc, group.Id.IntegerValue + "\n", f =>
+            {
+                Assert.Equal("审查道路", TestHost.Find<System.Windows.Forms.ComboBox>(f, "cbLineType").SelectedItem);
+                Assert.Equal(3, TestHost.Find<DataGridView>(f, "dgvSections").Rows.Count);
+                Choose(f, "cbLineType", "相交道路");
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbRoadName").Text = "友谊路";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            line = Data(doc, group.Id.IntegerValue);
+            Assert.Equal("相交道路", line["中心线类型"]);
+            Assert.Equal("友谊路", line["道路名称"]);
+            Assert.Equal("快速路", line["道路等级"]);
+
+            // 删除中心线数据
+            result = Run("BelroVik.Command.CmdDeletCenterLineData", doc, group.Id.IntegerValue + "\n" + group.Id.IntegerValue + "\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "删除成功", "选中的中心线模型组没有定义数据！" }, messages);
+            Assert.Null(Data(doc, group.Id.IntegerValue));
+        }
+
+        [Fact]
+        public void ImportWithoutBasePointOrAxisFileChangesNothing()
+        {
+            var doc = TestHost.Model(EmptyModel);
+            List<string> messages;
+            string output;
+            var result = Run("BelroVik.Command.CmsImportRoandCenterLine", doc, "", f => { }, out messages, out output);
+            Assert.Equal(Result.Failed, result);
+            Assert.Equal(new[] { "请先设置坐标转换的基准点" }, messages);
+
+            doc = TestHost.Model(RoadModel);
+            Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+            try
+            {
+                result = Run("BelroVik.Command.CmsImportRoandCenterLine", doc, "", f => { }, out messages, out output);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", null);
+            }
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Empty(messages);
+            Assert.Empty(doc.Elements.OfType<Group>());
         }
     }
 }

@@ -31,9 +31,10 @@ namespace BelroVik.Command
                     Reference elemRef = cmdData.Application.ActiveUIDocument.Selection.PickObject(ObjectType.Element, "请选择要取消定义属性的模型或模型组");
                     Element element = doc.GetElement(elemRef);
 
-                    // Only data whose "数据类型" equals "道路模型属性" is deleted. GetData is called up to
-                    // three times, and a missing "数据类型" key throws, so the command returns Failed.
-                    if (!(manager.CheckIsHaveNumData(element) && manager.GetData(element)["数据类型"] != null) || manager.GetData(element)["数据类型"] != "道路模型属性")
+                    // Only data whose "数据类型" equals "道路模型属性" is deleted. Elements without data,
+                    // or without the key, get the "not defined" message.
+                    string dataType;
+                    if (!manager.CheckIsHaveNumData(element) || !manager.GetData(element).TryGetValue("数据类型", out dataType) || dataType != "道路模型属性")
                     {
                         HYMessageBox.Information("选中的模型没有定义相关道路属性！");
                         continue;

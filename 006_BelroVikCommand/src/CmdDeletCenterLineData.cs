@@ -32,9 +32,8 @@ namespace BelroVik.Command
                     Reference elemRef = cmdData.Application.ActiveUIDocument.Selection.PickObject(ObjectType.Element, new RoadCenterLineGroupFilter(), "请选择要删除数据的道路中心线模型组");
                     Element element = doc.GetElement(elemRef);
 
-                    // Indexing "中心线类型" throws KeyNotFoundException when the key is absent, so
-                    // stored data without that key returns Failed instead of showing this message.
-                    if (!(manager.CheckIsHaveNumData(element) && manager.GetData(element)["中心线类型"] != null))
+                    // Groups without data, or without the "中心线类型" key, get the "not defined" message.
+                    if (!(manager.CheckIsHaveNumData(element) && manager.GetData(element).ContainsKey("中心线类型")))
                     {
                         HYMessageBox.Information("选中的中心线模型组没有定义数据！");
                         continue;
