@@ -322,6 +322,117 @@ namespace BelroVik.Tests
   { ""Class"": ""ModelLine"", ""Id"": 13, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 80, 0], ""End"": [100, 80, 0] } } }
 ] }";
 
+        // The road model plus a model group of a plate, an intersection tag and a radius dimension.
+        const string RoadPartsModel = @"{ ""Title"": ""road"", ""ActiveViewId"": 2, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""ProjectInfo"", ""Id"": 3, ""Name"": ""幸福路"", ""Category"": ""OST_ProjectInformation"",
+    ""Parameters"": { ""报建大类"": ""道路交通"", ""报建事项"": ""城市道路"", ""道路名称"": ""幸福路,和平路"" } },
+  { ""Class"": ""ModelLine"", ""Id"": 12, ""Category"": ""OST_Lines"", ""GroupId"": 21, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 50, 0], ""End"": [100, 50, 0] } } },
+  { ""Class"": ""ModelLine"", ""Id"": 13, ""Category"": ""OST_Lines"", ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 80, 0], ""End"": [100, 80, 0] } } },
+  { ""Class"": ""GroupType"", ""Id"": 20, ""Name"": ""人行道-1"", ""Category"": ""OST_IOSModelGroups"" },
+  { ""Class"": ""Group"", ""Id"": 21, ""TypeId"": 20, ""Category"": ""OST_IOSModelGroups"", ""MemberIds"": [12], ""Location"": { ""Point"": [50, 50, 0] } },
+  { ""Class"": ""Family"", ""Id"": 30, ""Name"": ""审查标记"", ""Category"": ""OST_GenericAnnotation"" },
+  { ""Class"": ""FamilySymbol"", ""Id"": 31, ""Name"": ""交叉口标记"", ""FamilyId"": 30, ""Category"": ""OST_GenericAnnotation"", ""IsActive"": true },
+  { ""Class"": ""FamilyInstance"", ""Id"": 32, ""TypeId"": 31, ""Category"": ""OST_GenericAnnotation"", ""OwnerViewId"": 2, ""Location"": { ""Point"": [10, 20, 0] } },
+  { ""Class"": ""FamilyInstance"", ""Id"": 33, ""TypeId"": 31, ""Category"": ""OST_GenericAnnotation"", ""OwnerViewId"": 2, ""Location"": { ""Point"": [90, 20, 0] } },
+  { ""Class"": ""DimensionType"", ""Id"": 40, ""Name"": ""转角半径"", ""FamilyName"": ""半径尺寸标注样式"", ""StyleType"": ""Radial"", ""Category"": ""OST_Dimensions"" },
+  { ""Class"": ""DimensionType"", ""Id"": 41, ""Name"": ""线性"", ""FamilyName"": ""线性尺寸标注样式"", ""StyleType"": ""Linear"", ""Category"": ""OST_Dimensions"" },
+  { ""Class"": ""Dimension"", ""Id"": 42, ""TypeId"": 40, ""OwnerViewId"": 2, ""Category"": ""OST_Dimensions"",
+    ""Curve"": { ""Type"": ""Arc"", ""Center"": [20, 30, 0], ""Radius"": 49.2, ""StartAngle"": 0, ""EndAngle"": 1.5707963, ""XAxis"": [1, 0, 0], ""YAxis"": [0, 1, 0] } },
+  { ""Class"": ""Dimension"", ""Id"": 43, ""TypeId"": 41, ""OwnerViewId"": 2, ""Category"": ""OST_Dimensions"",
+    ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, 0], ""End"": [10, 0, 0] } }
+] }";
+
+        [Fact]
+        public void RoadModelPropertiesAreDefinedEditedAndCancelled()
+        {
+            var doc = TestHost.Model(RoadPartsModel);
+            List<string> messages;
+            string output;
+            var result = Run("BelroVik.Command.DefineRoadPropertyCmd", doc, "21\n\n", f =>
+            {
+                Assert.Equal("Belrovik.UI.FormRoadModelProerty", f.GetType().FullName);
+                Choose(f, "cbDefineType", "道路板块");
+                Choose(f, "cb道路名称", "和平路");
+                Choose(f, "cb板块类型", "人行道");
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "设置属性成功" }, messages);
+            var data = Data(doc, 21);
+            Assert.Equal("道路模型属性", data["数据类型"]);
+            Assert.Equal("道路板块", data["定义类型"]);
+            Assert.Equal("人行道", data["板块类型"]);
+            Assert.Equal("和平路", data["道路名称"]);
+            Assert.Equal("城市道路", data["专业类型"]);
+
+            // The stored definition is shown again; it becomes a structure.
+            string shownPlate = null;
+            Run("BelroVik.Command.DefineRoadPropertyCmd", doc, "21\n\n", f =>
+            {
+                shownPlate = TestHost.Find<System.Windows.Forms.ComboBox>(f, "cb板块类型").SelectedItem as string;
+                Choose(f, "cbDefineType", "构筑物");
+                Choose(f, "cb结构类型", "沿线桥梁");
+                Assert.Equal("沿线桥梁", TestHost.Find<System.Windows.Forms.TextBox>(f, "tb构筑物名称").Text);
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tb构筑物名称").Text = "幸福桥梁";
+                Ok(f);
+            }, out messages, out output);
+            Assert.Equal("人行道", shownPlate);
+            data = Data(doc, 21);
+            Assert.Equal("构筑物", data["定义类型"]);
+            Assert.Equal("沿线桥梁", data["结构类型"]);
+            Assert.Equal("幸福桥梁", data["构筑物名称"]);
+            Assert.False(data.ContainsKey("板块类型"));
+
+            result = Run("BelroVik.Command.CancelDefineRoadPropertyCmd", doc, "13\n21\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "选中的模型没有定义相关道路属性！", "删除成功" }, messages);
+            Assert.Null(Data(doc, 21));
+        }
+
+        [Fact]
+        public void RadiusTagLinksTheDimensionToAnIntersectionAndIsDeleted()
+        {
+            var doc = TestHost.Model(RoadPartsModel);
+            List<string> messages;
+            string output;
+            string firstId = null;
+            // The linear dimension is refused; tag 32 is picked, then 33 after "重新选择交叉口".
+            var result = Run("BelroVik.Command.CmdSetRadiusTag", doc, "43\n42\n32\n33\n", f =>
+            {
+                firstId = TestHost.Find<System.Windows.Forms.TextBox>(f, "tb关联交叉口ID").Text;
+                f.VisibleChanged += (s, e) =>
+                {
+                    if (!f.Visible) return;
+                    f.BeginInvoke(new Action(() =>
+                    {
+                        Choose(f, "cb道路名称", "和平路");
+                        Ok(f);
+                    }));
+                };
+                TestHost.Find<Button>(f, "btnPick").PerformClick();
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Contains("Element 43 cannot be picked here", output);
+            Assert.Equal("32", firstId);
+            Assert.Equal(new[] { "增加半径标注属性成功" }, messages);
+            var data = Data(doc, 42);
+            Assert.Equal("转角红线半径", data["标记类型"]);
+            Assert.Equal("33", data["关联交叉口ID"]);
+            Assert.Equal("和平路", data["道路名称"]);
+
+            // A dimension that has data is refused.
+            result = Run("BelroVik.Command.CmdSetRadiusTag", doc, "42\n", f => { }, out messages, out output);
+            Assert.Equal(Result.Failed, result);
+            Assert.Equal(new[] { "选择的半径标注已经增加过属性了" }, messages);
+
+            result = Run("BelroVik.Command.CmdDeleteRadiusTagProperty", doc, "42\n42\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "删除成功", "该半径标注没有定义数据" }, messages);
+            Assert.Null(Data(doc, 42));
+        }
+
         static FamilyInstance Tag(Document doc, string name)
         {
             return doc.Elements.OfType<FamilyInstance>().Single(i => i.Name == name);
