@@ -648,5 +648,86 @@ namespace BelroVik.Tests
             Assert.Empty(messages);
             Assert.Empty(doc.Elements.OfType<Group>());
         }
+    
+        static Result CreateTag(Document doc, string input, string group, string tag, Action<Form> fill, out List<string> messages, out string output)
+        {
+            return Run("BelroVik.Command.CmdCreateTag", doc, input, f =>
+            {
+                if (f is Belrovik.UI.FormLayShenChaTag)
+                {
+                    Choose(f, "cbGroup", group);
+                    TestHost.Find<ListBox>(f, "lbTags").SelectedItem = tag;
+                    Ok(f);
+                    return;
+                }
+                Assert.Equal(tag + "属性设置", f.Text);
+                fill(f);
+            }, out messages, out output);
+        }
+
+        [Fact]
+        public void StructureAndInterchangeTagsTakeTheirNamesFromThePickedGroupOrTag()
+        {
+            var doc = TestHost.Model(RoadPartsModel);
+            List<string> messages;
+            string output;
+            Run("BelroVik.Command.DefineRoadPropertyCmd", doc, "21\n\n", f =>
+            {
+                Choose(f, "cbDefineType", "构筑物");
+                Choose(f, "cb结构类型", "人行天桥");
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tb构筑物名称").Text = "幸福人行天桥";
+                Ok(f);
+            }, out messages, out output);
+
+            // 人行天桥梁底标高标记: only a group whose 构筑物名称 names a footbridge can be picked (13 is a line).
+            string shownName = null;
+            var result = CreateTag(doc, "13\n21\n40 40 0\n", "人行天桥", "人行天桥梁底标高标记", f =>
+            {
+                shownName = TestHost.Find<System.Windows.Forms.TextBox>(f, "tb人行天桥名称").Text;
+                Ok(f); // refused: no elevation
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tb高程").Text = "12.5";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("幸福人行天桥", shownName);
+            Assert.Equal(new[] { "请输入高程(m)" }, messages);
+            var data = Data(doc, Tag(doc, "人行天桥梁底标高标记").Id.IntegerValue);
+            Assert.Equal("幸福人行天桥", data["人行天桥名称"]);
+            Assert.Equal("12.5", data["高程"]);
+            Assert.Equal("人行天桥梁底标高标记", data["审查标记类型"]);
+
+            // Without interchange names in project information, 立交标记 cannot be filled in.
+            result = CreateTag(doc, "60 60 0\n", "立交", "立交标记", f =>
+            {
+                Ok(f);
+                Assert.True(f.Visible);
+                TestHost.Find<Button>(f, "btnCancel").PerformClick();
+            }, out messages, out output);
+            Assert.Equal(new[] { "请输入立交名称" }, messages);
+
+            // 立交标记, then its start tag, which reads the interchange and road from the picked tag.
+            doc = TestHost.Model(RoadModel);
+            result = CreateTag(doc, "60 60 0\n", "立交", "立交标记", f =>
+            {
+                Choose(f, "cb道路名称", "和平路");
+                Choose(f, "cb立交名称", "幸福立交");
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            var lijiao = Tag(doc, "立交标记");
+            Assert.Equal("幸福立交", Data(doc, lijiao.Id.IntegerValue)["立交名称"]);
+
+            result = CreateTag(doc, lijiao.Id.IntegerValue + "\n70 60 0\n", "立交", "立交起点标记", f =>
+            {
+                Assert.True(TestHost.Find<System.Windows.Forms.TextBox>(f, "tb立交名称").ReadOnly);
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            data = Data(doc, Tag(doc, "立交起点标记").Id.IntegerValue);
+            Assert.Equal(lijiao.Id.IntegerValue.ToString(), data["立交标记ID"]);
+            Assert.Equal("幸福立交", data["立交名称"]);
+            Assert.Equal("和平路", data["道路名称"]);
+            Assert.Equal("立交起点标记", data["审查标记类型"]);
+        }
     }
 }

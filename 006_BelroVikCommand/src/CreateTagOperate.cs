@@ -340,13 +340,35 @@ namespace BelroVik.Command
             string path = Product.DataLocation + @"\Family\审查标记.rfa";
             LoadFamilyHelper loadFamilyHelper = new LoadFamilyHelper(path);
             Family family = loadFamilyHelper.Load(doc);
-            FamilySymbol familySymbol = LoadFamilyHelper.FindSymbol(family, tagName);
+            // A family loaded earlier may lack this type (an older family file): the type alone is
+            // then loaded from the file. Without it nothing can be placed.
+            FamilySymbol familySymbol = family == null ? null : LoadFamilyHelper.FindSymbol(family, tagName);
+            if (familySymbol == null)
+            {
+                using (Transaction load = new Transaction(doc, "LoadFamilySymbol"))
+                {
+                    load.Start();
+                    if (doc.LoadFamilySymbol(path, tagName, out familySymbol))
+                        load.Commit();
+                    else
+                        load.RollBack();
+                }
+            }
+            if (familySymbol == null)
+            {
+                WelviVio.Controls.HYMessageBox.Show("审查标记族中没有“" + tagName + "”类型");
+                return;
+            }
             // The point is picked before the transaction starts, because picking cannot run while
             // a transaction is open.
             XYZ point = selection.PickPoint("请选取一个布置点插入标记");
             using (Transaction t = new Transaction(doc, "插入标记并写入扩展数据"))
             {
                 t.Start();
+                if (!familySymbol.IsActive)
+                {
+                    familySymbol.Activate();
+                }
                 FamilyInstance familyInstance = doc.Create.NewFamilyInstance(point, familySymbol, doc.ActiveView);
                 // The "A" parameter is set only if the family has one; the stored data is written
                 // regardless.
