@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -86,6 +87,22 @@ namespace Belrovik.UI
             Controls.Add(box);
             fields.Add(new Field { Key = key, Label = label, Control = box, Required = required });
             Height = y + RowHeight + 4;
+        }
+
+        /// <summary>
+        /// Sizes a dialog to what its content panel holds (after the form's font scaling), with the
+        /// button strip below: called from the hosting forms' OnLoad and after they swap panels.
+        /// </summary>
+        public static void FitHost(Form form, Panel content, Control buttons, int minWidth)
+        {
+            int right = 0, bottom = 0;
+            foreach (Control c in content.Controls)
+            {
+                if (!c.Visible) continue;
+                right = Math.Max(right, c.Right);
+                bottom = Math.Max(bottom, c.Bottom);
+            }
+            form.ClientSize = new Size(Math.Max(right + 8, minWidth), bottom + 8 + buttons.Height);
         }
 
         public Control this[string key]

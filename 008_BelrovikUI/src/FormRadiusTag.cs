@@ -32,7 +32,7 @@ namespace Belrovik.UI
             box.Size = new System.Drawing.Size(fields.Width + 12, fields.Height + 22);
             box.Controls.Add(fields);
             panelProperty.Controls.Add(box);
-            ClientSize = new System.Drawing.Size(Math.Max(box.Width + 16, 300), box.Height + 16 + panelButtons.Height);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 340);
         }
 
         /// <summary>Shows the intersection tag picked after Abort.</summary>
@@ -44,6 +44,12 @@ namespace Belrovik.UI
         private void btnPick_Click(object sender, EventArgs e)
         {
             DialogResult = DialogResult.Abort;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 340);
         }
 
         private void btnOk_Click(object sender, EventArgs e)

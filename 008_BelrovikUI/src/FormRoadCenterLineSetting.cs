@@ -112,7 +112,7 @@ namespace Belrovik.UI
             typePanel.Location = new System.Drawing.Point(0, 0);
             panelType.Controls.Add(typePanel);
             panelType.Size = typePanel.Size;
-            ClientSize = new System.Drawing.Size(Math.Max(panelType.Right + 8, 420), panelType.Bottom + 8 + panelButtons.Height);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 420);
         }
 
         private FieldsPanel roadFields;
@@ -220,6 +220,12 @@ namespace Belrovik.UI
         private void btnPick_Click(object sender, EventArgs e)
         {
             DialogResult = DialogResult.Abort;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 420);
         }
 
         private void btnOk_Click(object sender, EventArgs e)

@@ -85,7 +85,13 @@ namespace Belrovik.UI
                 fields.AddCombo("板块类型", "板块类型：", PlateKinds, Stored("板块类型"));
             }
             panelProperty.Controls.Add(fields);
-            ClientSize = new System.Drawing.Size(Math.Max(fields.Right + 8, 300), fields.Bottom + 8 + panelButtons.Height);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 300);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 300);
         }
 
         private void btnOk_Click(object sender, EventArgs e)

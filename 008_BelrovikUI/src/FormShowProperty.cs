@@ -37,7 +37,7 @@ namespace Belrovik.UI
             propertyUC.Name = "propertyUC";
             propertyUC.Location = new System.Drawing.Point(8, 8);
             panelProperty.Controls.Add(propertyUC);
-            ClientSize = new System.Drawing.Size(propertyUC.Width + 16, propertyUC.Height + 16 + panelButtons.Height);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 260);
         }
 
         /// <summary>
@@ -69,6 +69,12 @@ namespace Belrovik.UI
                 default: // 给水、雨水、污水
                     return new CivilPipesPropertyUC(systemName, values);
             }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 260);
         }
 
         private void btnOk_Click(object sender, EventArgs e)

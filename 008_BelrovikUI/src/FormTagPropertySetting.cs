@@ -76,7 +76,7 @@ namespace Belrovik.UI
             tagUC.Name = "tagUC";
             tagUC.Location = new System.Drawing.Point(8, 8);
             panelProperty.Controls.Add(tagUC);
-            ClientSize = new System.Drawing.Size(Math.Max(tagUC.Width + 16, 200), tagUC.Height + 16 + panelButtons.Height);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 260);
         }
 
         /// <summary>The tag name this form edits.</summary>
@@ -169,6 +169,12 @@ namespace Belrovik.UI
                     break;
             }
             return new FieldsTagUC(fields, values);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            FieldsPanel.FitHost(this, panelProperty, panelButtons, 260);
         }
 
         private void btnOk_Click(object sender, EventArgs e)
