@@ -729,5 +729,31 @@ namespace BelroVik.Tests
             Assert.Equal("和平路", data["道路名称"]);
             Assert.Equal("立交起点标记", data["审查标记类型"]);
         }
+    
+        [Fact]
+        public void TunnelPropertiesAreStoredOnThePickedTunnelGroups()
+        {
+            var doc = TestHost.Model(LineModel);
+            List<string> messages;
+            string output;
+            Run("BelroVik.Command.DefineTunnelCenterLineCmd", doc, "10 11 12\n", f => { }, out messages, out output);
+            var group = doc.Elements.OfType<Group>().Single();
+
+            string panel = null;
+            var result = Run("BelroVik.Command.DefineTunnelCenterLinePropertyCmd", doc, group.Id.IntegerValue + "\n\n", f =>
+            {
+                Assert.Equal("定义管廊属性", f.Text);
+                panel = TestHost.Find<Control>(f, "propertyUC").GetType().Name;
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbSectionSize").Text = "3000*2500";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("TunnelPropertyUC", panel);
+            Assert.Equal(new[] { "定义完成" }, messages);
+            var data = Data(doc, group.Id.IntegerValue);
+            Assert.Equal("管廊属性", data["数据类型"]);
+            Assert.Equal("3000*2500", data["断面尺寸"]);
+            Assert.True(data.ContainsKey("舱室数据"));
+        }
     }
 }
