@@ -4,7 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
-using CommonMethod;
+using System.Data.SQLite;
 
 namespace Belrovik.UI.Utils
 {
@@ -30,37 +30,41 @@ namespace Belrovik.UI.Utils
         }
     }
 
+    /// <summary>
+    /// 报告数据库的操作。连接不带密码（002 的 SQLiteDatabaseAssist 带的密码，这里的 SQLite 无法使用），每次操作后关闭。
+    /// </summary>
     public class ReportDataDb
     {
-        private readonly SQLiteDatabaseAssist m_db;
+        private readonly string m_dbPath;
 
         public ReportDataDb(string dbPath)
         {
-            m_db = SQLiteDatabaseAssist.GetInstance(dbPath);
+            m_dbPath = dbPath;
         }
 
         public string DatabasePath
         {
-            get { return m_db.DataSource; }
+            get { return m_dbPath; }
         }
 
         public DataTable ExecuteQuery(string sql)
         {
-            try
+            return Use(conn =>
             {
-                return m_db.ExecuteQuery(sql);
-            }
-            finally
-            {
-                m_db.Close();
-            }
+                using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
+                using (IDataReader reader = cmd.ExecuteReader())
+                {
+                    DataTable dt = new DataTable();
+                    dt.Load(reader);
+                    return dt;
+                }
+            });
         }
 
         /// <summary>该文档（路径不区分大小写）的检查结果条数</summary>
         public int GetReportCheckErrorCount(string docPathName)
         {
-            DataTable dt = ExecuteQuery("select count(*) from ErrorOutput where " + DocCondition(docPathName));
-            return Convert.ToInt32(dt.Rows[0][0]);
+            return Use(conn => Convert.ToInt32(Command(conn, "select count(*) from ErrorOutput where UPPER(DocPathName)=UPPER(@p0)", docPathName).ExecuteScalar()));
         }
 
         /// <summary>
@@ -72,47 +76,32 @@ namespace Belrovik.UI.Utils
             {
                 return true;
             }
-            try
+            return Use(conn =>
             {
-                m_db.BeginTransaction();
-                foreach (ReportDataBase data in datas)
+                using (SQLiteTransaction trans = conn.BeginTransaction())
                 {
-                    string docPath = string.IsNullOrEmpty(data.DocPathName) && doc != null ? doc.PathName : data.DocPathName;
-                    string elemIdsSec = data.ElemIdSec == null ? "" : string.Join(",", data.ElemIdSec.Select(id => id.IntegerValue));
-                    m_db.ExecuteCommandEx(string.Format(
-                        "insert into ErrorOutput (CheckType,CheckSubType,WarningName,WarningDescription,ElementName,ElemID,ElemIDSec,Major,FileDateTime,CheckDateTime,DocPathName,Axis,SpecialWarningName,LevelName) " +
-                        "values ({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11},{12},{13})",
-                        data.CheckTypeID, data.CheckSubTypeID, Text(data.WarningName), Text(data.WarningDescription), Text(data.ElemName),
-                        data.ElemID == null ? ElementId.InvalidElementId.IntegerValue : data.ElemID.IntegerValue, Text(elemIdsSec), Text(data.Major),
-                        Text(data.FileDateTime.ToString("yyyy-MM-dd HH:mm:ss")), Text(data.CheckDateTime.ToString("yyyy-MM-dd HH:mm:ss")),
-                        Text(docPath), Text(data.Axis), Text(data.SpecialWarningName), Text(data.LevelName)));
+                    foreach (ReportDataBase data in datas)
+                    {
+                        string docPath = string.IsNullOrEmpty(data.DocPathName) && doc != null ? doc.PathName : data.DocPathName;
+                        Command(conn, "insert into ErrorOutput (CheckType,CheckSubType,WarningName,WarningDescription,ElementName,ElemID,ElemIDSec,Major," +
+                            "FileDateTime,CheckDateTime,DocPathName,Axis,SpecialWarningName,LevelName) values (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13)",
+                            data.CheckTypeID, data.CheckSubTypeID, data.WarningName, data.WarningDescription, data.ElemName,
+                            (data.ElemID ?? ElementId.InvalidElementId).IntegerValue,
+                            data.ElemIdSec == null ? "" : string.Join(",", data.ElemIdSec.Select(id => id.IntegerValue)), data.Major,
+                            data.FileDateTime.ToString("yyyy-MM-dd HH:mm:ss"), data.CheckDateTime.ToString("yyyy-MM-dd HH:mm:ss"),
+                            docPath, data.Axis, data.SpecialWarningName, data.LevelName).ExecuteNonQuery();
+                    }
+                    trans.Commit();
                 }
-                m_db.CommitTransaction();
                 return true;
-            }
-            catch (Exception)
-            {
-                m_db.RollbackTransaction();
-                return false;
-            }
-            finally
-            {
-                m_db.Close();
-            }
+            });
         }
 
         /// <summary>删除该文档某检查项的结果</summary>
         public void RemoveReportData(ushort checkTypeId, ushort checkSubTypeId, string docPathName)
         {
-            try
-            {
-                m_db.ExecuteCommand(string.Format("delete from ErrorOutput where CheckType={0} and CheckSubType={1} and {2}",
-                    checkTypeId, checkSubTypeId, DocCondition(docPathName)));
-            }
-            finally
-            {
-                m_db.Close();
-            }
+            Use(conn => Command(conn, "delete from ErrorOutput where CheckType=@p0 and CheckSubType=@p1 and UPPER(DocPathName)=UPPER(@p2)",
+                checkTypeId, checkSubTypeId, docPathName).ExecuteNonQuery());
         }
 
         /// <summary>
@@ -120,8 +109,16 @@ namespace Belrovik.UI.Utils
         /// </summary>
         public List<ReportDataBase> GetReportData(ushort checkTypeId, ushort checkSubTypeId, string docPathName, bool bReadElemIds)
         {
-            DataTable dt = ExecuteQuery(string.Format("select * from ErrorOutput where CheckType={0} and CheckSubType={1} and {2}",
-                checkTypeId, checkSubTypeId, DocCondition(docPathName)));
+            DataTable dt = Use(conn =>
+            {
+                DataTable table = new DataTable();
+                using (IDataReader reader = Command(conn, "select * from ErrorOutput where CheckType=@p0 and CheckSubType=@p1 and UPPER(DocPathName)=UPPER(@p2)",
+                    checkTypeId, checkSubTypeId, docPathName).ExecuteReader())
+                {
+                    table.Load(reader);
+                }
+                return table;
+            });
             List<ReportDataBase> datas = new List<ReportDataBase>();
             foreach (DataRow row in dt.Rows)
             {
@@ -151,15 +148,25 @@ namespace Belrovik.UI.Utils
             return datas;
         }
 
-        private static string DocCondition(string docPathName)
+        /// <summary>打开连接（库文件须已存在）做完 work 即关闭</summary>
+        private T Use<T>(Func<SQLiteConnection, T> work)
         {
-            return "UPPER(DocPathName)=" + Text((docPathName ?? "").ToUpper());
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + m_dbPath + ";Pooling=false;FailIfMissing=True;"))
+            {
+                conn.Open();
+                return work(conn);
+            }
         }
 
-        /// <summary>SQL 文本常量</summary>
-        private static string Text(string value)
+        /// <summary>命令，参数 @p0、@p1…… 依次取 values</summary>
+        private static SQLiteCommand Command(SQLiteConnection conn, string sql, params object[] values)
         {
-            return "'" + (value ?? "").Replace("'", "''") + "'";
+            SQLiteCommand cmd = new SQLiteCommand(sql, conn);
+            for (int i = 0; i < values.Length; i++)
+            {
+                cmd.Parameters.AddWithValue("@p" + i, values[i] ?? "");
+            }
+            return cmd;
         }
     }
 }

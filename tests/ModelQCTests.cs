@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Belrovik.UI;
+using Belrovik.UI.CheckUC;
+using Belrovik.UI.Utils;
+using Xunit;
+
+namespace BelroVik.Tests
+{
+    public class ModelQCTests
+    {
+        // A 市政管线 project whose 项目名称 is empty, one fitting without 系统类型 and one whose system has no node data.
+        const string Model = "{\"Title\":\"qc\",\"Elements\":[" +
+            "{\"Class\":\"ProjectInfo\",\"Id\":1,\"Name\":\"P\",\"Parameters\":{\"报建大类\":\"市政管线\",\"报建事项\":\"给水\"}}," +
+            "{\"Class\":\"FamilyInstance\",\"Id\":10,\"Name\":\"井A\",\"Location\":{\"Point\":[0,0,0]}}," +
+            "{\"Class\":\"FamilyInstance\",\"Id\":11,\"Name\":\"井B\",\"Location\":{\"Point\":[10,0,0]},\"Parameters\":{\"系统类型\":\"给水-系统1\"}}]}";
+
+        [Fact]
+        public void ModelQCRunsTheTickedChecksAndWritesTheReportDatabase()
+        {
+            Document doc = TestHost.Model(Model);
+            var uiApp = new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) };
+            var messages = new List<string>();
+            using (var form = new FormModelQC(uiApp, 0))
+            {
+                form.Show();
+                var tree = TestHost.Find<MyTreeListView>(form, "trlistFile");
+                // A 市政管线 project is offered the project-information check and the three pipe checks.
+                Assert.Equal(new[] { "项目信息检查", "节点属性检查", "管道属性检查", "拓扑关系检查" }, tree.Items.Select(i => i.Text).ToArray());
+                tree.Items[0].Checked = true;
+                tree.Items[1].Checked = true;
+                Assert.True(tree.Items[1].Items[0].Checked);
+
+                TestHost.Find<Button>(form, "btnCheck").PerformClick();
+                Assert.NotNull(form.m_thread);
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while ((form.m_thread.IsAlive || Application.OpenForms.Count > 1) && DateTime.Now < end)
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        messages.Add(TestHost.CloseMessageBox(f));
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                Assert.False(form.m_thread.IsAlive);
+                Assert.Empty(messages);
+
+                DataTable rows = ReportDataSqliteDbManage.ActiveReportDatabase("").ExecuteQuery(
+                    "select CheckType, CheckSubType, ElemID, WarningDescription, DocPathName from ErrorOutput order by CheckType, ElemID");
+                var found = rows.Rows.Cast<DataRow>().Select(r => $"{r[0]}:{r[1]} {r[2]} {r[3]}").ToArray();
+                Assert.Equal(new[]
+                {
+                    "1050:1 -1 【项目名称】不能为空，请先设置报建信息",
+                    "1052:1 10 缺少“系统属性”！",
+                    "1052:1 11 “节点类型”值为空！",
+                }, found);
+                Assert.All(rows.Rows.Cast<DataRow>(), r => Assert.Equal(doc.PathName, r[4]));
+                Assert.Equal(3, ReportDataSqliteDbManage.ActiveReportDatabase("").GetReportCheckErrorCount(doc.PathName.ToLower()));
+
+                // The tree shows each checked type's count and leaves the others unchecked.
+                Assert.Equal(new[] { "1", "2", "未检查", "未检查" }, tree.Items.Select(i => i.SubItems[1].Text).ToArray());
+                Assert.Equal("2", tree.Items[1].Items[0].SubItems[1].Text);
+                Assert.True(TestHost.Find<Button>(form, "btnExport").Enabled);
+            }
+        }
+    }
+}
