@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -67,6 +68,22 @@ namespace BelroVik.Tests
                 Assert.Equal(new[] { "1", "2", "未检查", "未检查" }, tree.Items.Select(i => i.SubItems[1].Text).ToArray());
                 Assert.Equal("2", tree.Items[1].Items[0].SubItems[1].Text);
                 Assert.True(TestHost.Find<Button>(form, "btnExport").Enabled);
+
+                // "详细" on a check item lists its results; a double-click selects the element in Revit.
+                tree.Items[1].IsExpanded = true;
+                tree.Items[1].Items[0].Selected = true;
+                tree.Controls.OfType<Button>().Single(b => b.Visible && b.Text == "详细").PerformClick();
+                var detail = Application.OpenForms.OfType<FormModelCheckResultFilter>().Single();
+                Assert.False(form.Visible);
+                var list = TestHost.Find<ListView>(detail, "lvResult");
+                Assert.Equal(new[] { "10 井A 缺少“系统属性”！", "11 井B “节点类型”值为空！" },
+                    list.Items.Cast<ListViewItem>().Select(i => $"{i.Text} {i.SubItems[1].Text} {i.SubItems[3].Text}").ToArray());
+                System.Drawing.Rectangle row = list.Items[1].Bounds;
+                detail.GetType().GetMethod("lvResult_MouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(detail, new object[] { list, new MouseEventArgs(MouseButtons.Left, 2, row.X + 2, row.Y + row.Height / 2, 0) });
+                Assert.Equal(new[] { 11 }, uiApp.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue).ToArray());
+                detail.Close();
+                Assert.True(form.Visible);
             }
         }
     }

@@ -604,7 +604,7 @@ namespace Belrovik.UI
 
             if (m_parent != null)
             {
-                m_parent.Show(new WelviVio.LIB.HYWindowHandle(
+                m_parent.Show(WelviVio.LIB.HYWindowHandle.Owner(
                     Process.GetCurrentProcess().MainWindowHandle));
             }
         }
@@ -639,8 +639,15 @@ namespace Belrovik.UI
             int flagDown = 0;
             int flagUp = 2;
 
-            keybd_event(key, 0, flagDown, 0);
-            keybd_event(key, 0, flagUp, 0);
+            try
+            {
+                keybd_event(key, 0, flagDown, 0);
+                keybd_event(key, 0, flagUp, 0);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // Mono's user32 has no keybd_event; there is no Revit window there to take the Esc.
+            }
         }
     }
 }

@@ -140,7 +140,7 @@ namespace Belrovik.UI.Utils
             FormModelCheckResultFilter formdetail = new FormModelCheckResultFilter(m_nTypeId, m_nItemId, m_uiApp, m_arDocFullPath, m_parentForm, m_bDblClick);
 
             // Owned by Revit's main window so the result form stays above it rather than behind.
-            formdetail.Show(new WelviVio.LIB.HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle));
+            formdetail.Show(WelviVio.LIB.HYWindowHandle.Owner(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle));
 
         }
 
