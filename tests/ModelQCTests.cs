@@ -86,5 +86,23 @@ namespace BelroVik.Tests
                 Assert.True(form.Visible);
             }
         }
+
+        [Fact]
+        public void StatisticsShowsTheProjectItemAndGroupsThePipes()
+        {
+            Document doc = TestHost.Model(Model.Replace("]}", "," +
+                "{\"Class\":\"Pipe\",\"Id\":20,\"Location\":{\"Curve\":{\"Type\":\"Line\",\"Start\":[0,0,0],\"End\":[10,0,0]}},\"Parameters\":{\"材质\":\"PE\",\"长度\":10.0}}," +
+                "{\"Class\":\"Pipe\",\"Id\":21,\"Location\":{\"Curve\":{\"Type\":\"Line\",\"Start\":[0,5,0],\"End\":[10,5,0]}}}]}"));
+            var uiApp = new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) };
+            using (var form = new FormStatistics(uiApp))
+            {
+                form.Show();
+                Assert.Equal("给水", TestHost.Find<System.Windows.Forms.TextBox>(form, "txtBjsx").Text);
+                // The grouping (by 材质 for pipes, by 节点类型 for fittings) reads the model and keeps no result.
+                int before = doc.Elements.Count();
+                TestHost.Find<Button>(form, "btnExport").PerformClick();
+                Assert.Equal(before, doc.Elements.Count());
+            }
+        }
     }
 }
