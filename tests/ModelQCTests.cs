@@ -27,7 +27,6 @@ namespace BelroVik.Tests
         {
             Document doc = TestHost.Model(Model);
             var uiApp = new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) };
-            var messages = new List<string>();
             using (var form = new FormModelQC(uiApp, 0))
             {
                 form.Show();
@@ -38,19 +37,7 @@ namespace BelroVik.Tests
                 tree.Items[1].Checked = true;
                 Assert.True(tree.Items[1].Items[0].Checked);
 
-                TestHost.Find<Button>(form, "btnCheck").PerformClick();
-                Assert.NotNull(form.m_thread);
-                DateTime end = DateTime.Now.AddSeconds(60);
-                while ((form.m_thread.IsAlive || Application.OpenForms.Count > 1) && DateTime.Now < end)
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                        messages.Add(TestHost.CloseMessageBox(f));
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-                for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
-                Assert.False(form.m_thread.IsAlive);
-                Assert.Empty(messages);
+                Assert.Empty(Check(form));
 
                 DataTable rows = ReportDataSqliteDbManage.ActiveReportDatabase("").ExecuteQuery(
                     "select CheckType, CheckSubType, ElemID, WarningDescription, DocPathName from ErrorOutput order by CheckType, ElemID");
@@ -84,6 +71,51 @@ namespace BelroVik.Tests
                 Assert.Equal(new[] { 11 }, uiApp.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue).ToArray());
                 detail.Close();
                 Assert.True(form.Visible);
+            }
+        }
+
+        /// <summary>Presses 检查 and pumps the form's messages until the check thread and its queued updates are done; returns the texts of the message boxes it closed.</summary>
+        static List<string> Check(FormModelQC form)
+        {
+            var messages = new List<string>();
+            TestHost.Find<Button>(form, "btnCheck").PerformClick();
+            Assert.NotNull(form.m_thread);
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (form.m_thread.IsAlive && DateTime.Now < end)
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    messages.Add(TestHost.CloseMessageBox(f));
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+            Assert.False(form.m_thread.IsAlive);
+            return messages;
+        }
+
+        [Fact]
+        public void ReviewTagCheckRunsForARoadWithoutInterchanges()
+        {
+            Document doc = TestHost.Model("{\"Title\":\"road\",\"Elements\":[" +
+                "{\"Class\":\"ProjectInfo\",\"Id\":1,\"Name\":\"P\",\"Parameters\":{\"报建大类\":\"道路交通\",\"报建事项\":\"城市道路\",\"道路名称\":\"中山路\"}}," +
+                "{\"Class\":\"FamilyInstance\",\"Id\":10,\"Name\":\"桥\",\"Location\":{\"Point\":[0,0,0]}}]}");
+            var uiApp = new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) };
+            using (var form = new FormModelQC(uiApp, 0))
+            {
+                form.Show();
+                var tree = TestHost.Find<MyTreeListView>(form, "trlistFile");
+                Assert.Equal(new[] { "项目信息检查", "道路中心线检查", "模型定义统计检查", "审查标记", "转角红线半径标注" }, tree.Items.Select(i => i.Text).ToArray());
+                tree.Items[3].Checked = true;
+                Assert.Empty(Check(form));
+
+                // No 立交名称: no interchange tag is wanted, and each tag kind gets its count row.
+                DataTable rows = ReportDataSqliteDbManage.ActiveReportDatabase("").ExecuteQuery(
+                    "select WarningName, WarningDescription from ErrorOutput where CheckType=1057");
+                var found = rows.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]).ToList();
+                Assert.Contains("立交标记:", found);
+                Assert.Contains("公交站台标记:", found);
+                Assert.DoesNotContain(found, f => f.Contains("立交标记个数"));
+                Assert.Equal(rows.Rows.Count.ToString(), tree.Items[3].SubItems[1].Text);
             }
         }
 

@@ -258,7 +258,8 @@ namespace Belrovik.UI.Check
         public static List<string> GetProjectInfoLijiaoName(Document doc)
         {
             string valStr = "";
-            List<string> retList = null;
+            // An empty list when no interchange is named: every caller counts and removes names.
+            List<string> retList = new List<string>();
             Parameter para = doc.ProjectInformation.LookupParameter("立交名称");
             if (para != null)
             {
