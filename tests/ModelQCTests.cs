@@ -50,6 +50,9 @@ namespace BelroVik.Tests
                 }, found);
                 Assert.All(rows.Rows.Cast<DataRow>(), r => Assert.Equal(doc.PathName, r[4]));
                 Assert.Equal(3, ReportDataSqliteDbManage.ActiveReportDatabase("").GetReportCheckErrorCount(doc.PathName.ToLower()));
+                var nodeRows = ReportDataSqliteDbManage.ActiveReportDatabase("").GetReportData(1052, 1, doc.PathName, true);
+                Assert.Equal(new[] { 10, 11 }, nodeRows.Select(r => r.ElemID.IntegerValue).ToArray());
+                Assert.All(nodeRows, r => Assert.Equal("错误", r.SpecialWarningName));
 
                 // The tree shows each checked type's count and leaves the others unchecked.
                 Assert.Equal(new[] { "1", "2", "未检查", "未检查" }, tree.Items.Select(i => i.SubItems[1].Text).ToArray());

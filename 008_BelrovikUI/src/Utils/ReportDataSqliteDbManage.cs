@@ -42,23 +42,9 @@ namespace Belrovik.UI.Utils
             m_dbPath = dbPath;
         }
 
-        public string DatabasePath
-        {
-            get { return m_dbPath; }
-        }
-
         public DataTable ExecuteQuery(string sql)
         {
-            return Use(conn =>
-            {
-                using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
-                using (IDataReader reader = cmd.ExecuteReader())
-                {
-                    DataTable dt = new DataTable();
-                    dt.Load(reader);
-                    return dt;
-                }
-            });
+            return Query(sql);
         }
 
         /// <summary>该文档（路径不区分大小写）的检查结果条数</summary>
@@ -109,16 +95,8 @@ namespace Belrovik.UI.Utils
         /// </summary>
         public List<ReportDataBase> GetReportData(ushort checkTypeId, ushort checkSubTypeId, string docPathName, bool bReadElemIds)
         {
-            DataTable dt = Use(conn =>
-            {
-                DataTable table = new DataTable();
-                using (IDataReader reader = Command(conn, "select * from ErrorOutput where CheckType=@p0 and CheckSubType=@p1 and UPPER(DocPathName)=UPPER(@p2)",
-                    checkTypeId, checkSubTypeId, docPathName).ExecuteReader())
-                {
-                    table.Load(reader);
-                }
-                return table;
-            });
+            DataTable dt = Query("select * from ErrorOutput where CheckType=@p0 and CheckSubType=@p1 and UPPER(DocPathName)=UPPER(@p2)",
+                checkTypeId, checkSubTypeId, docPathName);
             List<ReportDataBase> datas = new List<ReportDataBase>();
             foreach (DataRow row in dt.Rows)
             {
@@ -146,6 +124,19 @@ namespace Belrovik.UI.Utils
                 datas.Add(data);
             }
             return datas;
+        }
+
+        private DataTable Query(string sql, params object[] values)
+        {
+            return Use(conn =>
+            {
+                using (IDataReader reader = Command(conn, sql, values).ExecuteReader())
+                {
+                    DataTable dt = new DataTable();
+                    dt.Load(reader);
+                    return dt;
+                }
+            });
         }
 
         /// <summary>打开连接（库文件须已存在）做完 work 即关闭</summary>
