@@ -6,6 +6,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Threading;
 using CommonMethod;
+using BelviLio;
 using Belrovik.UI.Check;
 using Belrovik.UI.Utils;
 using Belrovik.UI.TreeListViewData;
@@ -873,8 +874,7 @@ namespace Belrovik.UI
         private void btnExport_Click(object sender, EventArgs e)
         {
             bool isWall = false;
-            // 015's exporter BelviLio.CmdExport.NjProjEntry(UIApplication), found by name in this assembly.
-            GetType().Assembly.GetType("BelviLio.CmdExport")?.GetMethod("NjProjEntry")?.Invoke(null, new object[] { m_uiApp });
+            CmdExport.NjProjEntry(m_uiApp);
         }
 
         #endregion
