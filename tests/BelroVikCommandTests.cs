@@ -21,9 +21,6 @@ namespace BelroVik.Tests
         static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
         {
             var texts = new List<string>();
-            var firstChance = new List<string>();
-            EventHandler<System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs> fc = (s, e) => firstChance.Add(e.Exception.ToString());
-            AppDomain.CurrentDomain.FirstChanceException += fc;
             var result = TestHost.Run(command, doc, input, f =>
             {
                 if (f.GetType().Namespace == "Belrovik.UI" || f.GetType().Namespace == "BelroVik.Command")
@@ -31,8 +28,6 @@ namespace BelroVik.Tests
                 else
                     texts.Add(TestHost.CloseMessageBox(f));
             }, out output);
-            AppDomain.CurrentDomain.FirstChanceException -= fc;
-            if (Environment.GetEnvironmentVariable("P006_DEBUG") != null) output += string.Join("\n----\n", firstChance);
             messages = texts;
             return result;
         }

@@ -12,20 +12,11 @@ namespace BelroVik.Tests
 {
     public class CommonMethodTests
     {
-        /// <summary>Opens the JSON model, runs the command as the host does and returns its result and console text.</summary>
+        /// <summary>Opens the JSON model and runs the command as the host does; no dialog is expected.</summary>
         static Result Run(string className, string modelJson, Action<UIApplication> before, out string output, out Document doc)
         {
-            string model = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            File.WriteAllText(model, modelJson);
-            var application = new Application();
-            doc = application.OpenDocumentFile(model);
-            var uiApp = new UIApplication(application) { ActiveUIDocument = new UIDocument(doc) };
-            before?.Invoke(uiApp);
-            var writer = new StringWriter();
-            var stdout = Console.Out;
-            Console.SetOut(writer);
-            try { return RevitHost.Program.RunCommand(className, uiApp, new[] { typeof(UtilityTools).Assembly }); }
-            finally { Console.SetOut(stdout); output = writer.ToString(); File.Delete(model); }
+            doc = TestHost.Model(modelJson);
+            return TestHost.Run(className, doc, "", f => Assert.Fail("unexpected dialog " + f.Text), out output, before);
         }
 
         [Fact]

@@ -21,9 +21,10 @@ namespace BelroVik.Tests
         }
 
         /// <summary>Runs the command; each modal form shown (dialogs, message boxes) is handed to answer, which must close it.</summary>
-        public static Result Run(string className, Document doc, string input, Action<Form> answer, out string output)
+        public static Result Run(string className, Document doc, string input, Action<Form> answer, out string output, Action<UIApplication> before = null)
         {
             var uiApp = new UIApplication(doc.Application) { ActiveUIDocument = new UIDocument(doc) };
+            before?.Invoke(uiApp);
             var seen = new HashSet<Form>();
             EventHandler idle = (s, e) =>
             {

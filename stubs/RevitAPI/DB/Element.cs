@@ -173,13 +173,9 @@ namespace Autodesk.Revit.DB
         public ParameterSetIterator ForwardIterator() { return new ParameterSetIterator(items); }
     }
 
-    public class ParameterSetIterator : IEnumerator
+    public class ParameterSetIterator : APIIterator
     {
-        private readonly IEnumerator inner;
-        internal ParameterSetIterator(IEnumerable items) { inner = items.GetEnumerator(); }
-        public object Current { get { return inner.Current; } }
-        public bool MoveNext() { return inner.MoveNext(); }
-        public void Reset() { inner.Reset(); }
+        internal ParameterSetIterator(IEnumerable items) : base(items) { }
     }
 
     public enum StorageType { None = 0, Integer = 1, Double = 2, String = 3, ElementId = 4 }

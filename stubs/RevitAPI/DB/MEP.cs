@@ -286,13 +286,9 @@ namespace Autodesk.Revit.DB
         public ConnectorSetIterator ForwardIterator() { return new ConnectorSetIterator(items); }
     }
 
-    public class ConnectorSetIterator : IEnumerator
+    public class ConnectorSetIterator : APIIterator
     {
-        private readonly IEnumerator inner;
-        internal ConnectorSetIterator(IEnumerable items) { inner = items.GetEnumerator(); }
-        public object Current { get { return inner.Current; } }
-        public bool MoveNext() { return inner.MoveNext(); }
-        public void Reset() { inner.Reset(); }
+        internal ConnectorSetIterator(IEnumerable items) : base(items) { }
     }
 
     public class ConnectorManager

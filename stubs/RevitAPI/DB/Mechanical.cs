@@ -229,12 +229,8 @@ namespace Autodesk.Revit.DB.Mechanical
         public SpaceSetIterator ForwardIterator() { return new SpaceSetIterator(items); }
     }
 
-    public class SpaceSetIterator : IEnumerator
+    public class SpaceSetIterator : APIIterator
     {
-        private readonly IEnumerator inner;
-        internal SpaceSetIterator(IEnumerable items) { inner = items.GetEnumerator(); }
-        public object Current { get { return inner.Current; } }
-        public bool MoveNext() { return inner.MoveNext(); }
-        public void Reset() { inner.Reset(); }
+        internal SpaceSetIterator(IEnumerable items) : base(items) { }
     }
 }

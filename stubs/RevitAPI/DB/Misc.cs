@@ -44,13 +44,9 @@ namespace Autodesk.Revit.DB
         public void Dispose() { if (status == TransactionStatus.Started) RollBack(); }
     }
 
-    public class ElementSetIterator : IEnumerator
+    public class ElementSetIterator : APIIterator
     {
-        private readonly IEnumerator inner;
-        internal ElementSetIterator(IEnumerable items) { inner = items.GetEnumerator(); }
-        public object Current { get { return inner.Current; } }
-        public bool MoveNext() { return inner.MoveNext(); }
-        public void Reset() { inner.Reset(); }
+        internal ElementSetIterator(IEnumerable items) : base(items) { }
     }
 
     public partial class ElementSet
@@ -58,7 +54,7 @@ namespace Autodesk.Revit.DB
         public ElementSetIterator ForwardIterator() { return new ElementSetIterator(this); }
     }
 
-    public class IntersectionResultArrayIterator : ElementSetIterator
+    public class IntersectionResultArrayIterator : APIIterator
     {
         internal IntersectionResultArrayIterator(IEnumerable items) : base(items) { }
     }

@@ -197,13 +197,9 @@ namespace Autodesk.Revit.DB
         public CategorySetIterator ForwardIterator() { return new CategorySetIterator(items); }
     }
 
-    public class CategorySetIterator : IEnumerator
+    public class CategorySetIterator : APIIterator
     {
-        private readonly IEnumerator inner;
-        internal CategorySetIterator(IEnumerable items) { inner = items.GetEnumerator(); }
-        public object Current { get { return inner.Current; } }
-        public bool MoveNext() { return inner.MoveNext(); }
-        public void Reset() { inner.Reset(); }
+        internal CategorySetIterator(IEnumerable items) : base(items) { }
     }
 
     public abstract class Binding : APIObject { }
