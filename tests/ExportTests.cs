@@ -60,7 +60,7 @@ namespace BelroVik.Tests
             return doc;
         }
 
-        static string NewDir()
+        internal static string NewDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -68,7 +68,7 @@ namespace BelroVik.Tests
         }
 
         /// <summary>Runs the export command, filling the dialog (folder, level of detail) and pressing 导出.</summary>
-        static Result Export(Document doc, string outdir, List<string> messages, out string output)
+        internal static Result Export(Document doc, string outdir, List<string> messages, out string output)
         {
             return TestHost.Run("BelviLio.CmdExport", doc, "", f =>
             {
@@ -80,12 +80,12 @@ namespace BelroVik.Tests
             }, out output);
         }
 
-        static string Entry(ZipArchive zip, string name)
+        internal static string Entry(ZipArchive zip, string name)
         {
             using (var r = new StreamReader(zip.GetEntry(name).Open())) return r.ReadToEnd();
         }
 
-        static List<string[]> Rows(string xlsx)
+        internal static List<string[]> Rows(string xlsx)
         {
             using (var file = File.OpenRead(xlsx))
             {

@@ -17,8 +17,9 @@ namespace Belrovik.UI
         /// <summary>报建大类 → 报建事项 (the values the checks, exports and forms compare against).</summary>
         public static readonly Dictionary<string, string[]> BaoJianItems = new Dictionary<string, string[]>
         {
-            { "道路交通", new[] { "城市道路", "公路", "铁路", "河道", "海绵城市" } },
+            { "道路交通", new[] { "城市道路", "公路", "铁路", "河道" } },
             { "市政管线", new[] { "给水", "雨水", "污水", "燃气", "通信", "电力", "路灯", "热力", "长输管道", "工业", "综合管廊" } },
+            { "海绵城市", new[] { "海绵城市" } },
         };
 
         /// <summary>报建大类</summary>

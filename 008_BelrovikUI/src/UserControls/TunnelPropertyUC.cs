@@ -80,7 +80,7 @@ namespace Belrovik.UI.UserControls
                 var componentData = new ComponentData()
                 {
                     Name = compNode.Cells[0].Value.ToString(),
-                    Sizes = compNode.Cells[1].Value?.ToString() ?? ""
+                    Size = compNode.Cells[1].Value?.ToString() ?? ""
                 };
 
                 foreach (var pipeNode in compNode.Nodes)
@@ -106,7 +106,7 @@ namespace Belrovik.UI.UserControls
             tgvTunnel.Nodes.Clear();
             foreach (var compData in info.ComponentDatas)
             {
-                var com = tgvTunnel.Nodes.Add(new object[] { compData.Name, compData.Sizes });
+                var com = tgvTunnel.Nodes.Add(new object[] { compData.Name, compData.Size });
                 foreach (var pipeData in compData.PipeDatas)
                 {
                     com.Nodes.Add(new object[] { pipeData.Name, pipeData.SystemName, pipeData.Size, pipeData.Count }) ;
@@ -289,7 +289,7 @@ namespace Belrovik.UI.UserControls
         /// <summary>
         /// 断面尺寸
         /// </summary>
-        public string Sizes { get; set; }
+        public string Size { get; set; }
         /// <summary>
         /// 管道集合
         /// </summary>

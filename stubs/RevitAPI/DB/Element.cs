@@ -546,9 +546,9 @@ namespace Autodesk.Revit.DB
     public class Color
     {
         public Color(byte red, byte green, byte blue) { Red = red; Green = green; Blue = blue; }
-        public byte Red { get; set; }
-        public byte Green { get; set; }
-        public byte Blue { get; set; }
+        [JsonProperty] public byte Red { get; set; }
+        [JsonProperty] public byte Green { get; set; }
+        [JsonProperty] public byte Blue { get; set; }
         public bool IsValid { get { return true; } }
         public static Color InvalidColorValue { get { return new Color(0, 0, 0); } }
     }

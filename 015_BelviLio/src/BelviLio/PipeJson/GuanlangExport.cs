@@ -163,7 +163,8 @@ namespace BelviLio.PipeJson
             // The first member seeds the chain; each later member is attached next to the chained
             // segment whose end is closest to it.
             getRlst.Add(rlts[0]);
-            for (int iii = 1; iii < rlts.Count; iii++)
+            rlts.RemoveAt(0);
+            for (int iii = 0; iii < rlts.Count; iii++)
             {
                 // 与当前所有线作差
                 var curSt = rlts[iii].sta;
@@ -202,9 +203,14 @@ namespace BelviLio.PipeJson
                 }
 
                 // Segments more than one internal unit away from every chained segment are
-                // dropped, so disconnected pieces do not appear in the path.
+                // dropped, so disconnected pieces do not appear in the path. After an attach the
+                // pass starts over: a member passed by may touch the chain now.
                 if (minTime < 1d)
+                {
                     getRlst.Insert(isStart ? atLine : atLine + 1, rlts[iii]);
+                    rlts.RemoveAt(iii);
+                    iii = -1;
+                }
             }
 
             if (-1 != stId)
