@@ -81,12 +81,6 @@ namespace Belrovik.UI.Check
                 FilteredElementCollector collector = new FilteredElementCollector(m_doc);
                 //2 获取标注集合
                 List<Element> listDimension = collector.OfCategory(BuiltInCategory.OST_Dimensions).OfClass(typeof(Dimension)).ToElements().ToList();
-                // With no dimensions at all the check returns without reporting any tag as missing
-                // its radius.
-                if (listDimension == null || listDimension.Count < 1)
-                {
-                    return;
-                }
                 //3 获取半径的标注
                 List<Element> cornerDimensionList = listDimension.Where(q => (q as Dimension).DimensionType.FamilyName.Contains("半径尺寸标注")).ToList();
                 foreach (var ele in lstTag)

@@ -146,8 +146,8 @@ namespace Belrovik.UI.Check
                 SendIncreaseProgressBar2MainForm(checkid, lstElement.Count);
                 switch (item.Name)
                 {
-                    case "穿越方式标记":
-                        CheckHaveData(item, manager, checkid, "穿越方式标记");
+                    case "铁路穿越标记":
+                        CheckHaveData(item, manager, checkid, "铁路穿越标记");
                         break;
 
                     case "相交基础设施标记":
@@ -296,7 +296,7 @@ namespace Belrovik.UI.Check
         /// 获取模型对应的个数
         /// </summary>
         /// <param name="manager"></param>
-        /// <param name="modelName">板块名称</param>
+        /// <param name="modelName">结构类型</param>
         /// <returns></returns>
         private int GetModelCount(CommonModelSchemaManager manager, string modelName)
         {
@@ -308,7 +308,7 @@ namespace Belrovik.UI.Check
                 if (manager.CheckIsHaveNumData(item))
                 {
                     var data = manager.GetData(item);
-                    if (data.ContainsKey("板块类型") && data.ContainsValue(modelName))
+                    if (data.ContainsKey("结构类型") && data.ContainsValue(modelName))
                     {
                         count++;
                     }
@@ -331,7 +331,7 @@ namespace Belrovik.UI.Check
             AddReportDataBaseForStatistics(count, ref m_lstDatas, "", tagName, checkid);
             string msg = "";
             if (count != modelCount) msg = "沿线桥梁标记个数与项目中沿线桥梁模型数量(" + modelCount.ToString() + "个)不一致";
-            AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
+            if (msg != "") AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
             foreach (var tag in lstElement.Where(q => q.Name == tagName).ToList())
             {
                 // Each bridge tag is checked for its own data and for a matching elevation child
@@ -354,7 +354,7 @@ namespace Belrovik.UI.Check
             AddReportDataBaseForStatistics(count, ref m_lstDatas, "", tagName, checkid);
             string msg = "";
             if (count != modelCount) msg = "沿线机动车涵洞标记个数与项目中沿线机动车涵洞模型数量(" + modelCount.ToString() + "个)不一致";
-            AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
+            if (msg != "") AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
             foreach (var tag in lstElement.Where(q => q.Name == tagName).ToList())
             {
                 CheckHanDongHaveData(tag, manager, checkid, tagName);
@@ -375,7 +375,7 @@ namespace Belrovik.UI.Check
             int modelCount = GetModelCount(manager, "沿线机动车隧道");
             string msg = "";
             if (count != modelCount) msg = "沿线机动车隧道标记个数与项目中沿线机动车隧道模型数量(" + modelCount.ToString() + "个)不一致";
-            AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
+            if (msg != "") AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
             foreach (var tag in lstElement.Where(q => q.Name == tagName).ToList())
             {
                 CheckSuiDaoHaveData(tag, manager, checkid, tagName);
@@ -396,7 +396,7 @@ namespace Belrovik.UI.Check
             int modelCount = GetModelCount(manager, "人行地道");
             string msg = "";
             if (count != modelCount) msg = "人行地道标记个数与项目中人行地道模型数量(" + modelCount.ToString() + "个)不一致";
-            AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
+            if (msg != "") AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
             foreach (var tag in lstElement.Where(q => q.Name == tagName).ToList())
             {
                 CheckRenXingDiDaoHaveData(tag, manager, checkid, tagName);
@@ -417,7 +417,7 @@ namespace Belrovik.UI.Check
             int modelCount = GetModelCount(manager, "人行天桥");
             string msg = "";
             if (count != modelCount) msg = "人行天桥标记个数与项目中人行天桥模型数量(" + modelCount.ToString() + "个)不一致";
-            AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
+            if (msg != "") AddReportDataBaseEx(tagName, ref m_lstDatas, msg, "错误", checkid);
             foreach (var tag in lstElement.Where(q => q.Name == tagName).ToList())
             {
                 CheckRenXingTianQiaoHaveData(tag, manager, checkid, tagName);

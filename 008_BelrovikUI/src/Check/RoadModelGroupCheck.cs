@@ -222,9 +222,7 @@ namespace Belrovik.UI.Check
                         continue;
                     }
                     Dictionary<string, string> keyValuePairs = dataManager.GetData(joinedElement);
-                    // In the highway branch, the gate looks for "道路板块" rather than "构筑物", unlike
-                    // the urban branch.
-                    if (keyValuePairs.ContainsKey("定义类型") && keyValuePairs.ContainsKey("结构类型") && keyValuePairs.ContainsValue("道路板块"))
+                    if (keyValuePairs.ContainsKey("定义类型") && keyValuePairs.ContainsKey("结构类型") && keyValuePairs.ContainsValue("构筑物"))
                     {
                         if (keyValuePairs.ContainsValue("沿线桥梁"))
                         {
