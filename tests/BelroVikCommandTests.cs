@@ -18,7 +18,7 @@ namespace BelroVik.Tests
   { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 } ] }";
 
         /// <summary>Runs a command; forms of type T go to answer, message boxes are closed and their texts kept.</summary>
-        static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
+        internal static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
         {
             var texts = new List<string>();
             var result = TestHost.Run(command, doc, input, f =>
@@ -38,14 +38,14 @@ namespace BelroVik.Tests
             return p == null ? null : p.AsString();
         }
 
-        static void Choose(Form f, string combo, string item)
+        internal static void Choose(Form f, string combo, string item)
         {
             var cb = TestHost.Find<System.Windows.Forms.ComboBox>(f, combo);
             Assert.Contains(item, cb.Items.Cast<object>().Select(o => o.ToString()));
             cb.SelectedItem = item;
         }
 
-        static void Ok(Form f)
+        internal static void Ok(Form f)
         {
             TestHost.Find<Button>(f, "btnOk").PerformClick();
         }
@@ -428,7 +428,7 @@ namespace BelroVik.Tests
             Assert.Null(Data(doc, 42));
         }
 
-        static FamilyInstance Tag(Document doc, string name)
+        internal static FamilyInstance Tag(Document doc, string name)
         {
             return doc.Elements.OfType<FamilyInstance>().Single(i => i.Name == name);
         }
@@ -511,7 +511,7 @@ namespace BelroVik.Tests
         }
     
         // One centre line in metres (survey coordinates): a straight piece, then a quarter arc round (500040, 3500025).
-        const string AxisJson = @"[ { ""AxisData"": [
+        internal const string AxisJson = @"[ { ""AxisData"": [
   { ""type"": ""0"", ""start"": [""500010"", ""3500005""], ""end"": [""500040"", ""3500005""] },
   { ""type"": ""1"", ""start"": [""500040"", ""3500005""], ""end"": [""500060"", ""3500025""], ""ptOnArc"": [""500054.1421356"", ""3500010.8578644""] } ] } ]";
 
@@ -644,7 +644,7 @@ namespace BelroVik.Tests
             Assert.Empty(doc.Elements.OfType<Group>());
         }
     
-        static Result CreateTag(Document doc, string input, string group, string tag, Action<Form> fill, out List<string> messages, out string output)
+        internal static Result CreateTag(Document doc, string input, string group, string tag, Action<Form> fill, out List<string> messages, out string output)
         {
             return Run("BelroVik.Command.CmdCreateTag", doc, input, f =>
             {

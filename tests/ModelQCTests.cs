@@ -78,7 +78,7 @@ namespace BelroVik.Tests
         }
 
         /// <summary>Presses 检查 and pumps the form's messages until the check thread and its queued updates are done; returns the texts of the message boxes it closed.</summary>
-        static List<string> Check(FormModelQC form)
+        internal static List<string> Check(FormModelQC form)
         {
             var messages = new List<string>();
             TestHost.Find<Button>(form, "btnCheck").PerformClick();
