@@ -103,6 +103,7 @@ namespace BelroVik.Tests
                 TestHost.Find<Control>(f, "tbZ").Text = "0";
                 Ok(f);
             }, out messages, out output);
+            // Two centre lines (the axis file twice over): one gets its data, one is left without.
             string axisFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
             File.WriteAllText(axisFile, AxisJson.Replace("} ] } ]", "} ] }, " + AxisJson.Substring(1)));
             Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", axisFile);
