@@ -429,9 +429,8 @@ namespace WelviVio.Revit
                         }
                         else if (conn.Shape == ConnectorProfileType.Rectangular)
                         {
-                            // Width takes the height value and Height takes the width value.
-                            conn.Width = height;
-                            conn.Height = width;
+                            conn.Width = width;
+                            conn.Height = height;
                         }
                     }
                     isUpdated = true;

@@ -190,9 +190,14 @@ namespace WelviVio.Revit
         public bool Run(SelectedElement selectedElement)
         {
             ErrorMessage = string.Empty;
-            // A null selection, as when the pick is cancelled, reports failure without touching
-            // SystemInfo or RootNode.
-            return (selectedElement == null ? false : Run(selectedElement.Element, selectedElement.SelectedPoint));
+            // A null selection, as when the pick is cancelled, has no root node, which
+            // RunByRootNode reports as a cancelled command.
+            if (selectedElement == null)
+            {
+                RootNode = null;
+                return RunByRootNode();
+            }
+            return Run(selectedElement.Element, selectedElement.SelectedPoint);
         }
         /// <summary>
         /// 开始运行搜索管道系统

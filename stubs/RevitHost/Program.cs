@@ -1,5 +1,5 @@
 // The host: plays Revit's part so that the add-in can start and its commands can run here.
-// Usage: RevitHost.exe [model.json] [Namespace.CommandClass ...]
+// Usage: RevitHost.exe [model.json] [--select=id,id...] [Namespace.CommandClass ...]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,8 +28,13 @@ namespace RevitHost
             Console.WriteLine("Document: " + (modelPath ?? "(empty)") + ", " + doc.Elements.Count() + " elements");
             var uiApp = new UIApplication(application) { ActiveUIDocument = new UIDocument(doc) };
 
+            // The elements selected before a command's button is pressed.
+            string select = args.Skip(1).FirstOrDefault(a => a.StartsWith("--select="));
+            if (select != null)
+                uiApp.ActiveUIDocument.Selection.SetElementIds(select.Substring(9).Split(',').Select(id => new ElementId(int.Parse(id))).ToList());
+
             int failures = 0;
-            foreach (string className in args.Skip(1))
+            foreach (string className in args.Skip(1).Where(a => a != select))
             {
                 if (RunCommand(className, uiApp, assemblies) != Result.Succeeded) failures++;
             }

@@ -44,20 +44,15 @@ namespace WelviVio.MEP
             return collection;
         }
 
-        public IList<Element> GetElementByView(Document doc, View view)
+        public IList<Element> GetElementByView(Document doc, View view, HyRangeCheckMajor rangeCheckApplicatScenarios)
         {
             ElementCategoryFilter categoryFilter1 = new ElementCategoryFilter(BuiltInCategory.OST_MechanicalEquipment);
             ElementCategoryFilter categoryFilter2 = new ElementCategoryFilter(BuiltInCategory.OST_Sprinklers);
             ElementCategoryFilter categoryFilter3 = new ElementCategoryFilter(BuiltInCategory.OST_FireAlarmDevices);
-            IList<ElementFilter> filters = new List<ElementFilter>()
-        {
-          categoryFilter1,
-          categoryFilter2,
-          categoryFilter3
-        };
-            LogicalOrFilter logicalOrFilter = new LogicalOrFilter(filters);
+            // GPS takes sprinklers and mechanical equipment, DQ fire-alarm devices, as the manual picks do.
+            ElementFilter categoryFilter = rangeCheckApplicatScenarios == HyRangeCheckMajor.HyGPS ? (ElementFilter)new LogicalOrFilter(categoryFilter1, categoryFilter2) : categoryFilter3;
             // Collects only elements visible in the given view, and only instances, not types.
-            IList<Element> collection = new FilteredElementCollector(doc, view.Id).WherePasses(logicalOrFilter).WhereElementIsNotElementType().ToElements();
+            IList<Element> collection = new FilteredElementCollector(doc, view.Id).WherePasses(categoryFilter).WhereElementIsNotElementType().ToElements();
             return collection;
         }
 

@@ -89,7 +89,7 @@ namespace WelviVio.MEP
                             {
                                 tran.Start();
                                 operateView = doc.ActiveView;
-                                filterList = createProtectRange.GetElementByView(doc, operateView);
+                                filterList = createProtectRange.GetElementByView(doc, operateView, rangeCheckApplicatScenarios);
                                 createProtectRange.CreatDetailCurve(doc, operateView, filterList, rangeCheckApplicatScenarios);
                                 continueFind = false;
                                 tran.Commit();
@@ -112,7 +112,7 @@ namespace WelviVio.MEP
                                     // restored only on normal completion.
                                     uiApp.ActiveUIDocument.ActiveView = operateView;
                                     tran.Start();
-                                    IList<Element> filterList_OneView = createProtectRange.GetElementByView(doc, operateView);
+                                    IList<Element> filterList_OneView = createProtectRange.GetElementByView(doc, operateView, rangeCheckApplicatScenarios);
                                     createProtectRange.CreatDetailCurve(doc, operateView, filterList_OneView, rangeCheckApplicatScenarios);
                                     tran.Commit();
                                 }

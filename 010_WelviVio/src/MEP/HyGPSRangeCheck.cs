@@ -91,7 +91,7 @@ namespace WelviVio.MEP
                             {
                                 tran.Start();
                                 operateView = doc.ActiveView;
-                                filterList = createProtectRange.GetElementByView(doc, operateView);
+                                filterList = createProtectRange.GetElementByView(doc, operateView, rangeCheckApplicatScenarios);
                                 createProtectRange.CreatDetailCurve(doc, operateView, filterList, rangeCheckApplicatScenarios);
                                 tran.Commit();
                                 continueFind = false;
@@ -117,7 +117,7 @@ namespace WelviVio.MEP
                                     // afterwards, but only when no exception occurs.
                                     uiApp.ActiveUIDocument.ActiveView = operateView;
                                     tran.Start();
-                                    IList<Element> filterList_OneView = createProtectRange.GetElementByView(doc, operateView);
+                                    IList<Element> filterList_OneView = createProtectRange.GetElementByView(doc, operateView, rangeCheckApplicatScenarios);
                                     createProtectRange.CreatDetailCurve(doc, operateView, filterList_OneView, rangeCheckApplicatScenarios);
                                     tran.Commit();
                                 }

@@ -213,7 +213,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Whether a view shows an element: its own view-specific elements, and the model
-        /// elements (not types, views or other non-graphic elements) not hidden in it.</summary>
+        /// elements (not types, views or other non-graphic elements) not hidden in it; a plan, those of its own level.</summary>
         internal static bool IsInView(Element e, View view)
         {
             if (view.HiddenIds.Contains(e.Id.IntegerValue)) return false;
@@ -221,6 +221,7 @@ namespace Autodesk.Revit.DB
             if (e is ElementType || e is View || e is Family || e is GraphicsStyle || e is Material || e is SketchPlane || e is ProjectInfo
                 || e is ProjectLocation || e is SiteLocation)
                 return false;
+            if (view is ViewPlan && view.LevelIdValue != null && e.LevelIdValue != null && e.LevelIdValue != view.LevelIdValue) return false;
             return e.Location != null || e is Group || e is Level || e is Grid;
         }
 

@@ -220,6 +220,7 @@ namespace Autodesk.Revit.DB
             var root = new JObject { ["Title"] = Title };
             if (ActiveView != null) root["ActiveViewId"] = ActiveView.Id.IntegerValue;
             root["Elements"] = array;
+            root["NextId"] = nextId;
             if (SharedParameterGuids.Count > 0) root["SharedParameters"] = JObject.FromObject(SharedParameterGuids);
             SaveExtra(root);
             return root;
@@ -240,6 +241,8 @@ namespace Autodesk.Revit.DB
                 elements[e.Id.IntegerValue] = e;
                 nextId = Math.Max(nextId, e.Id.IntegerValue + 1);
             }
+            // Revit never gives a deleted element's id out again: the next id is kept in the file.
+            nextId = Math.Max(nextId, (int?)root["NextId"] ?? 1);
             foreach (var e in elements.Values) e.Document = this;
             SharedParameterGuids.Clear();
             foreach (var kv in (JObject)root["SharedParameters"] ?? new JObject()) SharedParameterGuids[kv.Key] = (Guid)kv.Value;

@@ -48,6 +48,10 @@ namespace Autodesk.Revit.DB
         [JsonProperty]
         public bool Pinned { get; set; }
 
+        /// <summary>Names of the parameters made invisible (InternalDefinition.Visible false).</summary>
+        [JsonProperty("HiddenParameters")]
+        internal List<string> HiddenParameterNames { get; set; }
+
         [JsonIgnore]
         public Document Document { get; internal set; }
 
@@ -191,7 +195,7 @@ namespace Autodesk.Revit.DB
         {
             this.element = element;
             this.key = key;
-            Definition = new InternalDefinition(key, builtIn);
+            Definition = new InternalDefinition(key, builtIn, element);
         }
 
         /// <summary>A built-in parameter whose value the element works out (and, where it can, sets) itself.</summary>
@@ -199,7 +203,7 @@ namespace Autodesk.Revit.DB
         {
             this.element = element;
             key = builtIn.ToString();
-            Definition = new InternalDefinition(key, builtIn);
+            Definition = new InternalDefinition(key, builtIn, element);
             computed = get;
             setComputed = set;
             computedType = storageType;
@@ -292,9 +296,21 @@ namespace Autodesk.Revit.DB
 
     public class InternalDefinition : Definition
     {
-        internal InternalDefinition(string name, BuiltInParameter builtIn) : base(name) { BuiltInParameter = builtIn; }
+        private readonly Element element;
+        internal InternalDefinition(string name, BuiltInParameter builtIn, Element element = null) : base(name) { BuiltInParameter = builtIn; this.element = element; }
         public BuiltInParameter BuiltInParameter { get; }
-        public bool Visible { get { return true; } }
+
+        /// <summary>Whether the element shows the parameter; the element keeps the names of those hidden.</summary>
+        public bool Visible
+        {
+            get { return element?.HiddenParameterNames?.Contains(Name) != true; }
+            internal set
+            {
+                var hidden = (element.HiddenParameterNames ?? new List<string>()).Where(n => n != Name).ToList();
+                if (!value) hidden.Add(Name);
+                element.HiddenParameterNames = hidden.Count == 0 ? null : hidden;
+            }
+        }
     }
 
     public enum BuiltInParameterGroup { INVALID = -1, PG_TEXT = -5000174, PG_GEOMETRY = -5000165, PG_DATA = -5000159, PG_IDENTITY_DATA = -5000162, PG_CONSTRAINTS = -5000157, PG_MECHANICAL = -5000178, PG_PLUMBING = -5000176, PG_GENERAL = -5000226 }

@@ -77,7 +77,12 @@ namespace WelviVio.Public
         /// </summary>
         public static void SetElementParametersVisibility(List<Autodesk.Revit.DB.Parameter> parameters, bool bVisibility)
         {
-
+            // Revit's InternalDefinition.Visible can only be read through the API; its setter is not public.
+            var setVisible = typeof(InternalDefinition).GetProperty("Visible").GetSetMethod(true);
+            foreach (Parameter parameter in parameters)
+            {
+                setVisible.Invoke(parameter.Definition, new object[] { bVisibility });
+            }
         }
     }
 }
