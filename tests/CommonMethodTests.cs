@@ -32,7 +32,7 @@ namespace BelroVik.Tests
         }
 
         [Fact]
-        public void ParaSetVisibilityNeedsASelectedElement()
+        public void ParaSetVisibilityNeedsASelectedElementAndHidesItsTypeParameters()
         {
             const string model = "{\"Title\":\"t\",\"ActiveViewId\":4,\"Elements\":[" +
                 "{\"Class\":\"Family\",\"Id\":1,\"Name\":\"F\",\"Category\":\"OST_GenericModel\"}," +
@@ -45,9 +45,11 @@ namespace BelroVik.Tests
             Assert.Contains("[TaskDialog] Error: Please select an element....!", output);
 
             var selected = Run("WelviVio.Public.CmdParaSetVisibility", model,
-                ui => ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(3) }), out output, out _);
+                ui => ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(3) }), out output, out Document doc);
             Assert.Equal(Result.Succeeded, selected);
-            Assert.True(typeof(WelviVio.Public.CmdParaSetVisibility).IsPublic);
+            doc.Save();
+            var reopened = new Application().OpenDocumentFile(doc.PathName);
+            Assert.False(((InternalDefinition)reopened.GetElement(new ElementId(2)).LookupParameter("宽度").Definition).Visible);
         }
 
         [Fact]

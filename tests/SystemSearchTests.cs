@@ -52,5 +52,16 @@ namespace BelroVik.Tests
             var ids = root.Descendants("Node").Select(n => (int?)n.Attribute("Id")).ToList();
             Assert.Equal(new int?[] { 20, 30, 21, 22 }, ids);
         }
+
+        [Fact]
+        public void CancelledPickSaysTheCommandIsCancelled()
+        {
+            var doc = TestHost.Model(PipeModel);
+            string output, shown = null;
+            var result = TestHost.Run("WelviVio.Revit.SystemSearchCmd", doc, "\n", f => shown = TestHost.CloseMessageBox(f), out output);
+
+            Assert.Equal(Result.Failed, result);
+            Assert.Equal("没有选择实体，命令取消!", shown);
+        }
     }
 }
