@@ -47,6 +47,7 @@ namespace BelroVik.Tests
             var selected = Run("WelviVio.Public.CmdParaSetVisibility", model,
                 ui => ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(3) }), out output, out Document doc);
             Assert.Equal(Result.Succeeded, selected);
+            Assert.True(typeof(WelviVio.Public.CmdParaSetVisibility).IsPublic);
             doc.Save();
             var reopened = new Application().OpenDocumentFile(doc.PathName);
             Assert.False(((InternalDefinition)reopened.GetElement(new ElementId(2)).LookupParameter("宽度").Definition).Visible);

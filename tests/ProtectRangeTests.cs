@@ -146,7 +146,8 @@ namespace BelroVik.Tests
             Assert.NotNull(CircleOf(doc, 13));
             RunClear(doc, "WelviVio.MEP.HyDQClearRangeCheck");
             Assert.Null(CircleOf(doc, 12));
-            Assert.Equal(new[] { CircleOf(doc, 13) }, doc.Elements.OfType<DetailCurve>().Select(c => ((double, int)?)(System.Math.Round(((Arc)c.GeometryCurve).Radius, 3), c.OwnerViewId.IntegerValue)));
+            Assert.Single(doc.Elements.OfType<DetailCurve>());
+            Assert.Equal((4.0, 2), CircleOf(doc, 13));
         }
 
         [Fact]
