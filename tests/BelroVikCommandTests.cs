@@ -18,7 +18,7 @@ namespace BelroVik.Tests
   { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 } ] }";
 
         /// <summary>Runs a command; forms of type T go to answer, message boxes are closed and their texts kept.</summary>
-        static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
+        internal static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
         {
             var texts = new List<string>();
             var result = TestHost.Run(command, doc, input, f =>
@@ -38,21 +38,21 @@ namespace BelroVik.Tests
             return p == null ? null : p.AsString();
         }
 
-        static void Choose(Form f, string combo, string item)
+        internal static void Choose(Form f, string combo, string item)
         {
             var cb = TestHost.Find<System.Windows.Forms.ComboBox>(f, combo);
             Assert.Contains(item, cb.Items.Cast<object>().Select(o => o.ToString()));
             cb.SelectedItem = item;
         }
 
-        static void Ok(Form f)
+        internal static void Ok(Form f)
         {
             TestHost.Find<Button>(f, "btnOk").PerformClick();
         }
 
-        static Document PermitModel(string bjdl, string bjsx)
+        internal static Document PermitModel(string bjdl, string bjsx, string model = EmptyModel)
         {
-            var doc = TestHost.Model(EmptyModel);
+            var doc = TestHost.Model(model);
             List<string> messages;
             string output;
             var result = Run("BelroVik.Command.BaoJianSetting", doc, "", f =>

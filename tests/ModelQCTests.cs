@@ -96,6 +96,116 @@ namespace BelroVik.Tests
             return messages;
         }
 
+        // Pipes and nodes for the 006 commands to define; a pipe runs along y = its id.
+        static string UtilityModel(params string[] elements) => @"{ ""Title"": ""utility"", ""ActiveViewId"": 2, ""Elements"": [
+  { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""PipeType"", ""Id"": 5, ""Name"": ""HDPE"" }," + string.Join(",", elements) + "] }";
+
+        static string PipeJson(int id, string system, string material) =>
+            "{\"Class\":\"Pipe\",\"Id\":" + id + ",\"Category\":\"OST_PipeCurves\",\"TypeId\":5,\"LevelId\":1,\"Diameter\":1.64," +
+            "\"Location\":{\"Curve\":{\"Type\":\"Line\",\"Start\":[0," + id + ",-6],\"End\":[100," + id + ",-6.5]}},\"Parameters\":{\"系统类型\":\"" + system +
+            "\",\"长度\":100.0,\"开始偏移\":-6.0,\"端点偏移\":-6.5,\"直径\":1.64,\"外径\":1.7,\"内径\":1.6,\"材质\":\"" + material + "\",\"坡度\":0.005}}";
+
+        static string NodeJson(int id, string system) =>
+            "{\"Class\":\"FamilyInstance\",\"Id\":" + id + ",\"Name\":\"井\",\"Location\":{\"Point\":[" + id + ",50,0]},\"Parameters\":{\"系统类型\":\"" + system + "\",\"直径\":3.0}}";
+
+        /// <summary>Runs a 006 define command on the picks; each form it opens is filled by the next action, then OK.</summary>
+        static void Define(string command, Document doc, string picks, params Action<Form>[] fills)
+        {
+            var queue = new Queue<Action<Form>>(fills);
+            var result = BelroVikCommandTests.Run(command, doc, picks, f => { queue.Dequeue()(f); BelroVikCommandTests.Ok(f); }, out var messages, out var output);
+            Assert.True(result == Result.Succeeded && queue.Count == 0, output + string.Join("\n", messages));
+        }
+
+        /// <summary>Runs DefineNoteCheck with the named check types ticked; returns the report rows and the tree's result column.</summary>
+        static string[] QC(Document doc, out string[] results, params string[] types)
+        {
+            var messages = new List<string>();
+            string[] shown = null;
+            var result = TestHost.Run("BelroVik.Command.DefineNoteCheck", doc, "", f =>
+            {
+                if (f.GetType().Name == "MessageBoxForm") messages.Add(TestHost.CloseMessageBox(f));
+                if (!(f is FormModelQC qc)) return;
+                var tree = TestHost.Find<MyTreeListView>(qc, "trlistFile");
+                foreach (var item in tree.Items.Where(i => types.Contains(i.Text))) item.Checked = true;
+                Check(qc);
+                shown = tree.Items.Select(i => i.SubItems[1].Text).ToArray();
+                qc.Close();
+            }, out string output);
+            Assert.True(result == Result.Succeeded && messages.Count == 0, output + string.Join("\n", messages));
+            results = shown;
+            DataTable rows = ReportDataSqliteDbManage.ActiveReportDatabase("").ExecuteQuery(
+                "select CheckType, ElemID, ElementName, WarningDescription, DocPathName from ErrorOutput order by CheckType, ElemID, ID");
+            return rows.Rows.Cast<DataRow>().Where(r => (string)r[4] == doc.PathName).Select(r => $"{r[0]} {r[1]} {r[2]} {r[3]}").ToArray();
+        }
+
+        [Fact]
+        public void DefineNoteCheckReportsTheNodesTheCommandsLeftWithoutAType()
+        {
+            var doc = BelroVikCommandTests.PermitModel("市政管线", "雨水", UtilityModel(NodeJson(30, "雨水-雨水系统"), NodeJson(31, "雨水-雨水系统")));
+            Define("BelroVik.Command.DefineNoteCmd", doc, "30\n\n", f => BelroVikCommandTests.Choose(f, "cmbNodeType", "检查井"));
+            Assert.Equal(new[] { "1052 31 井 “节点类型”值为空！" }, QC(doc, out var results, "节点属性检查"));
+            Assert.Equal(new[] { "未检查", "1", "未检查", "未检查" }, results);
+        }
+
+        [Fact]
+        public void CrossingWellSectionsAndTelecomNodesAreChecked()
+        {
+            var doc = BelroVikCommandTests.PermitModel("市政管线", "雨水", UtilityModel(
+                NodeJson(30, "雨水-雨水系统"), NodeJson(31, "雨水-雨水系统"), NodeJson(32, "通信-通信系统"), NodeJson(33, "通信-通信系统")));
+            Define("BelroVik.Command.DefineNoteCmd", doc, "30\n31\n32\n33\n\n", f =>
+            {
+                BelroVikCommandTests.Choose(f, "cmbNodeType", "管道交叉井");
+                TestHost.Find<Control>(f, "tb2").Text = "2.5";
+                TestHost.Find<Control>(f, "tb3").Text = "1.5";
+            },
+            f => BelroVikCommandTests.Choose(f, "cmbNodeType", "管道交叉井"), // no section
+            f => BelroVikCommandTests.Choose(f, "cmbNodeType", "人孔井"),
+            f => BelroVikCommandTests.Choose(f, "cmbNodeType", "基站")); // no area
+            Assert.Equal(new[] { "1052 31 井 “断面尺寸”值为空！", "1052 33 井 “占地面积”值为空！" }, QC(doc, out _, "节点属性检查"));
+        }
+
+        [Fact]
+        public void APipeWithOnlyAnEndMarkAndLongDistancePipesAreChecked()
+        {
+            // A rain project: pipe 20 has only its upstream end mark, pipe 21 its properties.
+            var doc = BelroVikCommandTests.PermitModel("市政管线", "雨水", UtilityModel(PipeJson(20, "雨水-雨水管道", "HDPE管"), PipeJson(21, "雨水-雨水管道", "HDPE管")));
+            Define("BelroVik.Command.DefineUpstreamPipingCmd", doc, "20 2 20 -6\n\n");
+            Define("BelroVik.Command.DefinePipeSystemCmd", doc, "21\n\n", f => { });
+            Assert.Equal(new[] { "1051 20 HDPE 扩展数据为空！" }, QC(doc, out _, "管道属性检查"));
+
+            // A 长输管道 project: pipe 41 lacks its material.
+            doc = BelroVikCommandTests.PermitModel("市政管线", "长输管道", UtilityModel(PipeJson(40, "长输管道-输油管道", "钢管"), PipeJson(41, "长输管道-输油管道", "")));
+            Define("BelroVik.Command.DefinePipeSystemCmd", doc, "40 41\n\n", f => { });
+            Assert.Equal(new[] { "1051 41 HDPE “材质”值为空！" }, QC(doc, out _, "管道属性检查"));
+        }
+
+        [Fact]
+        public void TopologyCheckRunsTogetherWithTheOtherPipeChecks()
+        {
+            var doc = BelroVikCommandTests.PermitModel("市政管线", "雨水", UtilityModel(
+                PipeJson(20, "雨水-雨水管道", "HDPE管"), PipeJson(21, "雨水-雨水管道", "HDPE管"), NodeJson(30, "雨水-雨水系统"), NodeJson(31, "雨水-雨水系统")));
+            Define("BelroVik.Command.DefinePipeSystemCmd", doc, "20 21\n\n", f => { });
+            Define("BelroVik.Command.DefineNoteCmd", doc, "30 31\n\n", f => { });
+            var rows = QC(doc, out var results, "项目信息检查", "节点属性检查", "管道属性检查", "拓扑关系检查");
+            // Each unconnected pipe is a system of its own.
+            Assert.Equal(new[] { "1053 20 HDPE 请双击查看该管道系统是否连通", "1053 21 HDPE 请双击查看该管道系统是否连通" }, rows.Where(r => r.StartsWith("1053")));
+            Assert.Equal(new[] { "1", "0", "0", "2" }, results);
+        }
+
+        [Fact]
+        public void PipeModelCheckShowsItsProgressThenReportsTheExport()
+        {
+            var doc = BelroVikCommandTests.PermitModel("市政管线", "雨水");
+            var messages = new List<string>();
+            var result = TestHost.Run("BelroVik.Command.CmdPipeModelCheck", doc, "", f => messages.Add(TestHost.CloseMessageBox(f)), out string output);
+            Assert.True(result == Result.Succeeded, output);
+            Assert.Equal(new[] { "导出完成" }, messages);
+            // The progress form closed itself once its bar was full.
+            Assert.Empty(Application.OpenForms.OfType<BelroVik.Command.TestExportForm>());
+        }
+
         [Fact]
         public void ReviewTagCheckRunsForARoadWithoutInterchanges()
         {

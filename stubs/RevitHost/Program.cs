@@ -33,6 +33,12 @@ namespace RevitHost
             {
                 if (RunCommand(className, uiApp, assemblies) != Result.Succeeded) failures++;
             }
+            // Revit keeps running after a command: a form the add-in left open (e.g. a check's modeless result form) stays until it is closed.
+            while (System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Any(f => f.Visible))
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
 
             if (modelPath != null)
             {

@@ -365,12 +365,10 @@ namespace Belrovik.UI.Check
                 string bjsx = GetParaVal(doc, "报建事项");
                 if (bjsx != "")
                 {
+                    // One progress step for the whole key check, since the loop stops at the first fault.
+                    SendIncreaseProgressBar2MainForm(subCheckId, 1);
                     foreach (string key in keyArr)
                     {
-                        // The progress message goes out once per key, and each carries the key
-                        // count as the total.
-                        SendIncreaseProgressBar2MainForm(subCheckId, keyArr.Length);
-
                         string val = GetParaVal(doc, key);
                         // 权属单位 may be empty in general, but for the 通信 or 路灯 items it must contain
                         // the item name; an empty value fails that test.
@@ -573,9 +571,7 @@ namespace Belrovik.UI.Check
                             }
                             if (jdlxVal == "管道交叉井")
                             {
-                                // First throws if either cross-section key is missing, so only a
-                                // key present with an empty value reaches the empty-value row.
-                                if (valDic.First(q => q.Key == "断面宽度").Equals(new KeyValuePair<string, string>()) || valDic.First(q => q.Key == "断面高度").Equals(new KeyValuePair<string, string>()))
+                                if (valDic.FirstOrDefault(q => q.Key == "断面宽度").Equals(new KeyValuePair<string, string>()) || valDic.FirstOrDefault(q => q.Key == "断面高度").Equals(new KeyValuePair<string, string>()))
                                 {
                                     errorMsg = "“断面尺寸”值为空！";
                                     AddReportDataBase(joinedElement, ref m_lstDatas, errorMsg, "错误", checkId);
@@ -600,10 +596,12 @@ namespace Belrovik.UI.Check
                                 AddReportDataBase(joinedElement, ref m_lstDatas, errorMsg, "错误", checkId);
                                 continue;
                             }
-                            // As with the cross section, a missing 基站类型 or 占地面积 key throws rather
-                            // than reporting; the exception is caught per sub item and ends the
-                            // scan.
-                            if (valDic.First(q => q.Key == "基站类型").Equals(new KeyValuePair<string, string>()))
+                            // Only a 基站 has a station type and area (the panel writes them for it alone).
+                            if (jdlxVal != "基站")
+                            {
+                                break;
+                            }
+                            if (valDic.FirstOrDefault(q => q.Key == "基站类型").Equals(new KeyValuePair<string, string>()))
                             {
                                 errorMsg = "“基站类型”值为空！";
                                 AddReportDataBase(joinedElement, ref m_lstDatas, errorMsg, "错误", checkId);
@@ -619,7 +617,7 @@ namespace Belrovik.UI.Check
                                 continue;
                             }
 
-                            if (valDic.First(q => q.Key == "占地面积").Equals(new KeyValuePair<string, string>()))
+                            if (valDic.FirstOrDefault(q => q.Key == "占地面积").Equals(new KeyValuePair<string, string>()))
                             {
                                 errorMsg = "“占地面积”值为空！";
                                 AddReportDataBase(joinedElement, ref m_lstDatas, errorMsg, "错误", checkId);

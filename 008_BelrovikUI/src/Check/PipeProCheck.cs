@@ -107,9 +107,9 @@ namespace Belrovik.UI.Check
                 // even when the pipe is skipped below.
                 SendIncreaseProgressBar2MainForm(checkid, pipeList.Count);               
                 {
-                    // Pipes without extended data get one error and no further checks, since the
-                    // lookups below need that data.
-                    bool isHave = manager.CheckIsHaveNumData(ele);
+                    // Pipes without their property data (an up/downstream end mark alone is not
+                    // that) get one error and no further checks, since the lookups below need it.
+                    bool isHave = manager.CheckIsHaveNumData(ele) && manager.GetData(ele).ContainsKey("管道类型");
                     if (!isHave)
                     {
                         AddReportDataBase(ele, ref m_lstDatas, "扩展数据为空！", "错误", checkid);
@@ -119,8 +119,7 @@ namespace Belrovik.UI.Check
                     
                     #region 管线需有直径、材质、长度、开始偏移、端点偏移、坡度、系统类型
 
-                    // Holds the custom data; indexing it by "管道类型" throws if that key is absent,
-                    // so the material check expects the key to be set.
+                    // Holds the custom data; its "管道类型" key is there (tested above).
                     Dictionary<string, string> parDic = manager.GetData(ele);//获取自定义数据
                     // Size parameters tested against the lower bound of 10; a missing one yields
                     // -1 and is skipped.
@@ -133,7 +132,7 @@ namespace Belrovik.UI.Check
                         case "污水":
                         case "燃气":
                         case "热力":
-                        case "输油":
+                        case "长输管道":
                         case "工业":
                             if (ele is Pipe)
                             {

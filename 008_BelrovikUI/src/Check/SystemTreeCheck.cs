@@ -66,11 +66,11 @@ namespace Belrovik.UI.Check
             List<List<Element>> allSys = new List<List<Element>>();
             foreach (Element ele in eles)
             {
-                // The filter is built anew for each element; progress advances only for elements
-                // that pass it.
+                // The filter is built anew for each element; progress advances for every element
+                // counted above.
+                SendIncreaseProgressBar2MainForm(checkid, eles.Count);
                 if (!new SystemPipeElementFilter(m_doc, SystemElementFilter.pipeSystemNames).IsPipe(ele))
                     continue;
-                SendIncreaseProgressBar2MainForm(checkid, eles.Count);
                 bool isCon = false;
                 foreach (List<Element> tmp in allSys)
                 {

@@ -271,8 +271,6 @@ namespace Belrovik.UI.UserControls
 
         private void UpdateRainData(bool bSetData = true)
         {
-            // The section keys saved here are "断面高" and "断面宽", which differ from the label texts
-            // "断面高度：" and "断面宽度：".
             bool bVisble = cmbNodeType.SelectedItem.ToString().Equals("管道交叉井");
             label2.Visible = bVisble;
             label3.Visible = bVisble;
@@ -284,13 +282,13 @@ namespace Belrovik.UI.UserControls
             }
             if (bSetData)
             {
-                SetValue(ValuePairs["断面高"], tb2);
-                SetValue(ValuePairs["断面宽"], tb3);
+                SetValue(ValuePairs["断面高度"], tb2);
+                SetValue(ValuePairs["断面宽度"], tb3);
             }
             else
             {
-                ValuePairs.Add("断面高", tb2.Text);
-                ValuePairs.Add("断面宽", tb3.Text);
+                ValuePairs.Add("断面高度", tb2.Text);
+                ValuePairs.Add("断面宽度", tb3.Text);
             }
         }
 

@@ -22,6 +22,9 @@ namespace Autodesk.Revit.DB.Plumbing
 
         internal override Domain CurveDomain { get { return Domain.DomainPiping; } }
 
+        /// <summary>As in Revit, a pipe's name is its pipe type's name.</summary>
+        public override string Name { get { return PipeType?.Name ?? base.Name; } set { base.Name = value; } }
+
         public PipeType PipeType
         {
             get { return Document?.GetElement(GetTypeId()) as PipeType; }
