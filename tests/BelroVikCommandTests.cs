@@ -50,9 +50,9 @@ namespace BelroVik.Tests
             TestHost.Find<Button>(f, "btnOk").PerformClick();
         }
 
-        static Document PermitModel(string bjdl, string bjsx)
+        internal static Document PermitModel(string bjdl, string bjsx, string model = EmptyModel)
         {
-            var doc = TestHost.Model(EmptyModel);
+            var doc = TestHost.Model(model);
             List<string> messages;
             string output;
             var result = Run("BelroVik.Command.BaoJianSetting", doc, "", f =>
