@@ -34,10 +34,8 @@ namespace BelroVik.Command
 
         public void DefinePipingProperty()
         {
-            // Removing from the shared static list means every later command in the session
-            // filters without "综合管廊"; a second call is a no-op since List.Remove returns false
-            // when the item is absent.
-            names.Remove("综合管廊");
+            // Pipes are picked without "综合管廊"; the shared list keeps it for the other commands.
+            List<string> pipeNames = names.Where(n => n != "综合管廊").ToList();
 
             // Distinct non-blank system names of the preselection; the dialog only opens when
             // exactly one system is present, so mixed or unnamed selections go straight to
@@ -57,14 +55,12 @@ namespace BelroVik.Command
                         if (DialogResult.OK == dlg.ShowDialog())
                         {
                             var properties = dlg.Properties;
-                            // Add throws if the dialog already returned a "数据类型" key; the
-                            // exception lands in the outer catch and silently ends the command.
                             properties.Add("数据类型", "管道属性"); // 定义管道时，要添加此属性，好与其它类型区分
                             SetPropertyToElement(selectedElems, properties);
                         }
                     }
 
-                    IList<Reference> selectedElements = selection.PickObjects(ObjectType.Element, new SystemPipeElementFilter(document, names), "请选择要定义属性的管道实体：");
+                    IList<Reference> selectedElements = selection.PickObjects(ObjectType.Element, new SystemPipeElementFilter(document, pipeNames), "请选择要定义属性的管道实体：");
 
                     // Elements no longer valid are dropped so GetSystemName is never asked about a
                     // deleted element.
@@ -160,9 +156,9 @@ namespace BelroVik.Command
                     // 如果选择的实体没有属性或没有数据类型则不提示
                     if (properties == null || !properties.Keys.Contains("数据类型"))
                         continue;
-                    // The stored data type decides whether the dialog shows node fields; any value
-                    // other than "节点属性" is treated as a pipe.
-                    bool bJiedian = properties["数据类型"].Equals("节点属性");
+                    // The stored data type decides whether the dialog shows node fields and is written back.
+                    string dataType = properties["数据类型"];
+                    bool bJiedian = dataType.Equals("节点属性");
                     FormShowProperty dlg = new FormShowProperty("查看修改属性", bGuangLang ? "综合管廊" : GetSystemName(element), properties, bJiedian);
                     if (DialogResult.Cancel == dlg.ShowDialog())
                     {
@@ -171,7 +167,7 @@ namespace BelroVik.Command
                     }
 
                     properties = dlg.Properties;
-                    properties.Add("数据类型", bJiedian ? "节点属性" : "管道属性");
+                    properties.Add("数据类型", dataType);
                     SetPropertyToElement(new List<Element>() { element }, properties);
                 }
             }
@@ -262,7 +258,12 @@ namespace BelroVik.Command
                 trans.Start();
                 foreach (var elem in selectedElems)
                 {
-                    commonModelSchemaManager.StoreData(elem, properties);
+                    // The end marks of DefinePipingStreamOperate are not the panel's: they are kept.
+                    var data = new Dictionary<string, string>(properties);
+                    var stored = GetPropertyFromElement(elem);
+                    foreach (string key in new[] { "上游管道端点", "下游管道端点" })
+                        if (stored != null && stored.ContainsKey(key)) data[key] = stored[key];
+                    commonModelSchemaManager.StoreData(elem, data);
                 }
                 trans.Commit();
                 WelviVio.Controls.HYMessageBox.Show("定义完成");

@@ -86,10 +86,8 @@ namespace Belrovik.UI
                 if (flag)
                 {
                     Dictionary<string, string> paramsexite = commonModelSchemaManager.GetData(apipeFittinglist);
-                    // Indexing the dictionary throws KeyNotFoundException if GetData returns no
-                    // entry for this key, so the null check only covers a present key with a null
-                    // value.
-                    if (paramsexite["节点类型"]!=null )
+                    // Review tags and 分段标记 have data without a node type.
+                    if (paramsexite.ContainsKey("节点类型") && paramsexite["节点类型"]!=null )
                     {
                         if (paramsexite["节点类型"] != "")
                         {

@@ -37,6 +37,7 @@ namespace Belrovik.UI.TagUC
             if (isEdit)
             {
                 tbTunnelName.Text = dicData.First(q => q.Key == "涵洞名称").Value;
+                tbElevation.Text = dicData.First(q => q.Key == "高程").Value;
             }
         }
     }
