@@ -750,5 +750,202 @@ namespace BelroVik.Tests
             Assert.Equal("3000*2500", data["断面尺寸"]);
             Assert.True(data.ContainsKey("舱室数据"));
         }
+
+        /// <summary>The model with more elements added to its Elements.</summary>
+        static string With(string model, string elements)
+        {
+            return model.Substring(0, model.LastIndexOf(']')) + ", " + elements + " ] }";
+        }
+
+        const string RainNode = @"{ ""Class"": ""Family"", ""Id"": 40, ""Name"": ""检查井"", ""Category"": ""OST_PipeAccessory"" },
+  { ""Class"": ""FamilySymbol"", ""Id"": 41, ""Name"": ""1000"", ""FamilyId"": 40, ""Category"": ""OST_PipeAccessory"", ""IsActive"": true },
+  { ""Class"": ""FamilyInstance"", ""Id"": 42, ""TypeId"": 41, ""Category"": ""OST_PipeAccessory"", ""LevelId"": 1, ""Location"": { ""Point"": [100, 0, -6.5] },
+    ""Parameters"": { ""系统类型"": ""雨水-检查井"", ""直径"": 3.28 } }";
+
+        /// <summary>Runs CmdStatistics: returns what 导出统计项 threw (null if nothing) and the 报建事项 shown.</summary>
+        static Exception Statistics(Document doc, out string bjsx)
+        {
+            List<string> messages;
+            string output, shown = null;
+            Exception thrown = null;
+            var result = Run("BelroVik.Command.CmdStatistics", doc, "", f =>
+            {
+                shown = TestHost.Find<System.Windows.Forms.TextBox>(f, "txtBjsx").Text;
+                thrown = Record.Exception(() => TestHost.Find<Button>(f, "btnExport").PerformClick());
+                f.Close();
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            bjsx = shown;
+            return thrown;
+        }
+
+        [Fact]
+        public void DefineNoteStoresTheNodeTypeAndStatisticsCountNodes()
+        {
+            var doc = TestHost.Model(With(PipeModel, RainNode));
+            List<string> messages;
+            string output, title = null, bjsx;
+            // Pipe 20 is not a node and cannot be picked; node 42 is.
+            var result = Run("BelroVik.Command.DefineNoteCmd", doc, "20\n42\n\n", f =>
+            {
+                title = f.Text;
+                Choose(f, "cmbNodeType", "雨水口");
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Contains("Element 20 cannot be picked here", output);
+            Assert.Equal("定义节点属性", title);
+            Assert.Equal(new[] { "定义完成" }, messages);
+            Assert.Equal("雨水口", Data(doc, 42)["节点类型"]);
+            Assert.Equal("节点属性", Data(doc, 42)["数据类型"]);
+
+            Assert.Null(Statistics(doc, out bjsx));
+            Assert.Equal("", bjsx);
+        }
+
+        [Fact]
+        public void CmdTestChooseLineRunsItsProgressFormAndReportsDone()
+        {
+            var doc = TestHost.Model(EmptyModel);
+            List<string> messages;
+            string output;
+            var result = Run("BelroVik.Command.CmdTestChooseLine", doc, "", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "导出完成" }, messages);
+            Assert.Empty(Application.OpenForms.OfType<BelroVik.Command.TestExportForm>());
+        }
+
+        [Fact]
+        public void EndMarksSurviveRedefiningAndEditingThePipesUntilCancelled()
+        {
+            var doc = TestHost.Model(PipeModel);
+            List<string> messages;
+            string output;
+            Run("BelroVik.Command.DefineUpstreamPipingCmd", doc, "20 2 0 -6\n\n", f => { }, out messages, out output);
+            Run("BelroVik.Command.DefineDownstreamPipingCmd", doc, "21 195 0 -7\n\n", f => { }, out messages, out output);
+            var result = Run("BelroVik.Command.DefinePipeSystemCmd", doc, "20 21\n\n", f =>
+            {
+                Choose(f, "cmbPipeCategory", "一般管道");
+                Choose(f, "cmbPipeLocation", "机动车道");
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("0", Data(doc, 20)["上游管道端点"]);
+            Assert.Equal("1", Data(doc, 21)["下游管道端点"]);
+            Assert.Equal("机动车道", Data(doc, 21)["管道位置"]);
+
+            result = Run("BelroVik.Command.ShowSystemInfoCmd", doc, "21\n\n", f =>
+            {
+                Choose(f, "cmbPipeLocation", "非机动车道(含人行道)");
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("1", Data(doc, 21)["下游管道端点"]);
+            Assert.Equal("非机动车道(含人行道)", Data(doc, 21)["管道位置"]);
+
+            // Cancelling downstream refuses pipe 20, then unmarks 21; upstream unmarks 20; the panel's data stays.
+            result = Run("BelroVik.Command.CancelDefineDownstreamPipingCmd", doc, "20\n21\n\n", f => { }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal(new[] { "该管道没有定义为下游管道，请重选选择！", "操作完成，可以在属性面板查看" }, messages);
+            Run("BelroVik.Command.CancelDefineUpstreamPipingCmd", doc, "20\n\n", f => { }, out messages, out output);
+            Assert.Equal("", doc.GetElement(new ElementId(21)).LookupParameter("下游管道").AsString());
+            Assert.False(Data(doc, 21).ContainsKey("下游管道端点"));
+            Assert.False(Data(doc, 20).ContainsKey("上游管道端点"));
+            Assert.Equal("管道属性", Data(doc, 20)["数据类型"]);
+        }
+
+        [Fact]
+        public void TunnelGroupKeepsItsDataTypeAndTunnelNodesStayPickableAfterDefiningPipes()
+        {
+            var doc = TestHost.Model(With(LineModel, @"{ ""Class"": ""ProjectInfo"", ""Id"": 3, ""Category"": ""OST_ProjectInformation"", ""Parameters"": { ""报建事项"": ""综合管廊"" } }, "
+                + RainNode.Replace("雨水-检查井", "综合管廊-投料口")));
+            List<string> messages;
+            string output, shownSize = null;
+            Run("BelroVik.Command.DefineTunnelCenterLineCmd", doc, "10 11 12\n", f => { }, out messages, out output);
+            int group = doc.Elements.OfType<Group>().Single().Id.IntegerValue;
+            Run("BelroVik.Command.DefineTunnelCenterLinePropertyCmd", doc, group + "\n\n", f =>
+            {
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbSectionSize").Text = "3000*2500";
+                Ok(f);
+            }, out messages, out output);
+
+            // 显示盾构管片属性 shows the stored size and writes the change.
+            var result = Run("BelroVik.Command.EditTunnelCenterLinePropertyCmd", doc, group + "\n\n", f =>
+            {
+                shownSize = TestHost.Find<System.Windows.Forms.TextBox>(f, "tbSectionSize").Text;
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbSectionSize").Text = "3500*2800";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("3000*2500", shownSize);
+            Assert.Equal("3500*2800", Data(doc, group)["断面尺寸"]);
+            Assert.Equal("管廊属性", Data(doc, group)["数据类型"]);
+
+            // 查看修改属性 on the group keeps 管廊属性, which the export looks for.
+            result = Run("BelroVik.Command.ShowSystemInfoCmd", doc, group + "\n\n", f => Ok(f), out messages, out output);
+            Assert.True(result == Result.Succeeded && messages.SequenceEqual(new[] { "定义完成" }), output + string.Join("\n", messages));
+            Assert.Equal("管廊属性", Data(doc, group)["数据类型"]);
+            Assert.Equal("3500*2800", Data(doc, group)["断面尺寸"]);
+
+            // After 定义管道属性, a 综合管廊 node is still offered to 设置管点属性.
+            Run("BelroVik.Command.DefinePipeSystemCmd", doc, "\n", f => { }, out messages, out output);
+            result = Run("BelroVik.Command.DefineNoteCmd", doc, "42\n\n", f =>
+            {
+                Choose(f, "cmbNodeType", "投料口");
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.DoesNotContain("cannot be picked", output);
+            Assert.Equal("投料口", Data(doc, 42)["节点类型"]);
+        }
+
+        [Fact]
+        public void StatisticsRunOnARoadProjectWithReviewTags()
+        {
+            var doc = TestHost.Model(RoadModel);
+            List<string> messages;
+            string output, bjsx;
+            var result = CreateTag(doc, "10 20 0\n", "交叉口", "交叉口标记", f =>
+            {
+                Choose(f, "cbRoadName", "和平路");
+                Choose(f, "cbMarkType", "平A类");
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbCrossRoad").Text = "友谊路";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.NotNull(Data(doc, Tag(doc, "交叉口标记").Id.IntegerValue));
+
+            Assert.Null(Statistics(doc, out bjsx));
+            Assert.Equal("城市道路", bjsx);
+        }
+
+        [Fact]
+        public void EditingACulvertElevationTagShowsTheStoredElevation()
+        {
+            var doc = TestHost.Model(RoadPartsModel);
+            List<string> messages;
+            string output, shown = null;
+            Run("BelroVik.Command.DefineRoadPropertyCmd", doc, "21\n\n", f =>
+            {
+                Choose(f, "cbDefineType", "构筑物");
+                Choose(f, "cb结构类型", "沿线机动车涵洞");
+                Ok(f);
+            }, out messages, out output);
+            var result = CreateTag(doc, "21\n40 40 0\n", "涵洞", "涵洞净空标记", f =>
+            {
+                TestHost.Find<System.Windows.Forms.TextBox>(f, "tbElevation").Text = "4.5";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            int tag = Tag(doc, "涵洞净空标记").Id.IntegerValue;
+            Assert.Equal("4.5", Data(doc, tag)["高程"]);
+
+            result = Run("BelroVik.Command.CmdEditTag", doc, tag + "\n", f =>
+            {
+                shown = TestHost.Find<System.Windows.Forms.TextBox>(f, "tbElevation").Text;
+                TestHost.Find<Button>(f, "btnCancel").PerformClick();
+            }, out messages, out output);
+            Assert.Equal("4.5", shown);
+        }
     }
 }
