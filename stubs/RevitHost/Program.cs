@@ -1,5 +1,5 @@
 // The host: plays Revit's part so that the add-in can start and its commands can run here.
-// Usage: RevitHost.exe [model.json] [Namespace.CommandClass ...]
+// Usage: RevitHost.exe [model.json] [--select=id,id...] [Namespace.CommandClass ...]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,10 +28,21 @@ namespace RevitHost
             Console.WriteLine("Document: " + (modelPath ?? "(empty)") + ", " + doc.Elements.Count() + " elements");
             var uiApp = new UIApplication(application) { ActiveUIDocument = new UIDocument(doc) };
 
+            // The elements selected before a command's button is pressed.
+            string select = args.Skip(1).FirstOrDefault(a => a.StartsWith("--select="));
+            if (select != null)
+                uiApp.ActiveUIDocument.Selection.SetElementIds(select.Substring(9).Split(',').Select(id => new ElementId(int.Parse(id))).ToList());
+
             int failures = 0;
-            foreach (string className in args.Skip(1))
+            foreach (string className in args.Skip(1).Where(a => a != select))
             {
                 if (RunCommand(className, uiApp, assemblies) != Result.Succeeded) failures++;
+            }
+            // Revit keeps running after a command: a form the add-in left open (e.g. a check's modeless result form) stays until it is closed.
+            while (System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Any(f => f.Visible))
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
             }
 
             if (modelPath != null)
