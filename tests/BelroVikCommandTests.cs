@@ -18,7 +18,7 @@ namespace BelroVik.Tests
   { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 } ] }";
 
         /// <summary>Runs a command; forms of type T go to answer, message boxes are closed and their texts kept.</summary>
-        static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
+        internal static Result Run(string command, Document doc, string input, Action<Form> answer, out List<string> messages, out string output)
         {
             var texts = new List<string>();
             var result = TestHost.Run(command, doc, input, f =>
@@ -38,14 +38,14 @@ namespace BelroVik.Tests
             return p == null ? null : p.AsString();
         }
 
-        static void Choose(Form f, string combo, string item)
+        internal static void Choose(Form f, string combo, string item)
         {
             var cb = TestHost.Find<System.Windows.Forms.ComboBox>(f, combo);
             Assert.Contains(item, cb.Items.Cast<object>().Select(o => o.ToString()));
             cb.SelectedItem = item;
         }
 
-        static void Ok(Form f)
+        internal static void Ok(Form f)
         {
             TestHost.Find<Button>(f, "btnOk").PerformClick();
         }
@@ -576,6 +576,7 @@ namespace BelroVik.Tests
                         {
                             row.Cells["DesignSpeed"].Value = "50";
                             row.Cells["CheDaoNum"].Value = (row.Index + 2).ToString();
+                            row.Cells["StandardWidth"].Value = (row.Index * 10 + 20).ToString();
                         }
                         grid.Rows[0].Cells["RoadClass"].Value = "主干路";
                         Ok(f);
@@ -596,6 +597,7 @@ namespace BelroVik.Tests
             Assert.Equal(3, sections.lstFragmentationData.Count);
             Assert.Equal("主干路", sections.lstFragmentationData[0].RoadClass);
             Assert.Equal(4, sections.lstFragmentationData[2].CheDaoNum);
+            Assert.Equal(40, sections.lstFragmentationData[2].StandardWidth);
 
             // Editing shows the stored type; 相交道路 uses its own panel.
             result = Run("BelroVik.Command.CmdSetRoandCenterLine", doc, group.Id.IntegerValue + "\n", f =>
@@ -644,7 +646,7 @@ namespace BelroVik.Tests
             Assert.Empty(doc.Elements.OfType<Group>());
         }
     
-        static Result CreateTag(Document doc, string input, string group, string tag, Action<Form> fill, out List<string> messages, out string output)
+        internal static Result CreateTag(Document doc, string input, string group, string tag, Action<Form> fill, out List<string> messages, out string output)
         {
             return Run("BelroVik.Command.CmdCreateTag", doc, input, f =>
             {

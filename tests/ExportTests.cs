@@ -159,39 +159,120 @@ namespace BelroVik.Tests
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水检查井" && r[4] == "2");
         }
 
-        // A road submission: a review road of two centre-line segments with a crossing mark, a lamp to export.
-        const string RoadModel = @"{ ""Title"": ""road"", ""ActiveViewId"": 6, ""Elements"": [
+        // A road drawn in Revit: plan and fine 3D views, the project number, a lamp, a bridge body (a model group) and a
+        // corner radius dimension. The rest comes from the 006 commands.
+        const string RoadModel = @"{ ""Title"": ""road"", ""ActiveViewId"": 2, ""Elements"": [
   { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
-  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
+  { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1, ""SketchPlaneId"": 4 },
+  { ""Class"": ""SketchPlane"", ""Id"": 4, ""Name"": ""1F"", ""Origin"": [0, 0, 0], ""Normal"": [0, 0, 1] },
   { ""Class"": ""View3D"", ""Id"": 6, ""Name"": ""{三维}"", ""ViewType"": 4, ""DetailLevel"": ""Fine"", ""DisplayStyle"": ""RealisticWithEdges"" },
-  { ""Class"": ""ProjectInfo"", ""Id"": 100, ""Category"": ""OST_ProjectInformation"", ""Parameters"": {
-      ""报建大类"": ""道路交通"", ""报建事项"": ""城市道路"", ""道路名称"": ""中山路"", ""坐标转换"": ""100,200,0"", ""项目名称"": ""中山路工程"", ""案件号"": ""NJ2024-002"",
-      ""项目编号"": ""P2"", ""建设地址"": ""南京"", ""建设单位"": ""建设方"", ""机构名称"": ""设计院"", ""组织机构代码"": ""ORG1"",
-      ""设计资质"": ""甲级"", ""项目负责人名称"": ""张三"", ""执业资格"": ""R1"", ""联系电话"": ""123"", ""电子邮箱"": ""a@b.c"" } },
-  { ""Class"": ""ModelLine"", ""Id"": 60, ""Category"": ""OST_Lines"", ""GroupId"": 70, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 0, 0], ""End"": [100, 0, 0] } } },
-  { ""Class"": ""ModelLine"", ""Id"": 61, ""Category"": ""OST_Lines"", ""GroupId"": 70, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [100, 0, 0], ""End"": [200, 0, 0] } } },
-  { ""Class"": ""Group"", ""Id"": 70, ""Name"": ""道路中心线-中山路"", ""Category"": ""OST_IOSModelGroups"", ""MemberIds"": [60, 61] },
+  { ""Class"": ""ProjectInfo"", ""Id"": 100, ""Category"": ""OST_ProjectInformation"", ""Parameters"": { ""项目编号"": ""P2"" } },
   { ""Class"": ""Family"", ""Id"": 40, ""Name"": ""路灯"", ""Category"": ""OST_LightingFixtures"" },
   { ""Class"": ""FamilySymbol"", ""Id"": 41, ""Name"": ""单臂"", ""FamilyId"": 40, ""Category"": ""OST_LightingFixtures"" },
   { ""Class"": ""FamilyInstance"", ""Id"": 42, ""TypeId"": 41, ""Category"": ""OST_LightingFixtures"", ""Location"": { ""Point"": [50, 20, 0] } },
-  { ""Class"": ""Family"", ""Id"": 43, ""Name"": ""交叉口标记"", ""Category"": ""OST_GenericAnnotation"" },
-  { ""Class"": ""FamilySymbol"", ""Id"": 44, ""Name"": ""交叉口"", ""FamilyId"": 43, ""Category"": ""OST_GenericAnnotation"" },
-  { ""Class"": ""FamilyInstance"", ""Id"": 80, ""TypeId"": 44, ""Category"": ""OST_GenericAnnotation"", ""OwnerViewId"": 2, ""Location"": { ""Point"": [150, 0, 0] } }
+  { ""Class"": ""ModelLine"", ""Id"": 12, ""Category"": ""OST_Lines"", ""GroupId"": 21, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [60, 0, 0], ""End"": [160, 0, 0] } } },
+  { ""Class"": ""GroupType"", ""Id"": 20, ""Name"": ""桥体"", ""Category"": ""OST_IOSModelGroups"" },
+  { ""Class"": ""Group"", ""Id"": 21, ""TypeId"": 20, ""Category"": ""OST_IOSModelGroups"", ""MemberIds"": [12], ""Location"": { ""Point"": [110, 0, 0] } },
+  { ""Class"": ""DimensionType"", ""Id"": 50, ""Name"": ""转角半径"", ""FamilyName"": ""半径尺寸标注样式"", ""StyleType"": ""Radial"", ""Category"": ""OST_Dimensions"" },
+  { ""Class"": ""Dimension"", ""Id"": 51, ""TypeId"": 50, ""OwnerViewId"": 2, ""Category"": ""OST_Dimensions"",
+    ""Curve"": { ""Type"": ""Arc"", ""Center"": [20, 30, 0], ""Radius"": 49.2, ""StartAngle"": 0, ""EndAngle"": 1.5707963, ""XAxis"": [1, 0, 0], ""YAxis"": [0, 1, 0] } }
 ] }";
+
+        // Two centre lines in metres: the review road (two straight pieces) and a ramp.
+        const string RoadAxis = @"[ { ""AxisData"": [
+  { ""type"": ""0"", ""start"": [""500010"", ""3500005""], ""end"": [""500040"", ""3500005""] },
+  { ""type"": ""0"", ""start"": [""500040"", ""3500005""], ""end"": [""500070"", ""3500005""] } ] },
+  { ""AxisData"": [ { ""type"": ""0"", ""start"": [""500010"", ""3500030""], ""end"": [""500040"", ""3500040""] } ] } ]";
+
+        /// <summary>Sets up the road project with the 006 commands, as a user does, each answered through its form.</summary>
+        internal static Document RoadProject()
+        {
+            var doc = TestHost.Model(RoadModel);
+            List<string> messages = null;
+            string output = null;
+            Action<Result> ok = r => Assert.True(r == Result.Succeeded, output + string.Join("\n", messages));
+            Action<string, Action<Form>> run = (cmd, fill) => ok(BelroVikCommandTests.Run("BelroVik.Command." + cmd.Split('|')[0], doc,
+                cmd.Contains("|") ? cmd.Split('|')[1] : "", fill, out messages, out output));
+            run("BaoJianSetting", f => { BelroVikCommandTests.Choose(f, "cbBjdl", "道路交通"); BelroVikCommandTests.Choose(f, "cbBjsx", "城市道路"); BelroVikCommandTests.Ok(f); });
+            run("ProjectInfoSetting", f =>
+            {
+                var values = new[] { "tbXmmc", "中山路工程", "tbCaseId", "NJ2024-002", "tbJsdw", "建设方", "tbJgmc", "设计院", "tbZzjg", "12345678-9", "tbSjzz", "甲级",
+                    "tbXmfzr", "张工", "tbZyzg", "R1", "tbTel", "13912345678", "tbEmail", "zhang@example.cn", "tbRoadNames", "中山路", "tbLijiaoNames", "中山立交" };
+                for (int i = 0; i < values.Length; i += 2) TestHost.Find<Control>(f, values[i]).Text = values[i + 1];
+                TestHost.Find<System.Windows.Forms.ComboBox>(f, "tbJsdz").SelectedItem = "建邺区";
+                BelroVikCommandTests.Ok(f);
+            });
+            run("CmdCoordinateConversion", f =>
+            {
+                TestHost.Find<Control>(f, "tbX").Text = "500000";
+                TestHost.Find<Control>(f, "tbY").Text = "3500000";
+                TestHost.Find<Control>(f, "tbZ").Text = "0";
+                BelroVikCommandTests.Ok(f);
+            });
+            string axis = Path.Combine(NewDir(), "axis.json");
+            File.WriteAllText(axis, RoadAxis);
+            Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", axis);
+            try { run("CmsImportRoandCenterLine", f => { }); }
+            finally { Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", null); }
+            var lines = doc.Elements.OfType<Group>().Where(g => g.Name.StartsWith("道路中心线-")).ToList();
+            // 审查道路 中山路, one section; "选择起始线段" closes the form, the first piece is picked, the form comes back.
+            run("CmdSetRoandCenterLine|" + lines[0].Id.IntegerValue + "\n" + lines[0].GetMemberIds()[0].IntegerValue + "\n", f =>
+            {
+                BelroVikCommandTests.Choose(f, "cbLineType", "审查道路");
+                BelroVikCommandTests.Choose(f, "cb道路名称", "中山路");
+                f.VisibleChanged += (s, e) =>
+                {
+                    if (!f.Visible) return;
+                    f.BeginInvoke(new Action(() =>
+                    {
+                        var row = TestHost.Find<DataGridView>(f, "dgvSections").Rows[0];
+                        var cells = new[] { "RoadClass", "主干路", "DesignSpeed", "50", "CrossSectionStyle", "四幅路", "CheDaoNum", "6", "StandardWidth", "40" };
+                        for (int i = 0; i < cells.Length; i += 2) row.Cells[cells[i]].Value = cells[i + 1];
+                        BelroVikCommandTests.Ok(f);
+                    }));
+                };
+                TestHost.Find<Button>(f, "btnPick").PerformClick();
+            });
+            run("CmdSetRoandCenterLine|" + lines[1].Id.IntegerValue + "\n", f =>
+            {
+                BelroVikCommandTests.Choose(f, "cbLineType", "立交匝道");
+                TestHost.Find<Control>(f, "tbRoadName").Text = "A匝道";
+                BelroVikCommandTests.Ok(f);
+            });
+            run("DefineRoadPropertyCmd|21\n\n", f =>
+            {
+                BelroVikCommandTests.Choose(f, "cbDefineType", "构筑物");
+                BelroVikCommandTests.Choose(f, "cb结构类型", "沿线桥梁");
+                TestHost.Find<Control>(f, "tb构筑物名称").Text = "中山桥梁";
+                BelroVikCommandTests.Ok(f);
+            });
+            // Tags: an intersection, the bridge and its child 梁底标高, then the radius dimension linked to the intersection.
+            ok(BelroVikCommandTests.CreateTag(doc, "150 0 0\n", "交叉口", "交叉口标记", f =>
+            {
+                TestHost.Find<Control>(f, "tbCrossRoad").Text = "友谊路";
+                BelroVikCommandTests.Ok(f);
+            }, out messages, out output));
+            ok(BelroVikCommandTests.CreateTag(doc, "21\n110 10 0\n", "桥梁", "桥梁标记", f =>
+            {
+                var values = new[] { "tbStartNum", "0", "tbEndNum", "120", "tbBdmWidth", "30", "tbPipeType", "无", "tbRiverClass", "Ⅳ", "tbWaterLevel", "5" };
+                for (int i = 0; i < values.Length; i += 2) TestHost.Find<Control>(f, values[i]).Text = values[i + 1];
+                BelroVikCommandTests.Ok(f);
+            }, out messages, out output));
+            ok(BelroVikCommandTests.CreateTag(doc, "21\n110 -10 0\n", "桥梁", "桥梁梁底标高标记", f =>
+            {
+                TestHost.Find<Control>(f, "tb高程").Text = "12.5";
+                BelroVikCommandTests.Ok(f);
+            }, out messages, out output));
+            string cross = doc.Elements.OfType<FamilyInstance>().Single(i => i.Name == "交叉口标记").Id.ToString();
+            run("CmdSetRadiusTag|51\n" + cross + "\n", f => { BelroVikCommandTests.Choose(f, "cb道路名称", "中山路"); BelroVikCommandTests.Ok(f); });
+            doc.ActiveView = (Autodesk.Revit.DB.View)doc.GetElement(new ElementId(6));
+            return doc;
+        }
 
         [Fact]
         public void RoadExportWritesTheRoadFileTerrainAndRoadTallies()
         {
-            var doc = TestHost.Model(RoadModel);
-            var manager = new CommonModelSchemaManager();
-            using (var t = new Transaction(doc, "定义属性"))
-            {
-                t.Start();
-                manager.StoreData(doc.GetElement(new ElementId(70)), Map("中心线类型", "审查道路", "道路名称", "中山路", "专业类型", "城市道路", "起始线段ID", "60",
-                    "分段信息", "{\"lstFragmentationData\":[{\"RoadClass\":\"城市主干路\",\"StandardWidth\":40,\"CrossSectionStyle\":\"四幅路\",\"CheDaoNum\":6}]}"));
-                manager.StoreData(doc.GetElement(new ElementId(80)), Map("标记类型", "交叉口", "审查标记类型", "交叉口", "道路名称", "中山路", "交叉口形式", "十字"));
-                t.Commit();
-            }
+            var doc = RoadProject();
             string outdir = NewDir(), terrain = Path.Combine(NewDir(), "dx.xyz"), output;
             File.WriteAllText(terrain, "1 2 3\n4 5 6\nbad\n");
             var messages = new List<string>();
@@ -210,28 +291,34 @@ namespace BelroVik.Tests
             using (var zip = ZipFile.OpenRead(Path.Combine(outdir, "中山路.njm")))
             {
                 Assert.Equal("1.000 2.000 3.000\n4.000 5.000 6.000\n", Entry(zip, "files/地形.xyz").Replace("\r", ""));
-                // The lamp is the one element shown: the centre lines are lines, the mark is in a plan view.
-                Assert.Single(JObject.Parse(Entry(zip, "scene.json"))["views"].Single()["children"]);
-                Assert.Empty(JObject.Parse(Entry(zip, "files/groups.json"))["groups"]);
+                // Shown: the lamp and the three model groups (bridge body, two centre lines); the marks are in a plan view.
+                Assert.Equal(4, JObject.Parse(Entry(zip, "scene.json"))["views"].Single()["children"].Count());
                 Assert.Equal("道路", (string)JObject.Parse(Entry(zip, "files/param_中山路.json"))["integrateParams"]["directory"]);
+                Assert.Equal("张工", (string)JObject.Parse(Entry(zip, "files/hc_proj.json"))["designCompany"]["headName"]);
 
                 var road = JObject.Parse(Entry(zip, "files/hc_road.json"));
                 Assert.Equal(new[] { "中山路" }, road["info"]["roadNames"].Select(n => (string)n));
-                Assert.Equal(new[] { 100.0, 200, 0 }, road["positionParam"].Select(v => (double)v));
-                var data = road["roadDatas"].Single();
+                Assert.Equal(new[] { 500000.0, 3500000, 0 }, road["positionParam"].Select(v => (double)v));
+                var data = road["roadDatas"].Single(d => (string)d["lineType"] == "审查道路");
                 Assert.Equal("中山路", (string)data["roadName"]);
-                Assert.Equal(60.96, (double)data["length"], 9);
-                Assert.Equal(new[] { 100.0, 200, 0 }, data["centerLine"][0]["sP"].Select(v => (double)v));
-                Assert.Equal("城市主干路", (string)data["fragments"][0]["RoadClass"]);
-                var mark = data["marks"].Single();
-                Assert.Equal("交叉口", (string)mark["markType"]);
-                Assert.Equal(new[] { 100 + 150 * 0.3048, 200 }, mark["markDatas"].Single()["position"].Select(v => (double)v));
-                Assert.Equal("十字", (string)mark["markDatas"].Single()["attributes"]["交叉口形式"]);
+                Assert.Equal(60, (double)data["length"], 6);
+                Assert.Equal(new[] { 500010.0, 3500005, 0 }, data["centerLine"][0]["sP"].Select(v => Math.Round((double)v, 6)));
+                Assert.Equal(40, (double)data["fragments"][0]["StandardWidth"]);
+                var marks = data["marks"].ToDictionary(m => (string)m["markType"], m => m["markDatas"].Single());
+                Assert.Equal(new[] { "交叉口", "桥梁", "桥梁梁底标高", "红线半径标注" }, marks.Keys.OrderBy(k => k));
+                Assert.Equal(new[] { 500000 + 150 * 0.3048, 3500000 }, marks["交叉口"]["position"].Select(v => Math.Round((double)v, 6)));
+                Assert.Equal("友谊路", (string)marks["交叉口"]["attributes"]["相交道路名称"]);
+                // The child tag has no road of its own: it is the road of its bridge's tag.
+                Assert.Equal("中山桥梁", (string)marks["桥梁梁底标高"]["attributes"]["桥梁名称"]);
+                Assert.Equal(doc.Elements.OfType<FamilyInstance>().Single(i => i.Name == "交叉口标记").Id.IntegerValue, (int)marks["红线半径标注"]["attributes"]["interMarkId"]);
+                Assert.Equal(49.2 * 0.3048, (double)marks["红线半径标注"]["attributes"]["value"], 6);
+                Assert.Equal("A匝道", (string)road["roadDatas"].Single(d => (string)d["lineType"] == "立交匝道")["roadName"]);
             }
             var rows = Rows(Path.Combine(outdir, "中山路.xlsx"));
             Assert.Equal("BIM交通自审表", rows[0][0]);
-            Assert.Contains(rows, r => r.Length == 6 && r[1] == "主干路" && r[2] == "标准断面宽/宽度=40；横断面形式=四幅路；双向机动车道数=6" && Math.Abs(double.Parse(r[3]) - 60.96) < 1e-9);
+            Assert.Contains(rows, r => r.Length == 6 && r[1] == "主干路" && r[2] == "标准断面宽/宽度=40；横断面形式=四幅路；双向机动车道数=6" && Math.Abs(double.Parse(r[3]) - 60) < 1e-6);
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "交叉口" && r[4] == "1");
+            Assert.Contains(rows, r => r.Length == 6 && r[1] == "桥梁" && r[2] == "标准断面宽/宽度=30" && r[3] == "120");
         }
 
         [Fact]

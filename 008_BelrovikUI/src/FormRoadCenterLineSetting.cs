@@ -15,7 +15,7 @@ namespace Belrovik.UI
     ///   model: "选择起始线段" closes the form with Abort, the command lets the user pick a model
     ///   line, calls UpdateInfo and shows the form again) and 分段信息, the JSON the exports read
     ///   ({"lstFragmentationData":[{FragmentationName, RoadClass, DesignSpeed, CrossSectionStyle,
-    ///   CheDaoType, CheDaoNum, …}]}), one row per section between the 分段标记 marks.
+    ///   CheDaoType, CheDaoNum, StandardWidth, …}]}), one row per section between the 分段标记 marks.
     /// - 相交道路 / 立交主线 / 立交匝道: the panels RoadXiangJiaoUC, RoadLiJiaoZhuXianUC and
     ///   RoadLiJiaoZaDaoUC.
     /// dicData also holds 中心线类型 and 专业类型 (the permit item).
@@ -143,6 +143,7 @@ namespace Belrovik.UI
             dgvSections.Columns.Add(Combo("CrossSectionStyle", "横断面类型", SectionStyles));
             dgvSections.Columns.Add(Combo("CheDaoType", "车道布置方式", LaneStyles));
             dgvSections.Columns.Add(new DataGridViewTextBoxColumn { Name = "CheDaoNum", HeaderText = "车道数量", Width = 70 });
+            dgvSections.Columns.Add(new DataGridViewTextBoxColumn { Name = "StandardWidth", HeaderText = "标准断面宽(m)", Width = 90 });
 
             List<JObject> rows = ReadSections(values);
             int count = rows.Count > 0 ? rows.Count : sectionCount;
@@ -152,7 +153,7 @@ namespace Belrovik.UI
                 Func<string, string, object> get = (key, dflt) => row != null && row[key] != null ? row[key].ToString() : dflt;
                 dgvSections.Rows.Add(get("FragmentationName", "分段" + (i + 1)), get("RoadClass", classes[0]),
                     get("DesignSpeed", ""), get("CrossSectionStyle", SectionStyles[0]), get("CheDaoType", LaneStyles[0]),
-                    get("CheDaoNum", ""));
+                    get("CheDaoNum", ""), get("StandardWidth", ""));
             }
             panel.Controls.Add(dgvSections);
             panel.Height = dgvSections.Bottom + 4;
@@ -193,12 +194,15 @@ namespace Belrovik.UI
             {
                 Func<string, string> cell = name => Convert.ToString(row.Cells[name].Value ?? "").Trim();
                 int lanes;
+                double width;
                 if (cell("FragmentationName").Length == 0)
                     return "请输入第" + (row.Index + 1) + "段的分段名称";
                 if (!int.TryParse(cell("CheDaoNum"), out lanes) || lanes <= 0)
                     return "请输入第" + (row.Index + 1) + "段的车道数量";
                 if (cell("DesignSpeed").Length == 0)
                     return "请输入第" + (row.Index + 1) + "段的设计速度";
+                if (!double.TryParse(cell("StandardWidth"), out width) || width <= 0)
+                    return "请输入第" + (row.Index + 1) + "段的标准断面宽";
                 sections.Add(new JObject
                 {
                     ["FragmentationName"] = cell("FragmentationName"),
@@ -210,7 +214,7 @@ namespace Belrovik.UI
                     ["FragProjectName"] = data["道路名称"],
                     ["RoadGrade"] = cell("RoadClass"),
                     ["LaneNumber"] = lanes,
-                    ["StandardWidth"] = 0.0,
+                    ["StandardWidth"] = width,
                 });
             }
             data["分段信息"] = new JObject { ["lstFragmentationData"] = sections }.ToString(Formatting.None);

@@ -313,9 +313,8 @@ namespace ObleLio
             bool bOK = true;
 
             string stageType = null;//项目阶段中文名
-            // This first alias result is overwritten either by the second GetAlias call through
-            // ref or by key in the else branch. Its only lasting effect is as the initial value
-            // passed by ref.
+            // The rule of group 其他 names the parameter; without one, the project-information rule
+            // (no group) does, else the key itself. The out parameter overwrites this first value.
             string paramName = ExportSetting.propRule.GetAlias("项目信息", key);
             if (ExportSetting.propRule.GetAlias("项目信息", "其他", key, out stageType, out paramName))
             {
@@ -323,7 +322,7 @@ namespace ObleLio
             }
             else
             {
-                paramName = key;
+                paramName = ExportSetting.propRule.GetProjAlias(key);
             }
 
             if (!GetParam(paramSet, paramName, out val))

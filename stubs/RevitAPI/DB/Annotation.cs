@@ -293,7 +293,8 @@ namespace Autodesk.Revit.DB
 
     public class DimensionSegmentArray : APIArray<DimensionSegment> { }
 
-    /// <summary>A dimension: "Curve", "References" (element ids), "TypeId", "OwnerViewId".</summary>
+    /// <summary>A dimension: "Curve", "References" (element ids), "TypeId", "OwnerViewId", optional "TextPosition" and
+    /// "LeaderEndPosition" (else its origin).</summary>
     public class Dimension : Element
     {
         [JsonProperty("Curve")] internal Curve CurveValue { get; set; }
@@ -303,7 +304,8 @@ namespace Autodesk.Revit.DB
         [JsonProperty] public string Suffix { get; set; } = "";
         [JsonProperty] public string Above { get; set; } = "";
         [JsonProperty] public string Below { get; set; } = "";
-        [JsonProperty] public XYZ TextPosition { get; set; }
+        [JsonProperty("TextPosition")] internal XYZ TextPositionValue { get; set; }
+        [JsonProperty("LeaderEndPosition")] internal XYZ LeaderEndValue { get; set; }
 
         public Curve Curve { get { return CurveValue; } }
         public DimensionType DimensionType
@@ -337,7 +339,9 @@ namespace Autodesk.Revit.DB
         public bool AreSegmentsEqual { get { return false; } }
         public bool IsTextPositionAdjustable() { return true; }
         public bool HasLeader { get; set; }
-        public XYZ LeaderEndPosition { get; set; }
+        // Unless the model file places them, the text and the leader's end sit at the dimension's origin.
+        public XYZ TextPosition { get { return TextPositionValue ?? Origin; } set { TextPositionValue = value; } }
+        public XYZ LeaderEndPosition { get { return LeaderEndValue ?? Origin; } set { LeaderEndValue = value; } }
     }
 
     public enum DimensionShape { Unknown = 0, Linear = 1, Angular = 2, Radial = 3, Diameter = 4, ArcLength = 5, SpotElevation = 6, SpotCoordinate = 7, SpotSlope = 8 }

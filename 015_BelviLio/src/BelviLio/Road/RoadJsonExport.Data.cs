@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using BelroVik.Utility;
 using EvdeLio;
@@ -43,7 +44,7 @@ namespace BelviLio.Road
         /// offset metres; sets the road being traversed.</summary>
         static Hashtable GenCenterLineData(Group gp, Dictionary<string, string> data)
         {
-            curTraverseRoadName = data.ContainsKey("道路名称") ? data["道路名称"] : gp.Name;
+            curTraverseRoadName = data.ContainsKey("道路名称") ? data["道路名称"] : data.ContainsKey("匝道名称") ? data["匝道名称"] : gp.Name;
             var segments = new List<Hashtable>();
             double length = 0;
             foreach (var line in GroupToCenterLine(gp))
@@ -67,25 +68,29 @@ namespace BelviLio.Road
         }
 
         /// <summary>
-        /// The marks of one type on the road being traversed: generic annotations whose stored data has this
-        /// 标记类型 and the road's 道路名称, each with its position (offset metres, plan) and its other data as
-        /// attributes; null when there are none.
+        /// The marks of one type on the road being traversed: generic annotations whose stored 审查标记类型 is this
+        /// type's tag (markType + "标记") and whose road is the road's 道路名称, each with its position (offset
+        /// metres, plan) and its other data as attributes; null when there are none. A child tag (桥梁梁底标高, 隧道净空,
+        /// …) stores no 道路名称, only its structure's name (桥梁名称, …): its road is that of the structure's own tag.
         /// </summary>
         static Hashtable GetBiaoji(string markType)
         {
             var scheme = new CommonModelSchemaManager();
             var markDatas = new List<Hashtable>();
             var marks = new FilteredElementCollector(ExportSetting.curDoc).OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_GenericAnnotation);
+            var tags = marks.ToElements().Select(m => scheme.GetData(m)).Where(d => d != null && d.ContainsKey("道路名称")).ToList();
             foreach (var mark in marks.ToElements())
             {
                 var data = scheme.GetData(mark);
                 var location = mark.Location as LocationPoint;
-                if (data == null || location == null || !data.ContainsKey("标记类型") || data["标记类型"] != markType
-                    || !data.ContainsKey("道路名称") || data["道路名称"] != curTraverseRoadName)
+                if (data == null || location == null || !data.ContainsKey("审查标记类型") || data["审查标记类型"] != markType + "标记")
+                    continue;
+                var owner = data.ContainsKey("道路名称") ? data : tags.FirstOrDefault(t => data.Any(kv => kv.Key.EndsWith("名称") && t.ContainsKey(kv.Key) && t[kv.Key] == kv.Value));
+                if (owner == null || owner["道路名称"] != curTraverseRoadName)
                     continue;
                 var attributes = new Hashtable();
                 foreach (var kv in data)
-                    if (kv.Key != "标记类型" && kv.Key != "道路名称") attributes[kv.Key] = kv.Value;
+                    if (kv.Key != "审查标记类型" && kv.Key != "道路名称") attributes[kv.Key] = kv.Value;
                 markDatas.Add(new Hashtable
                 {
                     { "position", ExportCommonFunctions.XYZ2DoubleArray2(Coordinate.GetProjOffXyzMi(location.Point)) },

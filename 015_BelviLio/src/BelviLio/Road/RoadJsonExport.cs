@@ -349,8 +349,8 @@ namespace BelviLio.Road
                 }
 
                 Dimension dim = mark as Dimension;
-                // Only dimensions marked "转角红线变径" are kept, after the road name check above.
-                if (dim == null || !typeDic.ContainsKey("标记类型") || typeDic["标记类型"] != "转角红线变径") continue;
+                // Only dimensions marked "转角红线半径" (CmdSetRadiusTag) are kept, after the road name check above.
+                if (dim == null || !typeDic.ContainsKey("标记类型") || typeDic["标记类型"] != "转角红线半径") continue;
 
                 
                 // Positions are converted to projected coordinates. "position" and "JianTou" both
