@@ -576,6 +576,7 @@ namespace BelroVik.Tests
                         {
                             row.Cells["DesignSpeed"].Value = "50";
                             row.Cells["CheDaoNum"].Value = (row.Index + 2).ToString();
+                            row.Cells["StandardWidth"].Value = (row.Index * 10 + 20).ToString();
                         }
                         grid.Rows[0].Cells["RoadClass"].Value = "主干路";
                         Ok(f);
@@ -596,6 +597,7 @@ namespace BelroVik.Tests
             Assert.Equal(3, sections.lstFragmentationData.Count);
             Assert.Equal("主干路", sections.lstFragmentationData[0].RoadClass);
             Assert.Equal(4, sections.lstFragmentationData[2].CheDaoNum);
+            Assert.Equal(40, sections.lstFragmentationData[2].StandardWidth);
 
             // Editing shows the stored type; 相交道路 uses its own panel.
             result = Run("BelroVik.Command.CmdSetRoandCenterLine", doc, group.Id.IntegerValue + "\n", f =>
