@@ -97,6 +97,8 @@ namespace BelroVik.Tests
                 Assert.Equal(4 * 3, line["path"].Count());
                 Assert.Equal(82.51, (double)tunnel["length"], 2);
             }
+            var row = ExportTests.Rows(Path.Combine(outdir, "NJ2024-009.xlsx")).Single(r => r.Length == 6 && r[1] == "干线管廊");
+            Assert.Equal(new[] { "断面（宽*高）=6000*3500；孔数=2", "82.513" }, new[] { row[2], row[3] });
         }
 
         [Fact]
