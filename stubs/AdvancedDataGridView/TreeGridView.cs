@@ -127,7 +127,7 @@ namespace AdvancedDataGridView
         /// <summary>The parent node; a top-level node's parent is the grid's hidden root.</summary>
         public TreeGridNode Parent { get; internal set; }
 
-        public TreeGridView Grid
+        internal TreeGridView Grid
         {
             get { return m_grid; }
         }
@@ -143,7 +143,7 @@ namespace AdvancedDataGridView
             get { return m_nodes != null && m_nodes.Count > 0; }
         }
 
-        public bool IsExpanded
+        internal bool IsExpanded
         {
             get { return m_expanded; }
         }
@@ -158,7 +158,7 @@ namespace AdvancedDataGridView
             return SetExpanded(true);
         }
 
-        public bool Collapse()
+        internal bool Collapse()
         {
             return SetExpanded(false);
         }
@@ -187,7 +187,7 @@ namespace AdvancedDataGridView
             m_owner = owner;
         }
 
-        public int Count
+        internal int Count
         {
             get { return m_list.Count; }
         }

@@ -17,7 +17,6 @@ namespace FlexCell
         private List<string[]> m_Rows = new List<string[]>();
 
         public int Rows { get { return m_Rows.Count; } }
-        public int Cols { get { return m_Rows.Count == 0 ? 0 : m_Rows.Max(r => r.Length); } }
 
         /// <summary>The cell at row, col; a cell past the end of its line is empty.</summary>
         public Cell Cell(int row, int col)

@@ -6,9 +6,6 @@ namespace Welvivio.Library.LicensePub
     {
         public enum LockType
         {
-            None = 0,
-            Local = 1,
-            Network = 2,
         }
 
         /// <summary>The licensing SDK's code for "no valid licence on this computer".</summary>

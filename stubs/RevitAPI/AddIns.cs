@@ -3,12 +3,11 @@ using System.Collections.Generic;
 
 namespace Autodesk.RevitAddIns
 {
-    public enum RevitVersion { Revit2017, Revit2018, Revit2019, Revit2020, Revit2021 }
+    public enum RevitVersion { Revit2019 = 2 }
 
     public class RevitProduct
     {
         public RevitVersion Version { get; internal set; }
-        public string Name { get { return "Autodesk Revit " + Version.ToString().Replace("Revit", ""); } }
     }
 
     public static class RevitProductUtility

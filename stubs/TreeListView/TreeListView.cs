@@ -11,22 +11,22 @@ using System.Linq;
 
 namespace System.Windows.Forms
 {
-    public enum CheckBoxesTypes { None, Simple, Recursive }
+    public enum CheckBoxesTypes { None = 0, Recursive = 2 }
 
-    public enum TreeListViewAction { Unknown, Expand, Collapse }
+    public enum TreeListViewAction { Expand = 1, Collapse = 2 }
 
     public delegate void TreeListViewCancelEventHandler(object sender, TreeListViewCancelEventArgs e);
 
     public class TreeListViewCancelEventArgs : CancelEventArgs
     {
-        public TreeListViewCancelEventArgs(TreeListViewItem item, TreeListViewAction action)
+        internal TreeListViewCancelEventArgs(TreeListViewItem item, TreeListViewAction action)
         {
             Item = item;
             Action = action;
         }
 
-        public TreeListViewItem Item { get; private set; }
-        public TreeListViewAction Action { get; private set; }
+        internal TreeListViewItem Item { get; private set; }
+        internal TreeListViewAction Action { get; private set; }
     }
 
     public class TreeListView : ListView
@@ -67,7 +67,7 @@ namespace System.Windows.Forms
             set { base.FocusedItem = value; }
         }
 
-        public new TreeListViewItem GetItemAt(int x, int y)
+        internal new TreeListViewItem GetItemAt(int x, int y)
         {
             return base.GetItemAt(x, y) as TreeListViewItem;
         }
@@ -211,7 +211,7 @@ namespace System.Windows.Forms
         internal TreeListViewItemCollection Container { get; set; }
 
         /// <summary>The tree this node belongs to, through its ancestors; null while detached.</summary>
-        public TreeListView TreeListView
+        internal TreeListView TreeListView
         {
             get
             {
@@ -225,7 +225,7 @@ namespace System.Windows.Forms
         }
 
         /// <summary>0 for a top-level node.</summary>
-        public int Level
+        internal int Level
         {
             get { return Parent == null ? 0 : Parent.Level + 1; }
         }
@@ -328,14 +328,6 @@ namespace System.Windows.Forms
                 SetSubtreeChecked(child, value);
             }
         }
-
-        public new void Remove()
-        {
-            if (Container != null)
-            {
-                Container.Remove(this);
-            }
-        }
     }
 
     public class TreeListViewItemCollection : IEnumerable<TreeListViewItem>, IEnumerable
@@ -397,7 +389,7 @@ namespace System.Windows.Forms
             return item;
         }
 
-        public void Remove(TreeListViewItem item)
+        internal void Remove(TreeListViewItem item)
         {
             if (m_list.Remove(item))
             {
@@ -405,11 +397,6 @@ namespace System.Windows.Forms
                 item.Container = null;
                 RefreshTree(Tree);
             }
-        }
-
-        public void RemoveAt(int index)
-        {
-            Remove(m_list[index]);
         }
 
         public void Clear()
@@ -422,16 +409,6 @@ namespace System.Windows.Forms
             }
             m_list.Clear();
             RefreshTree(tree);
-        }
-
-        public bool Contains(TreeListViewItem item)
-        {
-            return m_list.Contains(item);
-        }
-
-        public int IndexOf(TreeListViewItem item)
-        {
-            return m_list.IndexOf(item);
         }
 
         /// <summary>Only a change the tree shows (top level, or below an open node) lays the rows out again.</summary>

@@ -43,11 +43,6 @@ namespace Autodesk.Revit.Creation
             return Place(symbol, PointAt(origin, null), null, null, specView, StructuralType.NonStructural);
         }
 
-        public FamilyInstance NewFamilyInstance(Line line, FamilySymbol symbol, View specView)
-        {
-            return Place(symbol, new LocationCurve(line), null, null, specView, StructuralType.NonStructural);
-        }
-
         public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
         {
             return Place(symbol, PointAt(location, referenceDirection), null, document.GetElement(reference), null, StructuralType.NonStructural);
@@ -60,24 +55,10 @@ namespace Autodesk.Revit.Creation
             return (DetailCurve)CurveElement.Make(document, geometryCurve, null, view);
         }
 
-        public DetailCurveArray NewDetailCurveArray(View view, CurveArray geometryCurveArray)
-        {
-            var a = new DetailCurveArray();
-            foreach (Curve c in geometryCurveArray) a.Append(NewDetailCurve(view, c));
-            return a;
-        }
-
         public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
         {
             if (sketchPlane == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The sketch plane is null.");
             return (ModelCurve)CurveElement.Make(document, geometryCurve, sketchPlane, null);
-        }
-
-        public ModelCurveArray NewModelCurveArray(CurveArray geometryCurveArray, SketchPlane sketchPlane)
-        {
-            var a = new ModelCurveArray();
-            foreach (Curve c in geometryCurveArray) a.Append(NewModelCurve(c, sketchPlane));
-            return a;
         }
 
         /// <summary>Groups elements: a new GroupType and a Group at the members' box centre (bottom).</summary>
@@ -109,11 +90,6 @@ namespace Autodesk.Revit.Creation
             return group;
         }
 
-        public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View pView)
-        {
-            return ReferencePlane.Make(document, bubbleEnd, freeEnd, cutVec, pView);
-        }
-
         public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View pView)
         {
             var cut = (freeEnd - bubbleEnd).CrossProduct(thirdPnt - bubbleEnd).CrossProduct(freeEnd - bubbleEnd);
@@ -142,21 +118,6 @@ namespace Autodesk.Revit.Creation
             return Place(symbol, PointAt(location, null), null, host, null, structuralType);
         }
 
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
-        {
-            return Place(symbol, PointAt(location, null), level, host, null, structuralType);
-        }
-
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType)
-        {
-            return Place(symbol, PointAt(location, referenceDirection), null, host, null, structuralType);
-        }
-
-        public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
-        {
-            return Place(symbol, new LocationCurve(curve), level, null, null, structuralType);
-        }
-
         /// <summary>Places several instances; the ids of those made, in the order of the data.</summary>
         public ICollection<ElementId> NewFamilyInstances2(List<FamilyInstanceCreationData> dataList)
         {
@@ -183,13 +144,8 @@ namespace Autodesk.Revit.Creation
     /// <summary>The data of one family instance for NewFamilyInstances2.</summary>
     public class FamilyInstanceCreationData
     {
-        public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, StructuralType structuralType) { Location = location; Symbol = symbol; StructuralType = structuralType; }
+        internal FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, StructuralType structuralType) { Location = location; Symbol = symbol; StructuralType = structuralType; }
         public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) : this(location, symbol, structuralType) { Level = level; }
-        public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType) : this(location, symbol, structuralType) { Host = host; }
-        public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType) : this(location, symbol, structuralType) { Host = host; Level = level; }
-        public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType) : this(location, symbol, structuralType) { ReferenceDirection = referenceDirection; Host = host; }
-        public FamilyInstanceCreationData(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType) { Curve = curve; Symbol = symbol; Level = level; StructuralType = structuralType; }
-        public FamilyInstanceCreationData(XYZ origin, FamilySymbol symbol, View specView) { Location = origin; Symbol = symbol; View = specView; StructuralType = StructuralType.NonStructural; }
 
         internal XYZ Location { get; }
         internal Curve Curve { get; }
@@ -200,7 +156,7 @@ namespace Autodesk.Revit.Creation
         internal XYZ ReferenceDirection { get; }
         internal StructuralType StructuralType { get; }
 
-        public double RotateAngle { get; set; }
-        public Line Axis { get; set; }
+        internal double RotateAngle { get; set; }
+        internal Line Axis { get; set; }
     }
 }

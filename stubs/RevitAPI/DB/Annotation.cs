@@ -23,15 +23,6 @@ namespace Autodesk.Revit.DB
             set { Document.CheckModifiable(); LocationValue = new LocationCurve(value); }
         }
 
-        public bool IsReferenceLine { get; set; }
-        public CurveElementType CurveElementType { get { return CurveElementType.ModelCurve; } }
-
-        public SketchPlane SketchPlane
-        {
-            get { return Document?.GetElement(SketchPlaneIdValue) as SketchPlane; }
-            set { Document.CheckModifiable(); SketchPlaneIdValue = value?.Id; }
-        }
-
         /// <summary>The line style: a GraphicsStyle element of a Lines subcategory.</summary>
         public Element LineStyle
         {
@@ -45,9 +36,6 @@ namespace Autodesk.Revit.DB
             int lines = (int)BuiltInCategory.OST_Lines;
             return Document.Elements.OfType<GraphicsStyle>().Where(g => g.ParentCategoryId == lines).Select(g => g.Id).ToList();
         }
-
-        public void SetGeometryCurve(Curve curve, bool overrideJoins) { GeometryCurve = curve; }
-        public void SetSketchPlaneAndCurve(SketchPlane sketchPlane, Curve curve) { SketchPlane = sketchPlane; GeometryCurve = curve; }
 
         public override GeometryElement get_Geometry(Options options)
         {
@@ -93,16 +81,12 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum CurveElementType { Invalid = 0, ModelCurve = 1, DetailCurve = 2, SymbolicCurve = 3, CurveByPoints = 4, RoomSeparation = 5, SpaceSeparation = 6, AreaSeparation = 7 }
-
     public class ModelCurve : CurveElement { }
     public class ModelLine : ModelCurve { }
     public class ModelArc : ModelCurve { }
     public class DetailCurve : CurveElement { }
     public class DetailLine : DetailCurve { }
     public class DetailArc : DetailCurve { }
-    public class DetailCurveArray : APIArray<DetailCurve> { }
-    public class ModelCurveArray : APIArray<ModelCurve> { }
 
     /// <summary>A work plane: "Origin", "Normal", "XVec".</summary>
     public class SketchPlane : Element
@@ -121,22 +105,6 @@ namespace Autodesk.Revit.DB
             document.CheckModifiable();
             return document.AddElement(new SketchPlane { Origin = plane.Origin, Normal = plane.Normal, XVec = plane.XVec, Name = "" });
         }
-
-        public static SketchPlane Create(Document document, ElementId levelId)
-        {
-            var level = (Level)document.GetElement(levelId);
-            var sp = Create(document, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level.Elevation)));
-            sp.Name = level.Name;
-            return sp;
-        }
-
-        public static SketchPlane Create(Document document, Reference reference)
-        {
-            var e = document.GetElement(reference.ElementId);
-            if (e is ReferencePlane rp) return Create(document, rp.GetPlane());
-            if (e is Level l) return Create(document, l.Id);
-            return Create(document, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero));
-        }
     }
 
     [Flags]
@@ -144,23 +112,22 @@ namespace Autodesk.Revit.DB
 
     public enum HorizontalTextAlignment { Left = 0, Center = 1, Right = 2 }
     public enum VerticalTextAlignment { Top = 0, Middle = 1, Bottom = 2 }
-    public enum TextNoteLeaderTypes { TNLT_STRAIGHT_L = 0, TNLT_STRAIGHT_R = 1, TNLT_ARC_L = 2, TNLT_ARC_R = 3 }
-    public enum TextNoteLeaderStyles { TNLS_ONE = 0, TNLS_TWO = 1, TNLS_THREE = 2 }
+    public enum TextNoteLeaderTypes { }
+    public enum TextNoteLeaderStyles { }
 
     public class TextNoteOptions
     {
         public TextNoteOptions() { }
-        public TextNoteOptions(ElementId typeId) { TypeId = typeId; }
+        internal TextNoteOptions(ElementId typeId) { TypeId = typeId; }
         public ElementId TypeId { get; set; }
         public double Rotation { get; set; }
         public HorizontalTextAlignment HorizontalAlignment { get; set; }
-        public VerticalTextAlignment VerticalAlignment { get; set; }
-        public bool KeepRotatedTextReadable { get; set; }
+        internal VerticalTextAlignment VerticalAlignment { get; set; }
     }
 
     public class Leader : APIObject
     {
-        public XYZ Anchor { get; internal set; }
+        internal XYZ Anchor { get; set; }
         public XYZ Elbow { get; set; }
         public XYZ End { get; set; }
     }
@@ -173,16 +140,13 @@ namespace Autodesk.Revit.DB
         [JsonProperty("Coord")] internal XYZ CoordValue { get; set; } = XYZ.Zero;
         [JsonProperty] public double Width { get; set; }
         [JsonProperty("Rotation")] internal double RotationValue { get; set; }
-        [JsonProperty] public HorizontalTextAlignment HorizontalAlignment { get; set; }
-        [JsonProperty] public VerticalTextAlignment VerticalAlignment { get; set; }
-
-        public string Text { get { return TextValue; } set { Document.CheckModifiable(); TextValue = value; } }
+        [JsonProperty] internal HorizontalTextAlignment HorizontalAlignment { get; set; }
+        [JsonProperty] internal VerticalTextAlignment VerticalAlignment { get; set; }
         public XYZ Coord { get { return CoordValue; } set { Document.CheckModifiable(); CoordValue = value; } }
-        public XYZ BaseDirection { get { return Transform.CreateRotation(XYZ.BasisZ, RotationValue).OfVector(XYZ.BasisX); } }
-        public XYZ UpDirection { get { return Transform.CreateRotation(XYZ.BasisZ, RotationValue).OfVector(XYZ.BasisY); } }
+        internal XYZ BaseDirection { get { return Transform.CreateRotation(XYZ.BasisZ, RotationValue).OfVector(XYZ.BasisX); } }
         public static double GetMinimumAllowedWidth(Document document, ElementId typeId) { return 0.25 / 304.8 * 10; }
         public static double GetMaximumAllowedWidth(Document document, ElementId typeId) { return 2000 / 304.8; }
-        public TextElementType Symbol { get { return Document.GetElement(GetTypeId()) as TextElementType; } }
+        internal TextElementType Symbol { get { return Document.GetElement(GetTypeId()) as TextElementType; } }
 
         public override BoundingBoxXYZ get_BoundingBox(View view)
         {
@@ -199,12 +163,6 @@ namespace Autodesk.Revit.DB
     {
         [JsonProperty("Leaders")] internal List<Leader> LeaderList { get; set; } = new List<Leader>();
 
-        public TextNoteType TextNoteType
-        {
-            get { return Document.GetElement(GetTypeId()) as TextNoteType; }
-            set { Document.CheckModifiable(); TypeIdValue = value.Id; }
-        }
-
         /// <summary>The height of the text: the type's TEXT_SIZE (2.5 mm by default) per line.</summary>
         public double Height
         {
@@ -215,10 +173,7 @@ namespace Autodesk.Revit.DB
                 return h * Math.Max(1, TextValue.Split('\r').Length);
             }
         }
-
-        public LeaderArray Leaders { get { var a = new LeaderArray(); foreach (var l in LeaderList) a.Append(l); return a; } }
         public IList<Leader> GetLeaders() { return new List<Leader>(LeaderList); }
-        public void RemoveLeaders() { Document.CheckModifiable(); LeaderList.Clear(); }
 
         public Leader AddLeader(TextNoteLeaderTypes leaderType)
         {
@@ -238,11 +193,6 @@ namespace Autodesk.Revit.DB
             return Create(document, viewId, position, 0, text, options);
         }
 
-        public static TextNote Create(Document document, ElementId viewId, XYZ position, double width, string text, ElementId typeId)
-        {
-            return Create(document, viewId, position, width, text, new TextNoteOptions(typeId));
-        }
-
         public static TextNote Create(Document document, ElementId viewId, XYZ position, double width, string text, TextNoteOptions options)
         {
             document.CheckModifiable();
@@ -253,16 +203,6 @@ namespace Autodesk.Revit.DB
                 CategoryName = BuiltInCategory.OST_TextNotes.ToString(),
             });
         }
-
-        public FormattedText GetFormattedText() { return new FormattedText(TextValue); }
-        public void SetFormattedText(FormattedText formattedText) { Text = formattedText.GetPlainText(); }
-    }
-
-    public class FormattedText
-    {
-        private readonly string text;
-        public FormattedText(string text) { this.text = text ?? ""; }
-        public string GetPlainText() { return text; }
     }
 
     /// <summary>A text type: its "Parameters" hold TEXT_SIZE, TEXT_FONT, TEXT_WIDTH_SCALE, …</summary>
@@ -273,18 +213,12 @@ namespace Autodesk.Revit.DB
     public class DimensionType : ElementType
     {
         [JsonProperty("StyleType")] internal DimensionStyleType StyleTypeValue { get; set; }
-        public DimensionStyleType StyleType { get { return StyleTypeValue; } }
     }
 
     public class DimensionSegment : APIObject
     {
         public double? Value { get; internal set; }
         public string ValueString { get { return Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : ""; } }
-        public string ValueOverride { get; set; } = "";
-        public string Prefix { get; set; } = "";
-        public string Suffix { get; set; } = "";
-        public string Above { get; set; } = "";
-        public string Below { get; set; } = "";
         public XYZ Origin { get; internal set; }
         public XYZ TextPosition { get; set; }
         public XYZ LeaderEndPosition { get; set; }
@@ -299,11 +233,6 @@ namespace Autodesk.Revit.DB
     {
         [JsonProperty("Curve")] internal Curve CurveValue { get; set; }
         [JsonProperty("References")] internal List<ElementId> ReferenceIds { get; set; } = new List<ElementId>();
-        [JsonProperty] public string ValueOverride { get; set; } = "";
-        [JsonProperty] public string Prefix { get; set; } = "";
-        [JsonProperty] public string Suffix { get; set; } = "";
-        [JsonProperty] public string Above { get; set; } = "";
-        [JsonProperty] public string Below { get; set; } = "";
         [JsonProperty("TextPosition")] internal XYZ TextPositionValue { get; set; }
         [JsonProperty("LeaderEndPosition")] internal XYZ LeaderEndValue { get; set; }
 
@@ -313,18 +242,10 @@ namespace Autodesk.Revit.DB
             get { return Document.GetElement(GetTypeId()) as DimensionType; }
             set { Document.CheckModifiable(); TypeIdValue = value.Id; }
         }
-
-        public View View { get { return Document.GetElement(OwnerViewId) as View; } }
-        public int NumberOfSegments { get { return ReferenceIds.Count > 2 ? ReferenceIds.Count - 1 : 0; } }
-        public DimensionShape DimensionShape { get { return CurveValue is Arc ? DimensionShape.Radial : DimensionShape.Linear; } }
+        internal int NumberOfSegments { get { return ReferenceIds.Count > 2 ? ReferenceIds.Count - 1 : 0; } }
         public XYZ Origin { get { return CurveValue is Line l ? (l.GetEndPoint(0) + l.GetEndPoint(1)) / 2 : CurveValue?.Evaluate(0.5, true); } }
         public double? Value { get { var c = CurveValue; return c is Arc a ? a.Radius : (double?)(c != null && c.IsBound ? c.Length : 0); } }
         public string ValueString { get { return Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : ""; } }
-
-        public ReferenceArray References
-        {
-            get { var a = new ReferenceArray(); foreach (var id in ReferenceIds) a.Append(new Reference(id, null)); return a; }
-        }
 
         public DimensionSegmentArray Segments
         {
@@ -335,37 +256,22 @@ namespace Autodesk.Revit.DB
                 return a;
             }
         }
-
-        public bool AreSegmentsEqual { get { return false; } }
-        public bool IsTextPositionAdjustable() { return true; }
-        public bool HasLeader { get; set; }
         // Unless the model file places them, the text and the leader's end sit at the dimension's origin.
         public XYZ TextPosition { get { return TextPositionValue ?? Origin; } set { TextPositionValue = value; } }
         public XYZ LeaderEndPosition { get { return LeaderEndValue ?? Origin; } set { LeaderEndValue = value; } }
     }
 
-    public enum DimensionShape { Unknown = 0, Linear = 1, Angular = 2, Radial = 3, Diameter = 4, ArcLength = 5, SpotElevation = 6, SpotCoordinate = 7, SpotSlope = 8 }
-
-    public enum TagMode { TM_ADDBY_CATEGORY = 0, TM_ADDBY_MULTICATEGORY = 1, TM_ADDBY_MATERIAL = 2 }
+    public enum TagMode { }
     public enum TagOrientation { Horizontal = 0, Vertical = 1, AnyModelDirection = 2 }
-    public enum LeaderEndCondition { Attached = 0, Free = 1 }
 
     /// <summary>A tag: "TaggedId", "HeadPosition", "HasLeader", "TypeId", "OwnerViewId".</summary>
     public class IndependentTag : Element
     {
         [JsonProperty("TaggedId")] internal ElementId TaggedIdValue { get; set; }
         [JsonProperty("HeadPosition")] internal XYZ HeadPositionValue { get; set; } = XYZ.Zero;
-        [JsonProperty] public bool HasLeader { get; set; }
-        [JsonProperty] public TagOrientation TagOrientation { get; set; }
-        [JsonProperty] public XYZ LeaderEnd { get; set; }
-        [JsonProperty] public XYZ LeaderElbow { get; set; }
-
-        public XYZ TagHeadPosition { get { return HeadPositionValue; } set { Document.CheckModifiable(); HeadPositionValue = value; } }
+        [JsonProperty] internal bool HasLeader { get; set; }
+        [JsonProperty] internal TagOrientation TagOrientation { get; set; }
         public ElementId TaggedLocalElementId { get { return TaggedIdValue ?? ElementId.InvalidElementId; } }
-        public Element GetTaggedLocalElement() { return Document.GetElement(TaggedIdValue); }
-        public string TagText { get { return GetTaggedLocalElement()?.Name ?? ""; } }
-        public LeaderEndCondition LeaderEndCondition { get; set; }
-        public bool IsOrphaned { get { return GetTaggedLocalElement() == null; } }
         public override Location Location { get { return new LocationPoint(HeadPositionValue, 0); } }
 
         public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
@@ -394,9 +300,7 @@ namespace Autodesk.Revit.DB
     /// <summary>A generic annotation placed in a view (a family instance of an annotation family).</summary>
     public partial class AnnotationSymbol : FamilyInstance
     {
-        public AnnotationSymbolType AnnotationSymbolType { get { return Document.GetElement(GetTypeId()) as AnnotationSymbolType; } }
         public IList<Leader> GetLeaders() { return new List<Leader>(); }
-        public void addLeader() { }
     }
 
     public class AnnotationSymbolType : FamilySymbol { }

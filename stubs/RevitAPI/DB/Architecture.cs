@@ -16,8 +16,6 @@ namespace Autodesk.Revit.DB
 
     public class SpatialElementBoundaryOptions
     {
-        public SpatialElementBoundaryLocation SpatialElementBoundaryLocation { get; set; } = SpatialElementBoundaryLocation.Finish;
-        public bool StoreFreeBoundaryFaces { get; set; }
     }
 
     /// <summary>One piece of a boundary loop: its curve and the element that bounds it there.</summary>
@@ -25,7 +23,7 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>A segment (the stand-in's way to build a boundary; Revit makes them itself).</summary>
         [JsonConstructor]
-        public BoundarySegment(Curve curve, ElementId elementId, ElementId linkElementId = null)
+        internal BoundarySegment(Curve curve, ElementId elementId, ElementId linkElementId = null)
         {
             Curve = curve;
             ElementIdValue = elementId;
@@ -51,13 +49,13 @@ namespace Autodesk.Revit.DB
     public abstract class SpatialElement : Element
     {
         [JsonProperty]
-        public string Number { get; set; }
+        internal string Number { get; set; }
 
         /// <summary>The boundary loops as kept in the model (empty for an unplaced or unbounded element).</summary>
         [JsonProperty("Boundary")]
         internal List<List<BoundarySegment>> BoundaryValue { get; set; } = new List<List<BoundarySegment>>();
 
-        public Level Level { get { return Document?.GetElement(LevelId) as Level; } }
+        internal Level Level { get { return Document?.GetElement(LevelId) as Level; } }
 
         public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options)
         {
@@ -65,18 +63,6 @@ namespace Autodesk.Revit.DB
             return BoundaryValue.Select(loop => (IList<BoundarySegment>)loop.Where(s => s != null)
                 .Select(s => new BoundarySegment(s.Curve, s.ElementIdValue, s.LinkElementIdValue)).ToList()).ToList();
         }
-
-        /// <summary>The area inside the outer loop less the holes, in square feet (plan view).</summary>
-        public double Area
-        {
-            get
-            {
-                var areas = BoundaryValue.Select(loop => Math.Abs(SignedArea(loop.Where(s => s?.Curve != null).Select(s => s.Curve)))).ToList();
-                return areas.Count == 0 ? 0 : 2 * areas.Max() - areas.Sum();
-            }
-        }
-
-        public double Perimeter { get { return BoundaryValue.SelectMany(l => l).Where(s => s?.Curve != null).Sum(s => s.Curve.Length); } }
 
         internal static double SignedArea(IEnumerable<Curve> loop)
         {
@@ -96,7 +82,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Places the element on a level at a point, bounded by closed loops (the stand-in's way to build a model).</summary>
-        public void Place(Level level, XYZ point, IEnumerable<IEnumerable<BoundarySegment>> loops)
+        internal void Place(Level level, XYZ point, IEnumerable<IEnumerable<BoundarySegment>> loops)
         {
             LevelIdValue = level?.Id;
             BoundaryValue = loops?.Select(l => l.ToList()).ToList() ?? new List<List<BoundarySegment>>();
@@ -115,10 +101,9 @@ namespace Autodesk.Revit.DB
         internal Level Level { get; }
         internal List<BoundarySegment> Loop { get; }
         public bool IsRoomLocated { get; }
-        public int SideNum { get { return Loop.Count; } }
         public double Area { get { return Math.Abs(SpatialElement.SignedArea(Loop.Select(s => s.Curve))); } }
 
-        public UV GetPointInside()
+        internal UV GetPointInside()
         {
             var pts = Loop.SelectMany(s => s.Curve.Tessellate()).ToList();
             return pts.Count == 0 ? new UV(0, 0) : new UV(pts.Average(p => p.X), pts.Average(p => p.Y));
@@ -128,10 +113,7 @@ namespace Autodesk.Revit.DB
     public class PlanCircuitSet : APIObject, IEnumerable
     {
         internal readonly List<PlanCircuit> Items = new List<PlanCircuit>();
-        public int Size { get { return Items.Count; } }
-        public bool IsEmpty { get { return Items.Count == 0; } }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
-        public IEnumerator ForwardIterator() { return Items.GetEnumerator(); }
     }
 
     /// <summary>The circuits of a level: here the boundary loops of the rooms placed on it.</summary>
@@ -145,7 +127,7 @@ namespace Autodesk.Revit.DB
                     Circuits.Items.Add(new PlanCircuit(level, loop, true));
         }
 
-        public Level Level { get; }
+        internal Level Level { get; }
         public PlanCircuitSet Circuits { get; } = new PlanCircuitSet();
     }
 
@@ -183,7 +165,7 @@ namespace Autodesk.Revit.DB.Architecture
     /// <summary>A room: number, level, location point, boundary, upper limit and offsets.</summary>
     public class Room : SpatialElement
     {
-        public Room() { CategoryName = BuiltInCategory.OST_Rooms.ToString(); }
+        internal Room() { CategoryName = BuiltInCategory.OST_Rooms.ToString(); }
 
         [JsonProperty("UpperLimitId")]
         internal ElementId UpperLimitId { get; set; }
@@ -221,13 +203,10 @@ namespace Autodesk.Revit.DB.Architecture
     /// <summary>A tag of a room in a view.</summary>
     public class RoomTag : Element
     {
-        public RoomTag() { CategoryName = BuiltInCategory.OST_RoomTags.ToString(); }
+        internal RoomTag() { CategoryName = BuiltInCategory.OST_RoomTags.ToString(); }
 
         [JsonProperty("RoomId")]
         internal ElementId RoomId { get; set; }
-
-        public Room Room { get { return Document?.GetElement(RoomId) as Room; } }
-        public ElementId TaggedLocalRoomId { get { return RoomId ?? ElementId.InvalidElementId; } }
 
         /// <summary>A tag of the room at a point of the view (what Document.Create.NewRoomTag makes).</summary>
         internal static RoomTag Create(Document document, ElementId roomId, UV point, ElementId viewId)

@@ -9,7 +9,7 @@ namespace Autodesk.Revit.DB
 {
     public abstract class ElementFilter : IDisposable
     {
-        public bool Inverted { get; protected set; }
+        internal bool Inverted { get; set; }
 
         /// <summary>The filter's own test, before inversion.</summary>
         internal abstract bool Matches(Element element);
@@ -17,8 +17,6 @@ namespace Autodesk.Revit.DB
         internal bool Passes(Element element) { return Matches(element) != Inverted; }
 
         public bool PassesFilter(Element element) { return Passes(element); }
-        public bool PassesFilter(Document document, ElementId id) { var e = document.GetElement(id); return e != null && Passes(e); }
-        public bool IsValidObject { get { return true; } }
         public void Dispose() { }
     }
 
@@ -28,44 +26,34 @@ namespace Autodesk.Revit.DB
     {
         protected readonly List<ElementFilter> filters;
         protected ElementLogicalFilter(IEnumerable<ElementFilter> filters) { this.filters = filters.ToList(); }
-        public IList<ElementFilter> GetFilters() { return new List<ElementFilter>(filters); }
-        public void SetFilters(IList<ElementFilter> newFilters) { filters.Clear(); filters.AddRange(newFilters); }
     }
 
     /// <summary>Matches elements of the class or of a subclass (as Revit does).</summary>
     public class ElementClassFilter : ElementQuickFilter
     {
         public ElementClassFilter(Type type) : this(type, false) { }
-        public ElementClassFilter(Type type, bool inverted) { ElementClass = type; Inverted = inverted; }
-        public Type ElementClass { get; }
+        internal ElementClassFilter(Type type, bool inverted) { ElementClass = type; Inverted = inverted; }
+        internal Type ElementClass { get; }
         internal override bool Matches(Element element) { return ElementClass.IsInstanceOfType(element); }
     }
 
     public class ElementMulticlassFilter : ElementQuickFilter
     {
         private readonly List<Type> types;
-        public ElementMulticlassFilter(IList<Type> types) : this(types, false) { }
-        public ElementMulticlassFilter(IList<Type> types, bool inverted) { this.types = types.ToList(); Inverted = inverted; }
         internal override bool Matches(Element element) { return types.Any(t => t.IsInstanceOfType(element)); }
     }
 
     public class ElementCategoryFilter : ElementQuickFilter
     {
         public ElementCategoryFilter(BuiltInCategory category) : this(new ElementId((int)category), false) { }
-        public ElementCategoryFilter(BuiltInCategory category, bool inverted) : this(new ElementId((int)category), inverted) { }
-        public ElementCategoryFilter(ElementId categoryId) : this(categoryId, false) { }
-        public ElementCategoryFilter(ElementId categoryId, bool inverted) { CategoryId = categoryId; Inverted = inverted; }
-        public ElementId CategoryId { get; }
+        internal ElementCategoryFilter(ElementId categoryId, bool inverted) { CategoryId = categoryId; Inverted = inverted; }
+        internal ElementId CategoryId { get; }
         internal override bool Matches(Element element) { return FilteredElementCollector.CategoryIdOf(element) == CategoryId.IntegerValue; }
     }
 
     public class ElementMulticategoryFilter : ElementQuickFilter
     {
         private readonly List<int> ids;
-        public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories) : this(categories, false) { }
-        public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories, bool inverted) { ids = categories.Select(c => (int)c).ToList(); Inverted = inverted; }
-        public ElementMulticategoryFilter(ICollection<ElementId> categoryIds) : this(categoryIds, false) { }
-        public ElementMulticategoryFilter(ICollection<ElementId> categoryIds, bool inverted) { ids = categoryIds.Select(c => c.IntegerValue).ToList(); Inverted = inverted; }
         internal override bool Matches(Element element) { var id = FilteredElementCollector.CategoryIdOf(element); return id.HasValue && ids.Contains(id.Value); }
     }
 
@@ -76,17 +64,9 @@ namespace Autodesk.Revit.DB
         internal override bool Matches(Element element) { return filters.Any(f => f.Passes(element)); }
     }
 
-    public class LogicalAndFilter : ElementLogicalFilter
-    {
-        public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) : base(new[] { filter1, filter2 }) { }
-        public LogicalAndFilter(IList<ElementFilter> filters) : base(filters) { }
-        internal override bool Matches(Element element) { return filters.All(f => f.Passes(element)); }
-    }
-
     public class ElementIsElementTypeFilter : ElementQuickFilter
     {
-        public ElementIsElementTypeFilter() : this(false) { }
-        public ElementIsElementTypeFilter(bool inverted) { Inverted = inverted; }
+        internal ElementIsElementTypeFilter(bool inverted) { Inverted = inverted; }
         internal override bool Matches(Element element) { return element is ElementType; }
     }
 
@@ -94,30 +74,27 @@ namespace Autodesk.Revit.DB
     public class ElementOwnerViewFilter : ElementQuickFilter
     {
         public ElementOwnerViewFilter(ElementId viewId) : this(viewId, false) { }
-        public ElementOwnerViewFilter(ElementId viewId, bool inverted) { ViewId = viewId; Inverted = inverted; }
-        public ElementId ViewId { get; }
+        internal ElementOwnerViewFilter(ElementId viewId, bool inverted) { ViewId = viewId; Inverted = inverted; }
+        internal ElementId ViewId { get; }
         internal override bool Matches(Element element) { return element.OwnerViewId == ViewId; }
     }
 
     public class ElementLevelFilter : ElementQuickFilter
     {
-        public ElementLevelFilter(ElementId levelId) : this(levelId, false) { }
-        public ElementLevelFilter(ElementId levelId, bool inverted) { LevelId = levelId; Inverted = inverted; }
-        public ElementId LevelId { get; }
+        internal ElementId LevelId { get; }
         internal override bool Matches(Element element) { return element.LevelId == LevelId; }
     }
 
     public class ExclusionFilter : ElementQuickFilter
     {
         private readonly HashSet<ElementId> ids;
-        public ExclusionFilter(ICollection<ElementId> idsToExclude) { ids = new HashSet<ElementId>(idsToExclude); }
+        internal ExclusionFilter(ICollection<ElementId> idsToExclude) { ids = new HashSet<ElementId>(idsToExclude); }
         internal override bool Matches(Element element) { return !ids.Contains(element.Id); }
     }
 
     public class FamilyInstanceFilter : ElementQuickFilter
     {
-        public FamilyInstanceFilter(Document document, ElementId familySymbolId) { FamilySymbolId = familySymbolId; }
-        public ElementId FamilySymbolId { get; }
+        internal ElementId FamilySymbolId { get; }
         internal override bool Matches(Element element) { return element is FamilyInstance && element.GetTypeId() == FamilySymbolId; }
     }
 
@@ -125,11 +102,9 @@ namespace Autodesk.Revit.DB
     public class BoundingBoxIntersectsFilter : ElementQuickFilter
     {
         public BoundingBoxIntersectsFilter(Outline outline) : this(outline, 0, false) { }
-        public BoundingBoxIntersectsFilter(Outline outline, bool inverted) : this(outline, 0, inverted) { }
-        public BoundingBoxIntersectsFilter(Outline outline, double tolerance) : this(outline, tolerance, false) { }
-        public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) { Outline = outline; Tolerance = tolerance; Inverted = inverted; }
-        public Outline Outline { get; }
-        public double Tolerance { get; }
+        internal BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) { Outline = outline; Tolerance = tolerance; Inverted = inverted; }
+        internal Outline Outline { get; }
+        internal double Tolerance { get; }
         internal override bool Matches(Element element)
         {
             var box = element.get_BoundingBox(null);
@@ -140,12 +115,8 @@ namespace Autodesk.Revit.DB
     /// <summary>Matches elements whose bounding box lies inside the outline.</summary>
     public class BoundingBoxIsInsideFilter : ElementQuickFilter
     {
-        public BoundingBoxIsInsideFilter(Outline outline) : this(outline, 0, false) { }
-        public BoundingBoxIsInsideFilter(Outline outline, bool inverted) : this(outline, 0, inverted) { }
-        public BoundingBoxIsInsideFilter(Outline outline, double tolerance) : this(outline, tolerance, false) { }
-        public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted) { Outline = outline; Tolerance = tolerance; Inverted = inverted; }
-        public Outline Outline { get; }
-        public double Tolerance { get; }
+        internal Outline Outline { get; }
+        internal double Tolerance { get; }
         internal override bool Matches(Element element)
         {
             var box = element.get_BoundingBox(null);
@@ -162,8 +133,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly Element element;
         public ElementIntersectsElementFilter(Element element) : this(element, false) { }
-        public ElementIntersectsElementFilter(Element element, bool inverted) { this.element = element; Inverted = inverted; }
-        public ElementId GetElement() { return element.Id; }
+        internal ElementIntersectsElementFilter(Element element, bool inverted) { this.element = element; Inverted = inverted; }
         internal override bool Matches(Element other)
         {
             if (other == element || (other.Document == element.Document && other.Id == element.Id)) return false;
@@ -237,11 +207,7 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector WherePasses(ElementFilter filter) { filters.Add(filter); return this; }
         public FilteredElementCollector OfClass(Type type) { return WherePasses(new ElementClassFilter(type)); }
         public FilteredElementCollector OfCategory(BuiltInCategory category) { return WherePasses(new ElementCategoryFilter(category)); }
-        public FilteredElementCollector OfCategoryId(ElementId categoryId) { return WherePasses(new ElementCategoryFilter(categoryId)); }
-        public FilteredElementCollector WhereElementIsElementType() { return WherePasses(new ElementIsElementTypeFilter()); }
         public FilteredElementCollector WhereElementIsNotElementType() { return WherePasses(new ElementIsElementTypeFilter(true)); }
-        public FilteredElementCollector OwnedByView(ElementId viewId) { return WherePasses(new ElementOwnerViewFilter(viewId)); }
-        public FilteredElementCollector WhereElementIsViewIndependent() { return WherePasses(new ElementOwnerViewFilter(ElementId.InvalidElementId)); }
 
         public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
         {
@@ -249,29 +215,10 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
-        public FilteredElementCollector UnionWith(FilteredElementCollector other)
-        {
-            var ids = new HashSet<ElementId>(Candidates().Select(e => e.Id).Concat(other.Candidates().Select(e => e.Id)));
-            filters.Clear();
-            restrictTo = ids;
-            return this;
-        }
-
-        public FilteredElementCollector IntersectWith(FilteredElementCollector other)
-        {
-            var ids = new HashSet<ElementId>(Candidates().Select(e => e.Id).Intersect(other.Candidates().Select(e => e.Id)));
-            filters.Clear();
-            restrictTo = ids;
-            return this;
-        }
-
         public IList<Element> ToElements() { return Candidates().ToList(); }
         public ICollection<ElementId> ToElementIds() { return Candidates().Select(e => e.Id).ToList(); }
         public Element FirstElement() { return Candidates().FirstOrDefault(); }
-        public ElementId FirstElementId() { return Candidates().FirstOrDefault()?.Id ?? ElementId.InvalidElementId; }
-        public int GetElementCount() { return Candidates().Count(); }
         public FilteredElementIterator GetElementIterator() { return new FilteredElementIterator(Candidates().ToList()); }
-        public FilteredElementIdIterator GetElementIdIterator() { return new FilteredElementIdIterator(Candidates().Select(e => e.Id).ToList()); }
 
         public IEnumerator<Element> GetEnumerator() { return Candidates().ToList().GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -287,8 +234,6 @@ namespace Autodesk.Revit.DB
         object IEnumerator.Current { get { return Current; } }
         public bool MoveNext() { return ++index < items.Count; }
         public void Reset() { index = -1; }
-        public bool IsDone() { return index >= items.Count; }
-        public Element GetCurrent() { return Current; }
         public void Dispose() { }
     }
 
@@ -296,12 +241,10 @@ namespace Autodesk.Revit.DB
     {
         private readonly IList<ElementId> items;
         private int index = -1;
-        internal FilteredElementIdIterator(IList<ElementId> items) { this.items = items; }
         public ElementId Current { get { return index >= 0 && index < items.Count ? items[index] : null; } }
         object IEnumerator.Current { get { return Current; } }
         public bool MoveNext() { return ++index < items.Count; }
         public void Reset() { index = -1; }
-        public bool IsDone() { return index >= items.Count; }
         public void Dispose() { }
     }
 }

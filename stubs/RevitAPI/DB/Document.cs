@@ -20,7 +20,6 @@ namespace Autodesk.Revit.DB
         public static ElementId InvalidElementId { get { return new ElementId(-1); } }
 
         public int CompareTo(ElementId other) { return IntegerValue.CompareTo(other.IntegerValue); }
-        public int Compare(ElementId other) { return CompareTo(other); }
         public override bool Equals(object obj) { return obj is ElementId other && other.IntegerValue == IntegerValue; }
         public override int GetHashCode() { return IntegerValue; }
         public override string ToString() { return IntegerValue.ToString(); }
@@ -45,14 +44,11 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Element> items = new List<Element>();
         public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
         public bool Insert(Element element) { if (items.Contains(element)) return false; items.Add(element); return true; }
-        public bool Contains(Element element) { return items.Contains(element); }
-        public void Clear() { items.Clear(); }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
-    public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed, Pending, Error, Proceed }
+    public enum TransactionStatus { Uninitialized = 0, Started = 1, RolledBack = 2, Committed = 3, Error = 5, Proceed = 6 }
 
     public class Transaction : IDisposable
     {
@@ -63,8 +59,6 @@ namespace Autodesk.Revit.DB
 
         public Transaction(Document document) : this(document, null) { }
         public Transaction(Document document, string name) { this.document = document; this.name = name; }
-
-        public string GetName() { return name; }
         public void SetName(string value) { name = value; }
         public TransactionStatus GetStatus() { return status; }
         public bool HasStarted() { return status == TransactionStatus.Started; }
@@ -137,7 +131,7 @@ namespace Autodesk.Revit.DB
         public string Title { get; set; }
         public string PathName { get; private set; } = "";
         public View ActiveView { get; set; }
-        public bool IsModifiable { get { return ActiveTransaction != null; } }
+        internal bool IsModifiable { get { return ActiveTransaction != null; } }
         internal Transaction ActiveTransaction { get; set; }
 
         /// <summary>All elements in id order (the stand-in's collectors walk this).</summary>
@@ -151,7 +145,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Adds an element made by the stand-in and gives it the next free id.</summary>
-        public T AddElement<T>(T element) where T : Element
+        internal T AddElement<T>(T element) where T : Element
         {
             element.Id = new ElementId(nextId++);
             element.Document = this;
@@ -179,6 +173,7 @@ namespace Autodesk.Revit.DB
         {
             ContractResolver = new MarkedMembersResolver(),
             NullValueHandling = NullValueHandling.Ignore,
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
         });
 
         private static readonly Dictionary<string, Type> ElementClasses = typeof(Element).Assembly.GetTypes()

@@ -20,7 +20,7 @@ namespace Autodesk.Revit.DB.Electrical
     /// <summary>A wire: a polyline of vertices drawn in a view, with electrical connectors at its first and last vertex.</summary>
     public class Wire : MEPCurve
     {
-        public Wire() { CategoryName = "OST_Wire"; }
+        internal Wire() { CategoryName = "OST_Wire"; }
 
         [JsonProperty("Vertices")]
         internal List<XYZ> VertexValues { get; set; } = new List<XYZ>();
@@ -77,15 +77,13 @@ namespace Autodesk.Revit.DB.Electrical
     /// <summary>An electrical circuit: the elements it holds are kept as ids.</summary>
     public class ElectricalSystem : MEPSystem
     {
-        public ElectricalSystem() { CategoryName = "OST_ElectricalCircuit"; }
+        internal ElectricalSystem() { CategoryName = "OST_ElectricalCircuit"; }
 
         [JsonProperty("ElementIds")]
         internal List<ElementId> ElementIdValues { get; set; } = new List<ElementId>();
 
         [JsonProperty("SystemType"), JsonConverter(typeof(StringEnumConverter))]
         internal ElectricalSystemType SystemTypeValue { get; set; }
-
-        public ElectricalSystemType SystemType { get { return SystemTypeValue; } }
 
         public static ElectricalSystem Create(Document document, IList<ElementId> electricalComponents, ElectricalSystemType elecSysType)
         {
@@ -96,14 +94,14 @@ namespace Autodesk.Revit.DB.Electrical
 
     public class Conduit : MEPCurve
     {
-        public Conduit() { CategoryName = "OST_Conduit"; }
+        internal Conduit() { CategoryName = "OST_Conduit"; }
 
         internal override Domain CurveDomain { get { return Domain.DomainCableTrayConduit; } }
     }
 
     public class CableTray : MEPCurve
     {
-        public CableTray() { CategoryName = "OST_CableTray"; }
+        internal CableTray() { CategoryName = "OST_CableTray"; }
 
         internal override Domain CurveDomain { get { return Domain.DomainCableTrayConduit; } }
         internal override ConnectorProfileType CurveShape { get { return ConnectorProfileType.Rectangular; } }

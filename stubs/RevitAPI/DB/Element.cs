@@ -45,9 +45,6 @@ namespace Autodesk.Revit.DB
         [JsonProperty("Entities")]
         internal Dictionary<Guid, JObject> EntityValues { get; set; } = new Dictionary<Guid, JObject>();
 
-        [JsonProperty]
-        public bool Pinned { get; set; }
-
         /// <summary>Names of the parameters made invisible (InternalDefinition.Visible false).</summary>
         [JsonProperty("HiddenParameters")]
         internal List<string> HiddenParameterNames { get; set; }
@@ -130,7 +127,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Adds or sets a parameter value (the stand-in's way to build a model and to bind parameters).</summary>
-        public void SetParameterValue(string name, object value)
+        internal void SetParameterValue(string name, object value)
         {
             ParameterValues[name] = value is ElementId id ? new JObject { ["ElementId"] = id.IntegerValue } : value == null ? JValue.CreateNull() : JToken.FromObject(value);
         }
@@ -170,16 +167,8 @@ namespace Autodesk.Revit.DB
     public class ParameterSet : IEnumerable
     {
         private readonly List<Parameter> items = new List<Parameter>();
-        public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
-        public bool Insert(Parameter p) { items.Add(p); return true; }
+        internal bool Insert(Parameter p) { items.Add(p); return true; }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
-        public ParameterSetIterator ForwardIterator() { return new ParameterSetIterator(items); }
-    }
-
-    public class ParameterSetIterator : APIIterator
-    {
-        internal ParameterSetIterator(IEnumerable items) : base(items) { }
     }
 
     public enum StorageType { None = 0, Integer = 1, Double = 2, String = 3, ElementId = 4 }
@@ -212,12 +201,9 @@ namespace Autodesk.Revit.DB
         private readonly StorageType computedType;
 
         public Definition Definition { get; }
-        public Element Element { get { return element; } }
-        public ElementId Id { get { return new ElementId(((InternalDefinition)Definition).BuiltInParameter == BuiltInParameter.INVALID ? Math.Abs(key.GetHashCode()) : (int)((InternalDefinition)Definition).BuiltInParameter); } }
         public bool IsReadOnly { get { return computed != null && setComputed == null; } }
-        public bool UserModifiable { get { return !IsReadOnly; } }
         public bool IsShared { get { return element.Document?.SharedParameterGuids.ContainsKey(key) == true; } }
-        public Guid GUID { get { Guid g = Guid.Empty; element.Document?.SharedParameterGuids.TryGetValue(key, out g); return g; } }
+        internal Guid GUID { get { Guid g = Guid.Empty; element.Document?.SharedParameterGuids.TryGetValue(key, out g); return g; } }
         public DisplayUnitType DisplayUnitType { get { return StorageType == StorageType.Double ? DisplayUnitType.DUT_MILLIMETERS : DisplayUnitType.DUT_UNDEFINED; } }
 
         private object Raw
@@ -278,11 +264,6 @@ namespace Autodesk.Revit.DB
         public bool Set(int value) { return Store(value); }
         public bool Set(string value) { return Store(value); }
         public bool Set(ElementId value) { return Store(value); }
-        public bool SetValueString(string value)
-        {
-            double d;
-            return double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d) ? Store(d / 304.8) : Store(value);
-        }
     }
 
     public abstract class Definition
@@ -290,7 +271,6 @@ namespace Autodesk.Revit.DB
         protected Definition(string name) { Name = name; }
         public string Name { get; }
         public virtual ParameterType ParameterType { get; internal set; } = ParameterType.Text;
-        public virtual UnitType UnitType { get { return UnitType.UT_Undefined; } }
         public BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
     }
 
@@ -298,7 +278,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly Element element;
         internal InternalDefinition(string name, BuiltInParameter builtIn, Element element = null) : base(name) { BuiltInParameter = builtIn; this.element = element; }
-        public BuiltInParameter BuiltInParameter { get; }
+        internal BuiltInParameter BuiltInParameter { get; }
 
         /// <summary>Whether the element shows the parameter; the element keeps the names of those hidden.</summary>
         public bool Visible
@@ -337,7 +317,7 @@ namespace Autodesk.Revit.DB
 
     public enum ParameterType { Invalid = 0, Text = 1, Integer = 2, Number = 3, Length = 4, Area = 5, Volume = 6, Angle = 7, URL = 8, Material = 9, YesNo = 10 }
 
-    public enum UnitType { UT_Undefined = -2, UT_Custom = -1, UT_Length = 0, UT_Area = 1, UT_Volume = 2, UT_Angle = 3, UT_Number = 4, UT_HVAC_Velocity = 15, UT_Piping_Flow = 70, UT_Piping_Velocity = 74, UT_PipeSize = 117 }
+    public enum UnitType { UT_Undefined = -2, UT_Length = 0, UT_Area = 1, UT_Volume = 2, UT_Angle = 3, UT_HVAC_Velocity = 15, UT_Piping_Flow = 70, UT_Piping_Velocity = 74, UT_PipeSize = 117 }
 
     public enum DisplayUnitType { DUT_UNDEFINED = -2, DUT_CUSTOM = -1, DUT_METERS = 0, DUT_CENTIMETERS = 1, DUT_MILLIMETERS = 2, DUT_DECIMAL_FEET = 3, DUT_DECIMAL_INCHES = 5, DUT_SQUARE_METERS = 12, DUT_CUBIC_METERS = 18, DUT_DECIMAL_DEGREES = 20, DUT_LITERS_PER_SECOND = 56, DUT_METERS_PER_SECOND = 75, DUT_PASCALS = 80, DUT_CUBIC_METERS_PER_HOUR = 61 }
 
@@ -345,17 +325,17 @@ namespace Autodesk.Revit.DB
     public abstract class Location : APIObject
     {
         public virtual bool Move(XYZ translation) { return false; }
-        public virtual bool Rotate(Line axis, double angle) { return false; }
+        internal virtual bool Rotate(Line axis, double angle) { return false; }
     }
 
     public class LocationPoint : Location
     {
-        public LocationPoint() { }
+        internal LocationPoint() { }
         internal LocationPoint(XYZ point, double rotation) { Point = point; Rotation = rotation; }
         public XYZ Point { get; set; }
         public double Rotation { get; internal set; }
         public override bool Move(XYZ translation) { Point = Point + translation; return true; }
-        public override bool Rotate(Line axis, double angle)
+        internal override bool Rotate(Line axis, double angle)
         {
             Point = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin).OfPoint(Point);
             Rotation += angle;
@@ -365,11 +345,11 @@ namespace Autodesk.Revit.DB
 
     public class LocationCurve : Location
     {
-        public LocationCurve() { }
+        internal LocationCurve() { }
         internal LocationCurve(Curve curve) { Curve = curve; }
         public Curve Curve { get; set; }
         public override bool Move(XYZ translation) { Curve = Curve.CreateTransformed(Transform.CreateTranslation(translation)); return true; }
-        public override bool Rotate(Line axis, double angle) { Curve = Curve.CreateTransformed(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin)); return true; }
+        internal override bool Rotate(Line axis, double angle) { Curve = Curve.CreateTransformed(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin)); return true; }
     }
 
     internal class LocationConverter : JsonConverter
@@ -391,7 +371,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum CategoryType { Invalid = 0, Model = 1, Annotation = 2, Internal = 3, AnalyticalModel = 4 }
+    public enum CategoryType { Model = 1, Annotation = 2, Internal = 3 }
 
     public class Category
     {
@@ -404,10 +384,8 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; }
         public string Name { get; internal set; }
         public CategoryType CategoryType { get; }
-        public Category Parent { get; }
+        internal Category Parent { get; }
         public bool AllowsBoundParameters { get { return CategoryType == CategoryType.Model; } }
-        public bool CanAddSubcategory { get { return Parent == null; } }
-        public bool IsCuttable { get { return false; } }
         internal Color lineColor = new Color(0, 0, 0);
         /// <summary>The line colour; a subcategory keeps it in its graphics style element.</summary>
         public Color LineColor
@@ -421,7 +399,6 @@ namespace Autodesk.Revit.DB
         {
             get { return Parent == null || Document == null ? null : Document.GetElement(Id) as GraphicsStyle; }
         }
-        public Material Material { get; set; }
 
         public CategoryNameMap SubCategories
         {
@@ -434,31 +411,19 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public GraphicsStyle GetGraphicsStyle(GraphicsStyleType type)
-        {
-            return Document.Elements.OfType<GraphicsStyle>().FirstOrDefault(g => g.Id == Id)
-                ?? Document.Elements.OfType<GraphicsStyle>().FirstOrDefault(g => g.ParentCategoryId == Id.IntegerValue && g.Name == Name);
-        }
-
         public int? GetLineWeight(GraphicsStyleType type) { return LineWeight; }
         public void SetLineWeight(int weight, GraphicsStyleType type) { LineWeight = weight; var gs = OwnStyle; if (gs != null) gs.LineWeight = weight; }
         internal int? LineWeight { get; set; } = 1;
-        public ElementId GetLinePatternId(GraphicsStyleType type) { return LinePatternId ?? ElementId.InvalidElementId; }
         public void SetLinePatternId(ElementId id, GraphicsStyleType type) { LinePatternId = id; }
         internal ElementId LinePatternId { get; set; }
-
-        public static Category GetCategory(Document document, BuiltInCategory categoryId) { return document.Settings.Categories.get_Item(categoryId); }
-        public static Category GetCategory(Document document, ElementId categoryId) { return document.Settings.Categories.FromStoredName(categoryId.IntegerValue.ToString()); }
     }
 
     public partial class CategoryNameMap : IEnumerable
     {
         private readonly SortedDictionary<string, Category> items = new SortedDictionary<string, Category>();
-        public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
         public bool Contains(string key) { return items.ContainsKey(key); }
-        public bool Insert(string key, Category item) { items[key] = item; return true; }
-        public Category get_Item(string key) { return items.TryGetValue(key, out var c) ? c : null; }
+        internal bool Insert(string key, Category item) { items[key] = item; return true; }
+        internal Category get_Item(string key) { return items.TryGetValue(key, out var c) ? c : null; }
         public IEnumerator GetEnumerator() { return items.Values.GetEnumerator(); }
     }
 
@@ -481,12 +446,8 @@ namespace Autodesk.Revit.DB
             return null;
         }
 
-        public int Size { get { return Enum.GetValues(typeof(BuiltInCategory)).Length - 1; } }
-
         [System.Runtime.CompilerServices.IndexerName("Indexer")]
         public Category this[BuiltInCategory category] { get { return get_Item(category); } }
-        [System.Runtime.CompilerServices.IndexerName("Indexer")]
-        public Category this[string name] { get { return get_Item(name); } }
 
         public Category get_Item(BuiltInCategory category)
         {
@@ -497,14 +458,7 @@ namespace Autodesk.Revit.DB
             return new Category(document, new ElementId((int)category), name, type, null);
         }
 
-        public Category get_Item(string name)
-        {
-            foreach (BuiltInCategory bic in Enum.GetValues(typeof(BuiltInCategory)))
-                if (bic.ToString().Replace("OST_", "") == name) return get_Item(bic);
-            return null;
-        }
-
-        public Category get_Item(ElementId id) { return FromStoredName(id.IntegerValue.ToString()); }
+        internal Category get_Item(ElementId id) { return FromStoredName(id.IntegerValue.ToString()); }
 
         /// <summary>Adds a subcategory (a line style, say): its graphics style element holds it in the document.</summary>
         public Category NewSubcategory(Category parentCategory, string name)
@@ -530,7 +484,7 @@ namespace Autodesk.Revit.DB
         public Categories Categories { get; }
     }
 
-    public enum GraphicsStyleType { Projection = 1, Cut = 2 }
+    public enum GraphicsStyleType { Projection = 1 }
 
     /// <summary>A subcategory's graphics style; in the model file it also stands for the subcategory.</summary>
     public class GraphicsStyle : Element
@@ -543,8 +497,6 @@ namespace Autodesk.Revit.DB
 
         [JsonProperty]
         internal int? LineWeight { get; set; }
-
-        public GraphicsStyleType GraphicsStyleType { get { return GraphicsStyleType.Projection; } }
 
         public Category GraphicsStyleCategory
         {
@@ -565,7 +517,6 @@ namespace Autodesk.Revit.DB
         [JsonProperty] public byte Red { get; set; }
         [JsonProperty] public byte Green { get; set; }
         [JsonProperty] public byte Blue { get; set; }
-        public bool IsValid { get { return true; } }
-        public static Color InvalidColorValue { get { return new Color(0, 0, 0); } }
+        internal static Color InvalidColorValue { get { return new Color(0, 0, 0); } }
     }
 }

@@ -35,8 +35,6 @@ namespace Autodesk.Revit.DB
             Document?.CheckModifiable();
             return EntityValues.Remove(schema.GUID);
         }
-
-        public IList<Guid> GetEntitySchemaGuids() { return EntityValues.Keys.ToList(); }
     }
 
     public partial class Document

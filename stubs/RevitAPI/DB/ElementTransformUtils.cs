@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum DuplicateTypeAction { UseDestinationTypes = 0, Abort = 1 }
+    public enum DuplicateTypeAction { UseDestinationTypes = 0 }
 
     public interface IDuplicateTypeNamesHandler
     {
@@ -18,7 +18,6 @@ namespace Autodesk.Revit.DB
     {
         private IDuplicateTypeNamesHandler handler;
         public void SetDuplicateTypeNamesHandler(IDuplicateTypeNamesHandler handler) { this.handler = handler; }
-        public IDuplicateTypeNamesHandler GetDuplicateTypeNamesHandler() { return handler; }
     }
 
     public static class ElementTransformUtils
@@ -98,7 +97,7 @@ namespace Autodesk.Revit.DB
             return CopyElements(document, new List<ElementId> { elementToCopy }, translation);
         }
 
-        public static ICollection<ElementId> CopyElements(Document document, ICollection<ElementId> elementsToCopy, XYZ translation)
+        internal static ICollection<ElementId> CopyElements(Document document, ICollection<ElementId> elementsToCopy, XYZ translation)
         {
             return CopyElements(document, elementsToCopy, document, Transform.CreateTranslation(translation), null);
         }
@@ -144,8 +143,5 @@ namespace Autodesk.Revit.DB
             foreach (var id in ids) Apply(Get(document, id), t, true);
             return mirrorCopies ? ids : new List<ElementId>();
         }
-
-        public static bool CanMirrorElement(Document document, ElementId elemId) { return document.GetElement(elemId) != null; }
-        public static bool CanMirrorElements(Document document, ICollection<ElementId> elemIds) { return elemIds.All(id => document.GetElement(id) != null); }
     }
 }

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
 {
     public enum RenderNodeAction { Proceed = 0, Skip = 1 }
 
-    public enum DistributionOfNormals { AtEachPoint = 0, OnePerFace = 1, OnEachFacet = 2 }
+    public enum DistributionOfNormals { OnEachFacet = 2 }
 
     public abstract class RenderNode : APIObject
     {
@@ -19,10 +19,6 @@ namespace Autodesk.Revit.DB
 
     public class CameraInfo
     {
-        public bool IsPerspective { get; internal set; }
-        public double HorizontalExtent { get; internal set; }
-        public double VerticalExtent { get; internal set; }
-        public double TargetDistance { get; internal set; }
     }
 
     public class ViewNode : RenderNode
@@ -62,12 +58,10 @@ namespace Autodesk.Revit.DB
 
     public class FaceNode : RenderNode
     {
-        public Face GetFace() { return null; }
     }
 
     public class LightNode : RenderNode
     {
-        public Transform GetTransform() { return Transform.Identity; }
     }
 
     public class MaterialNode : RenderNode
@@ -78,7 +72,6 @@ namespace Autodesk.Revit.DB
         public double Transparency { get; internal set; }
         public int Smoothness { get; internal set; } = 50;
         public int Glossiness { get; internal set; } = 50;
-        public bool HasOverriddenAppearance { get { return false; } }
     }
 
     public class PolymeshFacet
@@ -146,9 +139,6 @@ namespace Autodesk.Revit.DB
             this.document = document;
             this.context = context;
         }
-
-        public bool IncludeGeometricObjects { get; set; }
-        public bool ShouldStopOnError { get; set; } = true;
 
         /// <summary>Start, the view with its elements (links inside their link instance), Finish.</summary>
         public void Export(View3D view)

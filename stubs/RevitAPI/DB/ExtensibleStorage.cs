@@ -12,7 +12,7 @@ using RevitInvalidOperationException = Autodesk.Revit.Exceptions.InvalidOperatio
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
-    public enum AccessLevel { Public = 1, Vendor = 2, Application = 3 }
+    public enum AccessLevel { Public = 1 }
 
     internal enum FieldContainer { Simple, Array, Map }
 
@@ -23,13 +23,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         internal Schema(Guid guid) { GUID = guid; }
 
-        public Guid GUID { get; }
+        internal Guid GUID { get; }
         public string SchemaName { get; internal set; } = "";
-        public string VendorId { get; internal set; } = "";
-        public string Documentation { get; internal set; } = "";
-        public Guid ApplicationGUID { get; internal set; }
-        public AccessLevel ReadAccessLevel { get; internal set; } = AccessLevel.Public;
-        public AccessLevel WriteAccessLevel { get; internal set; } = AccessLevel.Public;
+        internal string VendorId { get; set; } = "";
+        internal string Documentation { get; set; } = "";
+        internal Guid ApplicationGUID { get; set; }
+        internal AccessLevel ReadAccessLevel { get; set; } = AccessLevel.Public;
+        internal AccessLevel WriteAccessLevel { get; set; } = AccessLevel.Public;
 
         /// <summary>The schema of the session with this GUID; null when none was built or loaded.</summary>
         public static Schema Lookup(Guid guid)
@@ -109,13 +109,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal FieldContainer Container { get; }
         public string FieldName { get; }
         /// <summary>The type of the value (of each item for an array, of each value for a map).</summary>
-        public Type ValueType { get; }
+        internal Type ValueType { get; }
         /// <summary>The key type of a map field; null otherwise.</summary>
-        public Type KeyType { get; }
-        public UnitType UnitType { get; internal set; } = UnitType.UT_Undefined;
-        public string Documentation { get; internal set; } = "";
-        public Schema Schema { get; internal set; }
-        public Guid SchemaGUID { get { return Schema == null ? Guid.Empty : Schema.GUID; } }
+        internal Type KeyType { get; }
+        internal UnitType UnitType { get; set; } = UnitType.UT_Undefined;
+        internal string Documentation { get; set; } = "";
+        internal Schema Schema { get; set; }
+        internal Guid SchemaGUID { get { return Schema == null ? Guid.Empty : Schema.GUID; } }
 
         internal bool HasUnits { get { return UnitType != UnitType.UT_Undefined; } }
 
@@ -320,10 +320,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             field.UnitType = unitType;
             return this;
         }
-
-        public FieldBuilder SetDocumentation(string documentation) { field.Documentation = documentation ?? ""; return this; }
-
-        public bool NeedsUnits() { return field.ValueType == typeof(double) || field.ValueType == typeof(float) || field.ValueType == typeof(XYZ) || field.ValueType == typeof(UV); }
     }
 
     public class SchemaBuilder
@@ -348,7 +344,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public SchemaBuilder SetReadAccessLevel(AccessLevel level) { Building.ReadAccessLevel = level; return this; }
         public SchemaBuilder SetWriteAccessLevel(AccessLevel level) { Building.WriteAccessLevel = level; return this; }
         public SchemaBuilder SetVendorId(string vendorId) { Building.VendorId = vendorId ?? ""; return this; }
-        public SchemaBuilder SetApplicationGUID(Guid guid) { Building.ApplicationGUID = guid; return this; }
         public SchemaBuilder SetDocumentation(string documentation) { Building.Documentation = documentation ?? ""; return this; }
 
         public SchemaBuilder SetSchemaName(string name)
@@ -359,7 +354,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         }
 
         /// <summary>Names are letters, digits and underscores, starting with a letter or underscore.</summary>
-        public static bool AcceptableName(string name)
+        internal static bool AcceptableName(string name)
         {
             return !string.IsNullOrEmpty(name) && name.Length <= 255 && (char.IsLetter(name[0]) || name[0] == '_')
                 && name.All(c => char.IsLetterOrDigit(c) || c == '_');
@@ -368,11 +363,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
         {
             return Add(new Field(fieldName, FieldContainer.Simple, fieldType, null));
-        }
-
-        public FieldBuilder AddArrayField(string fieldName, Type fieldType)
-        {
-            return Add(new Field(fieldName, FieldContainer.Array, fieldType, null));
         }
 
         public FieldBuilder AddMapField(string fieldName, Type keyType, Type valueType)
@@ -405,7 +395,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         /// <summary>An invalid entity: no schema.</summary>
-        public Entity() { }
+        internal Entity() { }
 
         public Entity(Schema schema)
         {
@@ -413,13 +403,9 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             Schema = schema;
         }
 
-        public Entity(Guid schemaGuid) : this(Schema.Lookup(schemaGuid)) { }
-
         /// <summary>Null for an invalid entity (as GetEntity returns when the element holds none).</summary>
         public Schema Schema { get; }
-        public Guid SchemaGUID { get { return Schema == null ? Guid.Empty : Schema.GUID; } }
         public bool IsValid() { return Schema != null; }
-        public bool IsValidObject { get { return true; } }
 
         private Field Resolve(Field field)
         {
@@ -461,15 +447,10 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public T Get<T>(Field field) { return Read<T>(Resolve(field), null); }
         public T Get<T>(string fieldName) { return Read<T>(Resolve(fieldName), null); }
         public T Get<T>(Field field, DisplayUnitType unitType) { return Read<T>(Resolve(field), unitType); }
-        public T Get<T>(string fieldName, DisplayUnitType unitType) { return Read<T>(Resolve(fieldName), unitType); }
 
         public void Set<T>(Field field, T value) { Write(Resolve(field), value, null); }
         public void Set<T>(string fieldName, T value) { Write(Resolve(fieldName), value, null); }
         public void Set<T>(Field field, T value, DisplayUnitType unitType) { Write(Resolve(field), value, unitType); }
-        public void Set<T>(string fieldName, T value, DisplayUnitType unitType) { Write(Resolve(fieldName), value, unitType); }
-
-        public void Clear(string fieldName) { values.Remove(Resolve(fieldName).FieldName); }
-        public void Clear(Field field) { values.Remove(Resolve(field).FieldName); }
 
         #region model file
 

@@ -8,9 +8,9 @@ using Newtonsoft.Json.Linq;
 namespace Autodesk.Revit.DB
 {
     public enum FitDirectionType { Horizontal = 0, Vertical = 1 }
-    public enum ImageFileType { BMP = 0, JPEGLossless = 1, JPEGMedium = 2, JPEGSmallest = 3, PNG = 4, TARGA = 5, TIFF = 6 }
-    public enum ImageResolution { DPI_72 = 0, DPI_150 = 1, DPI_300 = 2, DPI_600 = 3 }
-    public enum ExportRange { VisibleRegionOfCurrentView = 0, CurrentView = 1, SetOfViews = 2 }
+    public enum ImageFileType { BMP = 0, JPEGLossless = 1, PNG = 4, TARGA = 5, TIFF = 6 }
+    public enum ImageResolution { DPI_72 = 0, DPI_300 = 2, DPI_600 = 3 }
+    public enum ExportRange { CurrentView = 1, SetOfViews = 2 }
     public enum ZoomFitType { FitToPage = 0, Zoom = 1 }
 
     public class ImageExportOptions
@@ -47,9 +47,9 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum NavisworksCoordinates { Internal = 0, Shared = 1 }
-    public enum NavisworksExportScope { Model = 0, View = 1, SelectedElements = 2 }
-    public enum NavisworksParameters { None = 0, Elements = 1, All = 2 }
+    public enum NavisworksCoordinates { Shared = 1 }
+    public enum NavisworksExportScope { Model = 0, View = 1 }
+    public enum NavisworksParameters { All = 2 }
 
     public class NavisworksExportOptions
     {
@@ -68,7 +68,7 @@ namespace Autodesk.Revit.DB
         public bool ConvertElementProperties { get; set; }
     }
 
-    public enum ACADVersion { Default = 0, R2000 = 1, R2004 = 2, R2007 = 3, R2010 = 4, R2013 = 5, R2018 = 6 }
+    public enum ACADVersion { Default = 0, R2007 = 3 }
 
     public class DWGExportOptions
     {
@@ -86,10 +86,10 @@ namespace Autodesk.Revit.DB
 
     public class SaveAsOptions
     {
-        public bool OverwriteExistingFile { get; set; }
+        internal bool OverwriteExistingFile { get; set; }
     }
 
-    public enum DetachFromCentralOption { DoNotDetach = 0, DetachAndPreserveWorksets = 1, DetachAndDiscardWorksets = 2, ClearTransmittedSaveAsNewCentral = 3 }
+    public enum DetachFromCentralOption { DoNotDetach = 0, DetachAndDiscardWorksets = 2, ClearTransmittedSaveAsNewCentral = 3 }
 
     public class OpenOptions
     {
@@ -134,9 +134,7 @@ namespace Autodesk.Revit.DB
     public class DocumentSet : IEnumerable
     {
         private readonly List<Document> items = new List<Document>();
-        public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
-        public bool Insert(Document document) { if (items.Contains(document)) return false; items.Add(document); return true; }
+        internal bool Insert(Document document) { if (items.Contains(document)) return false; items.Add(document); return true; }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 }

@@ -63,17 +63,17 @@ namespace Autodesk.Revit.DB
 
     public class LinePatternSegment
     {
-        public LinePatternSegment() { }
+        internal LinePatternSegment() { }
         public LinePatternSegment(LinePatternSegmentType type, double length) { Type = type; Length = length; }
-        [JsonProperty, JsonConverter(typeof(StringEnumConverter))] public LinePatternSegmentType Type { get; set; }
-        [JsonProperty] public double Length { get; set; }
+        [JsonProperty, JsonConverter(typeof(StringEnumConverter))] internal LinePatternSegmentType Type { get; set; }
+        [JsonProperty] internal double Length { get; set; }
     }
 
     public class LinePattern
     {
         private List<LinePatternSegment> segments = new List<LinePatternSegment>();
         public LinePattern(string name) { Name = name; }
-        public string Name { get; set; }
+        internal string Name { get; set; }
         public void SetSegments(IList<LinePatternSegment> segments) { this.segments = segments.Select(s => new LinePatternSegment(s.Type, s.Length)).ToList(); }
         internal IList<LinePatternSegment> GetSegments() { return segments.Select(s => new LinePatternSegment(s.Type, s.Length)).ToList(); }
     }
@@ -145,7 +145,7 @@ namespace Autodesk.Revit.DB
     public abstract class FilterRule
     {
         internal ElementId ParameterId { get; set; } = ElementId.InvalidElementId;
-        public ElementId GetRuleParameter() { return ParameterId; }
+        internal ElementId GetRuleParameter() { return ParameterId; }
     }
 
     public class ParameterFilterElement : Element

@@ -38,7 +38,7 @@ namespace Autodesk.Revit.DB
         Communication = 37, PowerBalanced = 38, PowerUnBalanced = 39, SwitchTopology = 40, CableTrayConduit = 41,
     }
 
-    public enum RoutingPreferenceRuleGroupType { Undefined = -1, Segments = 0, Elbows = 1, Junctions = 2, Crosses = 3, Transitions = 4, Unions = 5, MechanicalJoints = 6, TransitionsRectangularToRound = 7, TransitionsRectangularToOval = 8, TransitionsOvalToRound = 9, Caps = 10 }
+    public enum RoutingPreferenceRuleGroupType { Undefined = -1, Segments = 0, Elbows = 1, Junctions = 2, Crosses = 3, Transitions = 4, Unions = 5, TransitionsRectangularToRound = 7, Caps = 10 }
 
     /// <summary>One end of a connection as kept in the model file: {"Element": id, "Connector": id}.</summary>
     internal class ConnectorRef
@@ -144,16 +144,12 @@ namespace Autodesk.Revit.DB
         private ConnectorData Data { get { return Source.GetConnectorData(Id, false); } }
 
         public Element Owner { get; }
-        public int Id { get; }
-        public bool IsValidObject { get { return Owner != null && Owner.IsValidObject; } }
-
-        public ConnectorManager ConnectorManager { get { return new ConnectorManager(Owner); } }
+        internal int Id { get; }
         public ConnectorType ConnectorType { get { return Source.ConnectorTypeOf(Id); } }
         public Domain Domain { get { return Source.ConnectorDomain(Id); } }
         public ConnectorProfileType Shape { get { return Source.ConnectorShape(Id); } }
         public XYZ Origin { get { return Source.ConnectorOrigin(Id); } }
         public Transform CoordinateSystem { get { return Source.ConnectorCoordinateSystem(Id); } }
-        public string Description { get { return Data?.Description ?? ""; } }
 
         public double Radius { get { return Source.GetConnectorSize(Id, "Radius"); } set { Source.SetConnectorSize(Id, "Radius", value); } }
         public double Width { get { return Source.GetConnectorSize(Id, "Width"); } set { Source.SetConnectorSize(Id, "Width", value); } }
@@ -278,10 +274,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Connector> items = new List<Connector>();
         public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
-        public bool Insert(Connector item) { if (item == null || items.Contains(item)) return false; items.Add(item); return true; }
-        public bool Contains(Connector item) { return items.Contains(item); }
-        public void Clear() { items.Clear(); }
+        internal bool Insert(Connector item) { if (item == null || items.Contains(item)) return false; items.Add(item); return true; }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
         public ConnectorSetIterator ForwardIterator() { return new ConnectorSetIterator(items); }
     }
@@ -295,7 +288,7 @@ namespace Autodesk.Revit.DB
     {
         internal ConnectorManager(Element owner) { Owner = owner; }
 
-        public Element Owner { get; }
+        internal Element Owner { get; }
 
         public ConnectorSet Connectors
         {

@@ -10,7 +10,7 @@ using Newtonsoft.Json.Converters;
 namespace Autodesk.Revit.DB.Mechanical
 {
     /// <summary>Values equal to the matching MEPSystemClassification members.</summary>
-    public enum DuctSystemType { UndefinedSystemType = 0, SupplyAir = 1, ReturnAir = 2, ExhaustAir = 3, OtherAir = 4, Fitting = 26, Global = 27 }
+    public enum DuctSystemType { ReturnAir = 2 }
 
     /// <summary>A duct: a line with a round size (Diameter) or a rectangular/oval one (Width, Height), the shape
     /// coming from its duct type; two end connectors.</summary>
@@ -113,12 +113,12 @@ namespace Autodesk.Revit.DB.Mechanical
 
     public class MechanicalSystemType : MEPSystemType
     {
-        public MechanicalSystemType() { CategoryName = "OST_DuctSystem"; }
+        internal MechanicalSystemType() { CategoryName = "OST_DuctSystem"; }
     }
 
     public class MechanicalSystem : MEPSystem
     {
-        public MechanicalSystem() { CategoryName = "OST_DuctSystem"; }
+        internal MechanicalSystem() { CategoryName = "OST_DuctSystem"; }
 
         public DuctSystemType SystemType { get { return (DuctSystemType)SystemClassification; } }
     }
@@ -138,7 +138,7 @@ namespace Autodesk.Revit.DB.Mechanical
     /// <summary>An MEP space (the room of the mechanical model).</summary>
     public class Space : SpatialElement
     {
-        public Space() { CategoryName = "OST_MEPSpaces"; }
+        internal Space() { CategoryName = "OST_MEPSpaces"; }
 
         [JsonProperty("UpperLimitId")]
         internal ElementId UpperLimitIdValue { get; set; }
@@ -222,9 +222,7 @@ namespace Autodesk.Revit.DB.Mechanical
     public class SpaceSet : IEnumerable
     {
         private readonly List<Space> items = new List<Space>();
-        public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
-        public bool Insert(Space item) { if (items.Contains(item)) return false; items.Add(item); return true; }
+        internal bool Insert(Space item) { if (items.Contains(item)) return false; items.Add(item); return true; }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
         public SpaceSetIterator ForwardIterator() { return new SpaceSetIterator(items); }
     }

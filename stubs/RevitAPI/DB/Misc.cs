@@ -73,11 +73,10 @@ namespace Autodesk.Revit.DB
     public class LinkElementId
     {
         public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
-        public ElementId HostElementId { get; }
-        public ElementId LinkedElementId { get { return ElementId.InvalidElementId; } }
+        internal ElementId HostElementId { get; }
     }
 
-    public enum ExternalFileReferenceType { CADLink = 0, DWFMarkup = 1, DecalReference = 2, KeynoteTable = 3, RevitLink = 4, AssemblyCodeTable = 5 }
+    public enum ExternalFileReferenceType { RevitLink = 4 }
 
     public class ExternalFileReference
     {
@@ -85,7 +84,6 @@ namespace Autodesk.Revit.DB
         internal ExternalFileReference(ExternalFileReferenceType type, string path) { ExternalFileReferenceType = type; this.path = path; }
         public ExternalFileReferenceType ExternalFileReferenceType { get; }
         public ModelPath GetAbsolutePath() { return new FilePath(path); }
-        public ModelPath GetPath() { return new FilePath(path); }
     }
 
     public static class ExternalFileUtils

@@ -10,10 +10,8 @@ namespace Autodesk.Revit.DB.Plumbing
     /// <summary>Values equal to the matching MEPSystemClassification members.</summary>
     public enum PipeSystemType
     {
-        UndefinedSystemType = 0, SupplyHydronic = 7, ReturnHydronic = 8, DomesticHotWater = 9, DomesticColdWater = 10,
-        Sanitary = 11, Vent = 12, Storm = 13, FireProtectWet = 19, FireProtectDry = 20, FireProtectPreaction = 21,
-        FireProtectOther = 22, OtherPipe = 23, Recirculation = 24, CondensateDrain = 25, Fitting = 26, Global = 27,
-    }
+SupplyHydronic = 7, ReturnHydronic = 8, DomesticColdWater = 10,
+        Sanitary = 11, OtherPipe = 23,     }
 
     /// <summary>A pipe: a line with a diameter, a pipe type, a piping system type and two end connectors.</summary>
     public class Pipe : MEPCurve
@@ -39,11 +37,6 @@ namespace Autodesk.Revit.DB.Plumbing
         public static Pipe Create(Document document, ElementId pipeTypeId, ElementId levelId, Connector startConnector, XYZ endPoint)
         {
             return NewCurve<Pipe>(document, null, pipeTypeId, levelId, startConnector.Origin, endPoint, startConnector, null);
-        }
-
-        public static Pipe Create(Document document, ElementId pipeTypeId, ElementId levelId, Connector startConnector, Connector endConnector)
-        {
-            return NewCurve<Pipe>(document, null, pipeTypeId, levelId, startConnector.Origin, endConnector.Origin, startConnector, endConnector);
         }
 
         internal override Parameter GetComputedParameter(BuiltInParameter parameterId)
@@ -88,12 +81,12 @@ namespace Autodesk.Revit.DB.Plumbing
 
     public class PipingSystemType : MEPSystemType
     {
-        public PipingSystemType() { CategoryName = "OST_PipingSystem"; }
+        internal PipingSystemType() { CategoryName = "OST_PipingSystem"; }
     }
 
     public class PipingSystem : MEPSystem
     {
-        public PipingSystem() { CategoryName = "OST_PipingSystem"; }
+        internal PipingSystem() { CategoryName = "OST_PipingSystem"; }
 
         public PipeSystemType SystemType { get { return (PipeSystemType)SystemClassification; } }
     }

@@ -18,7 +18,7 @@ namespace Autodesk.Revit.DB
 
         internal DefinitionFile(string path) { Filename = path; Groups = new DefinitionGroups(this); }
 
-        public string Filename { get; }
+        internal string Filename { get; }
         public DefinitionGroups Groups { get; }
 
         private static readonly Dictionary<ParameterType, string> DataTypes = Enum.GetValues(typeof(ParameterType)).Cast<ParameterType>()
@@ -87,13 +87,10 @@ namespace Autodesk.Revit.DB
         private readonly DefinitionFile file;
         internal DefinitionGroups(DefinitionFile file) { this.file = file; }
 
-        public int Size { get { return file.groups.Count; } }
-        public bool IsEmpty { get { return file.groups.Count == 0; } }
-
         [IndexerName("Items")]
         public DefinitionGroup this[string name] { get { return get_Item(name); } }
         public DefinitionGroup get_Item(string name) { return file.groups.FirstOrDefault(g => g.Name == name); }
-        public bool Contains(string name) { return get_Item(name) != null; }
+        internal bool Contains(string name) { return get_Item(name) != null; }
 
         public DefinitionGroup Create(string name)
         {
@@ -112,7 +109,7 @@ namespace Autodesk.Revit.DB
     public class DefinitionGroup : APIObject
     {
         internal DefinitionGroup(DefinitionFile file, string name) { Name = name; Definitions = new Definitions(file, this); }
-        public string Name { get; }
+        internal string Name { get; }
         public Definitions Definitions { get; }
     }
 
@@ -123,13 +120,9 @@ namespace Autodesk.Revit.DB
         private readonly DefinitionGroup group;
         internal Definitions(DefinitionFile file, DefinitionGroup group) { this.file = file; this.group = group; }
 
-        public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
-
         [IndexerName("Items")]
         public Definition this[string name] { get { return get_Item(name); } }
         public Definition get_Item(string name) { return items.FirstOrDefault(d => d.Name == name); }
-        public bool Contains(Definition definition) { return items.Any(d => d.Name == definition?.Name); }
 
         /// <summary>Adds the definition to the group and writes the file; a name the file already holds is refused.</summary>
         public Definition Create(ExternalDefinitionCreationOptions options)
@@ -162,29 +155,28 @@ namespace Autodesk.Revit.DB
             OwnerGroup = owner;
         }
 
-        public Guid GUID { get; }
+        internal Guid GUID { get; }
         internal DefinitionGroup OwnerGroup { get; }
-        public bool Visible { get; internal set; } = true;
-        public bool UserModifiable { get; internal set; } = true;
-        public string Description { get; internal set; } = "";
+        internal bool Visible { get; set; } = true;
+        internal bool UserModifiable { get; set; } = true;
+        internal string Description { get; set; } = "";
     }
 
     public class ExternalDefinitionCreationOptions
     {
         public ExternalDefinitionCreationOptions(string name, ParameterType type) { Name = name; Type = type; }
-        public string Name { get; set; }
-        public ParameterType Type { get; set; }
-        public Guid GUID { get; set; } = Guid.NewGuid();
+        internal string Name { get; set; }
+        internal ParameterType Type { get; set; }
+        internal Guid GUID { get; set; } = Guid.NewGuid();
         public bool Visible { get; set; } = true;
         public bool UserModifiable { get; set; } = true;
-        public string Description { get; set; } = "";
+        internal string Description { get; set; } = "";
     }
 
     public class CategorySet : APIObject, IEnumerable
     {
         private readonly List<Category> items = new List<Category>();
-        public int Size { get { return items.Count; } }
-        public bool IsEmpty { get { return items.Count == 0; } }
+        internal bool IsEmpty { get { return items.Count == 0; } }
         public bool Contains(Category category) { return category != null && items.Any(c => c.Id == category.Id); }
         public bool Insert(Category category)
         {
@@ -194,12 +186,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
-        public CategorySetIterator ForwardIterator() { return new CategorySetIterator(items); }
-    }
-
-    public class CategorySetIterator : APIIterator
-    {
-        internal CategorySetIterator(IEnumerable items) : base(items) { }
     }
 
     public abstract class Binding : APIObject { }
@@ -212,12 +198,12 @@ namespace Autodesk.Revit.DB
 
     public class InstanceBinding : ElementBinding
     {
-        public InstanceBinding(CategorySet categories) : base(categories) { }
+        internal InstanceBinding(CategorySet categories) : base(categories) { }
     }
 
     public class TypeBinding : ElementBinding
     {
-        public TypeBinding(CategorySet categories) : base(categories) { }
+        internal TypeBinding(CategorySet categories) : base(categories) { }
     }
 
     public enum BindingKind { Instance, Type }
@@ -229,7 +215,7 @@ namespace Autodesk.Revit.DB
     public class SharedParameterElement : Element
     {
         [JsonProperty("Guid")]
-        public Guid GuidValue { get; internal set; }
+        internal Guid GuidValue { get; set; }
 
         [JsonProperty("Binding"), JsonConverter(typeof(StringEnumConverter))]
         internal BindingKind Kind { get; set; }
@@ -278,14 +264,11 @@ namespace Autodesk.Revit.DB
             }
             return entry.Kind == BindingKind.Type ? (Binding)new TypeBinding(set) : new InstanceBinding(set);
         }
-
-        public int Size { get { return Entries.Count(); } }
-        public bool IsEmpty { get { return Size == 0; } }
         public bool Contains(Definition key) { return Find(key) != null; }
 
         [IndexerName("Items")]
         public Binding this[Definition key] { get { return get_Item(key); } }
-        public Binding get_Item(Definition key) { var e = Find(key); return e == null ? null : ToBinding(e); }
+        internal Binding get_Item(Definition key) { var e = Find(key); return e == null ? null : ToBinding(e); }
 
         public DefinitionBindingMapIterator ForwardIterator() { return new DefinitionBindingMapIterator(this); }
         public IEnumerator GetEnumerator() { return Entries.Select(ToBinding).ToList().GetEnumerator(); }

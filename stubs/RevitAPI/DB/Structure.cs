@@ -6,14 +6,14 @@ using Newtonsoft.Json;
 
 namespace Autodesk.Revit.DB.Structure
 {
-    public enum StructuralType { NonStructural = 0, Beam = 1, Brace = 2, Column = 3, Footing = 4, UnknownFraming = 5 }
+    public enum StructuralType { NonStructural = 0 }
 
-    public enum MultiplanarOption { Include_PlanarOnly = 0, Include_AllMultiplanarBars = 1 }
+    public enum MultiplanarOption { }
 
     /// <summary>A rebar set: its shape, driving curves, plane normal and layout (number of bars and spacing).</summary>
     public class Rebar : Element
     {
-        public Rebar() { CategoryName = BuiltInCategory.OST_Rebar.ToString(); }
+        internal Rebar() { CategoryName = BuiltInCategory.OST_Rebar.ToString(); }
 
         [JsonProperty("ShapeId")]
         internal ElementId ShapeId { get; set; }
@@ -137,5 +137,6 @@ namespace Autodesk.Revit.DB.Structure
 
 namespace Autodesk.Revit.DB.Structure.StructuralSections
 {
-    public enum StructuralSectionShape { NotDefined = -1 }
+    // The namespace that 012's using directives name.
+    public enum StructuralSectionShape { }
 }

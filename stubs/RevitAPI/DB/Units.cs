@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public enum UnitSystem { Imperial = 0, Metric = 1 }
+    public enum UnitSystem { Metric = 1 }
 
     public static class UnitUtils
     {
@@ -68,17 +68,11 @@ namespace Autodesk.Revit.DB
             var f = Factor(displayUnit);
             return value * f[0] + f[1];
         }
-
-        public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit)
-        {
-            var f = Factor(displayUnit);
-            return (value - f[1]) / f[0];
-        }
     }
 
     public class FormatOptions
     {
-        public FormatOptions(DisplayUnitType displayUnits) { DisplayUnits = displayUnits; }
+        internal FormatOptions(DisplayUnitType displayUnits) { DisplayUnits = displayUnits; }
         public DisplayUnitType DisplayUnits { get; set; }
     }
 
@@ -87,7 +81,7 @@ namespace Autodesk.Revit.DB
     {
         private readonly Dictionary<UnitType, FormatOptions> options = new Dictionary<UnitType, FormatOptions>();
 
-        public Units(UnitSystem unitSystem)
+        internal Units(UnitSystem unitSystem)
         {
             bool metric = unitSystem == UnitSystem.Metric;
             options[UnitType.UT_Length] = new FormatOptions(metric ? DisplayUnitType.DUT_MILLIMETERS : DisplayUnitType.DUT_DECIMAL_FEET);

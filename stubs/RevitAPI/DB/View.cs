@@ -29,15 +29,12 @@ namespace Autodesk.Revit.DB
         internal List<int> HiddenIds { get; set; } = new List<int>();
 
         public ViewType ViewType { get { return ViewTypeValue; } }
-        public string ViewName { get { return Name; } set { Name = value; } }
         public string Title { get { return Name; } }
         public XYZ ViewDirection { get { return ViewTypeValue == ViewType.ThreeD ? new XYZ(-1, 1, -1).Normalize() : XYZ.BasisZ.Negate(); } }
         public XYZ RightDirection { get { return XYZ.BasisX; } }
-        public XYZ UpDirection { get { return XYZ.BasisY; } }
         public XYZ Origin { get { return XYZ.Zero; } }
         [Newtonsoft.Json.JsonProperty("DetailLevel"), Newtonsoft.Json.JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
         public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Coarse;
-        public bool CanBePrinted { get { return !IsTemplate; } }
         public Level GenLevel { get { return Document?.GetElement(LevelId) as Level; } }
 
         public void HideElements(ICollection<ElementId> ids)
@@ -53,37 +50,26 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum ElementReferenceType { REFERENCE_TYPE_NONE = 0, REFERENCE_TYPE_LINEAR = 1, REFERENCE_TYPE_SURFACE = 2, REFERENCE_TYPE_FOREIGN = 3, REFERENCE_TYPE_INSTANCE = 4, REFERENCE_TYPE_CUT_EDGE = 5, REFERENCE_TYPE_MESH = 6 }
-
     public partial class Reference
     {
-        public Reference(Element element) { ElementId = element.Id; }
+        internal Reference(Element element) { ElementId = element.Id; }
         internal Reference(ElementId id, XYZ globalPoint) { ElementId = id; GlobalPoint = globalPoint; }
 
         public ElementId ElementId { get; }
         public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
         public XYZ GlobalPoint { get; internal set; }
-        public UV UVPoint { get; internal set; }
-        public ElementReferenceType ElementReferenceType { get; internal set; } = ElementReferenceType.REFERENCE_TYPE_NONE;
-
-        public string ConvertToStableRepresentation(Document document) { return ElementId.IntegerValue.ToString(); }
-        public static Reference ParseFromStableRepresentation(Document document, string representation) { return new Reference(new ElementId(int.Parse(representation.Split(':')[0])), null); }
-        public Reference CreateLinkReference(RevitLinkInstance linkInstance) { return new Reference(linkInstance.Id, GlobalPoint) { LinkedElementId = ElementId }; }
-        public Reference CreateReferenceInLink() { return new Reference(LinkedElementId, GlobalPoint); }
     }
 }
 
 namespace Autodesk.Revit.DB
 {
-    public enum FindReferenceTarget { Element = 0, Mesh = 1, Edge = 2, Curve = 3, Face = 4, All = 5 }
+    public enum FindReferenceTarget { Face = 4 }
 
     public class ReferenceWithContext
     {
         internal ReferenceWithContext(Reference reference, double proximity) { reference_ = reference; Proximity = proximity; }
         private readonly Reference reference_;
-        public double Proximity { get; }
-        public Reference GetReference() { return reference_; }
-        public Transform GetInstanceTransform() { return Transform.Identity; }
+        internal double Proximity { get; }
     }
 
     /// <summary>Casts a ray and reports the elements passing the filter whose bounding box it meets, nearest first.</summary>

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
         GraphicalColumnSchedule, StructuralPlan, FloorPlan, CeilingPlan, AreaPlan, Schedule, Section, Elevation, Detail, Drafting, Sheet,
     }
 
-    public enum ViewPlanType { FloorPlan = 1, CeilingPlan = 2 }
+    public enum ViewPlanType { FloorPlan = 1 }
     public enum ViewDiscipline { Architectural = 1, Structural = 2, Mechanical = 4, Electrical = 8, Plumbing = 16, Coordination = 4095 }
     public enum DisplayStyle { Undefined = -1, Wireframe = 1, HLR = 2, Shading = 3, ShadingWithEdges = 4, Rendering = 5, Realistic = 6, FlatColors = 7, RealisticWithEdges = 8 }
     public enum PlanViewPlane { TopClipPlane = 0, CutPlane = 1, BottomClipPlane = 2, UnderlayBottom = 3, ViewDepthPlane = 4 }
@@ -64,7 +64,7 @@ namespace Autodesk.Revit.DB
 
     public partial class View
     {
-        public View() { CategoryName = BuiltInCategory.OST_Views.ToString(); }
+        internal View() { CategoryName = BuiltInCategory.OST_Views.ToString(); }
 
         [JsonProperty("Discipline"), JsonConverter(typeof(StringEnumConverter))]
         internal ViewDiscipline DisciplineValue { get; set; } = ViewDiscipline.Coordination;
@@ -86,9 +86,6 @@ namespace Autodesk.Revit.DB
 
         [JsonProperty("CropMax")]
         internal XYZ CropMax { get; set; }
-
-        [JsonProperty("CropBoxActive")]
-        public bool CropBoxActive { get; set; }
 
         /// <summary>The view's work plane (a SketchPlane element), null when it has none.</summary>
         public SketchPlane SketchPlane
@@ -253,15 +250,15 @@ namespace Autodesk.Revit.DB
             ForwardDirection = forwardDirection.Normalize();
         }
 
-        [JsonProperty] public XYZ EyePosition { get; private set; }
-        [JsonProperty] public XYZ UpDirection { get; private set; }
-        [JsonProperty] public XYZ ForwardDirection { get; private set; }
+        [JsonProperty] internal XYZ EyePosition { get; private set; }
+        [JsonProperty] internal XYZ UpDirection { get; private set; }
+        [JsonProperty] internal XYZ ForwardDirection { get; private set; }
     }
 
     /// <summary>A 3D view: {"Class": "View3D", "TypeId", "ViewType": 4, "Orientation", "SectionBoxMin"/"Max", "Locked"}.</summary>
     public class View3D : View
     {
-        public View3D() { ViewTypeValue = ViewType.ThreeD; }
+        internal View3D() { ViewTypeValue = ViewType.ThreeD; }
 
         [JsonProperty("Orientation")]
         internal ViewOrientation3D Orientation { get; set; }
@@ -310,7 +307,7 @@ namespace Autodesk.Revit.DB
 
     public class ViewDrafting : View
     {
-        public ViewDrafting() { ViewTypeValue = ViewType.DraftingView; }
+        internal ViewDrafting() { ViewTypeValue = ViewType.DraftingView; }
 
         public static ViewDrafting Create(Document document, ElementId viewFamilyTypeId)
         {

@@ -22,16 +22,12 @@ namespace Autodesk.Revit.UI
 
     public class DockablePaneId
     {
-        public DockablePaneId(Guid guid) { Guid = guid; }
-        public Guid Guid { get; }
     }
 
     public class ExternalCommandData
     {
         public ExternalCommandData(UIApplication application) { Application = application; }
         public UIApplication Application { get; }
-        public IDictionary<string, string> JournalData { get; set; } = new Dictionary<string, string>();
-        public View View { get { return Application.ActiveUIDocument?.ActiveView; } }
     }
 
     public partial class UIApplication
@@ -54,7 +50,7 @@ namespace Autodesk.Revit.UI
         private readonly Dictionary<string, List<RibbonPanel>> panels = new Dictionary<string, List<RibbonPanel>>();
 
         /// <summary>The tab that CreateRibbonPanel(name) fills.</summary>
-        public const string AddInsTab = "Add-Ins";
+        internal const string AddInsTab = "Add-Ins";
 
         public UIControlledApplication(ControlledApplication controlledApplication)
         {
@@ -68,8 +64,6 @@ namespace Autodesk.Revit.UI
 
         /// <summary>The tabs created, in order (the host prints them).</summary>
         public IList<string> RibbonTabNames { get { return tabs.AsReadOnly(); } }
-
-        public void RaiseIdling() { Idling?.Invoke(this, new Events.IdlingEventArgs()); }
 
         public void CreateRibbonTab(string tabName)
         {
@@ -102,7 +96,7 @@ namespace Autodesk.Revit.UI
         }
     }
 
-    public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002, CommandLink3 = 1003, CommandLink4 = 1004 }
+    public enum TaskDialogResult { Ok = 1 }
 
     public class TaskDialog
     {
@@ -119,7 +113,6 @@ namespace Autodesk.Revit.UI.Events
 {
     public class IdlingEventArgs : EventArgs
     {
-        public void SetRaiseWithoutDelay() { }
     }
 }
 
@@ -129,7 +122,6 @@ namespace Autodesk.Revit.ApplicationServices
     {
         public string VersionNumber { get { return "2019"; } }
         public string VersionName { get { return "Autodesk Revit 2019"; } }
-        public string VersionBuild { get { return "20190225_1515(x64)"; } }
     }
 
     public partial class Application : ControlledApplication

@@ -12,6 +12,5 @@ namespace Autodesk.Revit.UI
     {
         private Rectangle floatingRectangle;
         public void SetFloatingRectangle(Rectangle rect) { floatingRectangle = rect; }
-        public Rectangle GetFloatingRectangle() { return floatingRectangle; }
     }
 }

@@ -11,16 +11,14 @@ namespace Autodesk.Revit.UI
     public abstract class RibbonItemData
     {
         protected RibbonItemData(string name) { Name = name; }
-        public string Name { get; }
+        internal string Name { get; }
         public string ToolTip { get; set; }
-        private object toolTipImage;
-        public ImageSource ToolTipImage { get { return (ImageSource)toolTipImage; } set { toolTipImage = value; } }
     }
 
     public abstract class ButtonData : RibbonItemData
     {
         protected ButtonData(string name, string text) : base(name) { Text = text; }
-        public string Text { get; set; }
+        internal string Text { get; set; }
         private object image, largeImage;
         public ImageSource Image { get { return (ImageSource)image; } set { image = value; } }
         public ImageSource LargeImage { get { return (ImageSource)largeImage; } set { largeImage = value; } }
@@ -33,7 +31,7 @@ namespace Autodesk.Revit.UI
             AssemblyName = assemblyName;
             ClassName = className;
         }
-        public string AssemblyName { get; set; }
+        internal string AssemblyName { get; set; }
         public string ClassName { get; set; }
         public string AvailabilityClassName { get; set; }
     }
@@ -78,11 +76,10 @@ namespace Autodesk.Revit.UI
         public string Name { get; internal set; }
         public string ItemText { get; set; }
         public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
-        public string ToolTip { get; set; }
+        internal string ToolTip { get; set; }
         private object toolTipImage;
         public ImageSource ToolTipImage { get { return (ImageSource)toolTipImage; } set { toolTipImage = value; } }
-        public abstract RibbonItemType ItemType { get; }
+        internal abstract RibbonItemType ItemType { get; }
 
         /// <summary>The items this one holds (pulldown members, combo members, toggles).</summary>
         public List<RibbonItem> Children { get; } = new List<RibbonItem>();
@@ -116,24 +113,24 @@ namespace Autodesk.Revit.UI
         private object image, largeImage;
         public ImageSource Image { get { return (ImageSource)image; } set { image = value; } }
         public ImageSource LargeImage { get { return (ImageSource)largeImage; } set { largeImage = value; } }
-        public override RibbonItemType ItemType { get { return RibbonItemType.PushButton; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.PushButton; } }
     }
 
     public class PushButton : RibbonButton
     {
-        public string AssemblyName { get; internal set; }
-        public string ClassName { get; internal set; }
-        public string AvailabilityClassName { get; set; }
+        internal string AssemblyName { get; set; }
+        internal string ClassName { get; set; }
+        internal string AvailabilityClassName { get; set; }
     }
 
     public class ToggleButton : PushButton
     {
-        public override RibbonItemType ItemType { get { return RibbonItemType.ToggleButton; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.ToggleButton; } }
     }
 
     public class PulldownButton : RibbonButton
     {
-        public override RibbonItemType ItemType { get { return RibbonItemType.PulldownButton; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.PulldownButton; } }
 
         public PushButton AddPushButton(PushButtonData data)
         {
@@ -141,23 +138,21 @@ namespace Autodesk.Revit.UI
             Children.Add(item);
             return item;
         }
-
-        public IList<PushButton> GetItems() { return Children.ConvertAll(c => (PushButton)c); }
     }
 
     public class SplitButton : PulldownButton
     {
-        public override RibbonItemType ItemType { get { return RibbonItemType.SplitButton; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.SplitButton; } }
     }
 
     public class ComboBoxMember : RibbonButton
     {
-        public override RibbonItemType ItemType { get { return RibbonItemType.ComboBoxMember; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.ComboBoxMember; } }
     }
 
     public class ComboBox : RibbonItem
     {
-        public override RibbonItemType ItemType { get { return RibbonItemType.ComboBox; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.ComboBox; } }
 
         public ComboBoxMember AddItem(ComboBoxMemberData data)
         {
@@ -169,7 +164,7 @@ namespace Autodesk.Revit.UI
 
     public class TextBox : RibbonItem
     {
-        public override RibbonItemType ItemType { get { return RibbonItemType.TextBox; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.TextBox; } }
         public object Value { get; set; }
         public bool ShowImageAsButton { get; set; }
         private object image;
@@ -178,7 +173,7 @@ namespace Autodesk.Revit.UI
 
     public class RadioButtonGroup : RibbonItem
     {
-        public override RibbonItemType ItemType { get { return RibbonItemType.RadioButtonGroup; } }
+        internal override RibbonItemType ItemType { get { return RibbonItemType.RadioButtonGroup; } }
 
         public ToggleButton AddItem(ToggleButtonData data)
         {
@@ -195,12 +190,10 @@ namespace Autodesk.Revit.UI
         internal RibbonPanel(string name) { Name = name; Title = name; }
 
         public string Name { get; set; }
-        public string Title { get; set; }
-        public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
+        internal string Title { get; set; }
 
         /// <summary>Separators and the slide-out mark, recorded by the position of the item they precede.</summary>
-        public List<string> Marks { get; } = new List<string>();
+        internal List<string> Marks { get; } = new List<string>();
 
         public RibbonItem AddItem(RibbonItemData data)
         {

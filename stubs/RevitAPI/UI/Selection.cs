@@ -9,9 +9,9 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum ObjectType { Nothing = 0, Element = 1, PointOnElement = 2, Edge = 3, Face = 4, LinkedElement = 5, Subelement = 6 }
+    public enum ObjectType { Element = 1 }
 
-    public enum PickBoxStyle { Crossing = 0, Enclosing = 1, Directional = 2 }
+    public enum PickBoxStyle { Crossing = 0 }
 
     public interface ISelectionFilter
     {
