@@ -10,20 +10,29 @@ namespace BelroVik.Tests
 {
     public class UpdateLinkedDocumentTests
     {
+        /// <summary>Runs UpdateLinkedDocument, choosing a file holding the xml in its dialog; shown is its message.</summary>
+        static Result Update(Document doc, string xml, out string output, out string shown)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            File.WriteAllText(file, xml);
+            string text = null;
+            var result = TestHost.Run("WelviVio.Revit.UpdateLinkedDocument", doc, "", f =>
+            {
+                if (f.GetType().Name == "DialogForm") TestHost.ChooseFile(f, file); else text = TestHost.CloseMessageBox(f);
+            }, out output);
+            shown = text;
+            return result;
+        }
+
         [Fact]
         public void SizesAndFlowsFromTheChosenFileGoOntoPipesFittingsPipeTypeAndSprinklers()
         {
             var doc = TestHost.Model(SystemSearchTests.PipeModel);
-            string xml = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.WriteAllText(xml, @"<ElementInfoList><MajorSystemType Type=""PlumbingSystem""><LinkedFilesList>
+            string output, shown;
+            var result = Update(doc, @"<ElementInfoList><MajorSystemType Type=""PlumbingSystem""><LinkedFilesList>
   <LinkedFile Name=""other""><ElementInfo Document=""other"" ID=""21"" PipeDN=""50"" /></LinkedFile>
   <LinkedFile Name=""pipes""><ElementInfo Document=""pipes"" ID=""20"" CategoryName=""管道"" PipeDN=""150"" /><ElementInfo Document=""pipes"" ID=""40"" FLow=""1.5"" /></LinkedFile>
-</LinkedFilesList></MajorSystemType></ElementInfoList>");
-            string output, shown = null;
-            var result = TestHost.Run("WelviVio.Revit.UpdateLinkedDocument", doc, "", f =>
-            {
-                if (f.GetType().Name == "DialogForm") TestHost.ChooseFile(f, xml); else shown = TestHost.CloseMessageBox(f);
-            }, out output);
+</LinkedFilesList></MajorSystemType></ElementInfoList>", out output, out shown);
 
             Assert.True(result == Result.Succeeded, output + shown);
             Assert.Contains("更新数据成功", shown);
@@ -55,16 +64,11 @@ namespace BelroVik.Tests
     ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [12, 0, 9], ""End"": [22, 0, 9] } }, ""Connectors"": [ { ""Id"": 0, ""ConnectedTo"": [ { ""Element"": 30, ""Connector"": 1 } ] } ] }
 ] }");
             const string size = @"Document=""ducts"" Width=""630"" Height=""400"" Shape=""Rectangular""";
-            string xml = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.WriteAllText(xml, $@"<ElementInfoList><MajorSystemType Type=""DuctOfHVACSystem""><LinkedFilesList><LinkedFile Name=""ducts"">
+            string output, shown;
+            var result = Update(doc, $@"<ElementInfoList><MajorSystemType Type=""DuctOfHVACSystem""><LinkedFilesList><LinkedFile Name=""ducts"">
   <ElementInfo ID=""20"" {size}/><ElementInfo ID=""21"" {size}/>
   <ElementInfo ID=""30"" Document=""ducts""><InElementInfo ID=""20"" {size}/><OutElementInfo ID=""21"" {size}/></ElementInfo>
-</LinkedFile></LinkedFilesList></MajorSystemType></ElementInfoList>");
-            string output, shown = null;
-            var result = TestHost.Run("WelviVio.Revit.UpdateLinkedDocument", doc, "", f =>
-            {
-                if (f.GetType().Name == "DialogForm") TestHost.ChooseFile(f, xml); else shown = TestHost.CloseMessageBox(f);
-            }, out output);
+</LinkedFile></LinkedFilesList></MajorSystemType></ElementInfoList>", out output, out shown);
 
             Assert.True(result == Result.Succeeded, output + shown);
             var duct = (Autodesk.Revit.DB.Mechanical.Duct)doc.GetElement(new ElementId(21));
