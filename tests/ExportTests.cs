@@ -263,6 +263,13 @@ namespace BelroVik.Tests
                 TestHost.Find<Control>(f, "tb高程").Text = "12.5";
                 BelroVikCommandTests.Ok(f);
             }, out messages, out output));
+            // The railway crossing names its road under 铁路名称, as its panel offers the project's road names.
+            ok(BelroVikCommandTests.CreateTag(doc, "200 0 0\n", "道路", "铁路穿越标记", f =>
+            {
+                BelroVikCommandTests.Choose(f, "cbRoadName", "中山路");
+                TestHost.Find<Control>(f, "tbThroughWay").Text = "下穿";
+                BelroVikCommandTests.Ok(f);
+            }, out messages, out output));
             string cross = doc.Elements.OfType<FamilyInstance>().Single(i => i.Name == "交叉口标记").Id.ToString();
             run("CmdSetRadiusTag|51\n" + cross + "\n", f => { BelroVikCommandTests.Choose(f, "cb道路名称", "中山路"); BelroVikCommandTests.Ok(f); });
             doc.ActiveView = (Autodesk.Revit.DB.View)doc.GetElement(new ElementId(6));
@@ -305,11 +312,12 @@ namespace BelroVik.Tests
                 Assert.Equal(new[] { 500010.0, 3500005, 0 }, data["centerLine"][0]["sP"].Select(v => Math.Round((double)v, 6)));
                 Assert.Equal(40, (double)data["fragments"][0]["StandardWidth"]);
                 var marks = data["marks"].ToDictionary(m => (string)m["markType"], m => m["markDatas"].Single());
-                Assert.Equal(new[] { "交叉口", "桥梁", "桥梁梁底标高", "红线半径标注" }, marks.Keys.OrderBy(k => k));
+                Assert.Equal(new[] { "交叉口", "桥梁", "桥梁梁底标高", "红线半径标注", "铁路穿越" }, marks.Keys.OrderBy(k => k));
                 Assert.Equal(new[] { 500000 + 150 * 0.3048, 3500000 }, marks["交叉口"]["position"].Select(v => Math.Round((double)v, 6)));
                 Assert.Equal("友谊路", (string)marks["交叉口"]["attributes"]["相交道路名称"]);
                 // The child tag has no road of its own: it is the road of its bridge's tag.
                 Assert.Equal("中山桥梁", (string)marks["桥梁梁底标高"]["attributes"]["桥梁名称"]);
+                Assert.Equal("下穿", (string)marks["铁路穿越"]["attributes"]["穿越方式"]);
                 Assert.Equal(doc.Elements.OfType<FamilyInstance>().Single(i => i.Name == "交叉口标记").Id.IntegerValue, (int)marks["红线半径标注"]["attributes"]["interMarkId"]);
                 Assert.Equal(49.2 * 0.3048, (double)marks["红线半径标注"]["attributes"]["value"], 6);
                 Assert.Equal("A匝道", (string)road["roadDatas"].Single(d => (string)d["lineType"] == "立交匝道")["roadName"]);

@@ -62,7 +62,11 @@ namespace BelroVik.Tests
                 // "详细" on a check item lists its results; a double-click selects the element in Revit.
                 tree.Items[1].IsExpanded = true;
                 tree.Items[1].Items[0].Selected = true;
-                tree.Controls.OfType<Button>().Single(b => b.Visible && b.Text == "详细").PerformClick();
+                // The mouse reaches the button that lies over the item's 详细 cell.
+                System.Drawing.Rectangle cell = tree.Items[1].Items[0].SubItems[2].Bounds;
+                var button = Assert.IsType<Button>(tree.GetChildAtPoint(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2)));
+                Assert.Equal("详细", button.Text);
+                button.PerformClick();
                 var detail = Application.OpenForms.OfType<FormModelCheckResultFilter>().Single();
                 Assert.False(form.Visible);
                 var list = TestHost.Find<ListView>(detail, "lvResult");

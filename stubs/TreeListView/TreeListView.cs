@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 
 namespace System.Windows.Forms
 {
@@ -152,6 +153,16 @@ namespace System.Windows.Forms
                 item.CheckChanged();
             }
             base.OnItemChecked(e);
+        }
+
+        /// <summary>
+        /// A control the caller adds lies above the rows, as over a native list view. Mono draws the rows in a child
+        /// window of its own, which lies over the caller's control until the children are stacked again.
+        /// </summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            e.Control.VisibleChanged += (sender, args) => typeof(Control).GetMethod("UpdateChildrenZOrder", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(this, null);
+            base.OnControlAdded(e);
         }
 
         protected override void OnDoubleClick(EventArgs e)

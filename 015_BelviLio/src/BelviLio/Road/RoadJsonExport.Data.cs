@@ -72,12 +72,14 @@ namespace BelviLio.Road
         /// type's tag (markType + "标记") and whose road is the road's 道路名称, each with its position (offset
         /// metres, plan) and its other data as attributes; null when there are none. A child tag (桥梁梁底标高, 隧道净空,
         /// …) stores no 道路名称, only its structure's name (桥梁名称, …): its road is that of the structure's own tag.
+        /// A 铁路穿越 tag keeps its road, chosen from the project's road names, under 铁路名称 (RailwayUC).
         /// </summary>
         static Hashtable GetBiaoji(string markType)
         {
             var scheme = new CommonModelSchemaManager();
             var markDatas = new List<Hashtable>();
             var marks = new FilteredElementCollector(ExportSetting.curDoc).OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_GenericAnnotation);
+            string roadKey = markType == "铁路穿越" ? "铁路名称" : "道路名称";
             var tags = marks.ToElements().Select(m => scheme.GetData(m)).Where(d => d != null && d.ContainsKey("道路名称")).ToList();
             foreach (var mark in marks.ToElements())
             {
@@ -85,12 +87,12 @@ namespace BelviLio.Road
                 var location = mark.Location as LocationPoint;
                 if (data == null || location == null || !data.ContainsKey("审查标记类型") || data["审查标记类型"] != markType + "标记")
                     continue;
-                var owner = data.ContainsKey("道路名称") ? data : tags.FirstOrDefault(t => data.Any(kv => kv.Key.EndsWith("名称") && t.ContainsKey(kv.Key) && t[kv.Key] == kv.Value));
-                if (owner == null || owner["道路名称"] != curTraverseRoadName)
+                var owner = data.ContainsKey(roadKey) ? data[roadKey] : tags.Where(t => data.Any(kv => kv.Key.EndsWith("名称") && t.ContainsKey(kv.Key) && t[kv.Key] == kv.Value)).Select(t => t["道路名称"]).FirstOrDefault();
+                if (owner != curTraverseRoadName)
                     continue;
                 var attributes = new Hashtable();
                 foreach (var kv in data)
-                    if (kv.Key != "审查标记类型" && kv.Key != "道路名称") attributes[kv.Key] = kv.Value;
+                    if (kv.Key != "审查标记类型" && kv.Key != roadKey) attributes[kv.Key] = kv.Value;
                 markDatas.Add(new Hashtable
                 {
                     { "position", ExportCommonFunctions.XYZ2DoubleArray2(Coordinate.GetProjOffXyzMi(location.Point)) },
