@@ -197,9 +197,9 @@ namespace CommonMethod.CalculationAnalysis
                 }
             }
 
-            // If no edge beat the start value, this is FLT_MAX, so an empty list gives a positive
-            // result and the box stays default.
-            return minsize;
+            // If no edge beat the start value, the box stays default, so zero is returned and an
+            // empty list is reported as a failure.
+            return minsize == FLT_MAX ? 0 : minsize;
         }
 
         /// <summary>
