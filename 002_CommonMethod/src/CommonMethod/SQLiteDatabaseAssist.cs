@@ -144,6 +144,9 @@ namespace CommonMethod
                 }
             }
 
+            if (!IsOpened())
+                return;
+
             // Requires an open connection; the transaction is kept for the Ex variants, which are
             // the only commands that attach it.
             m_Trans = m_Connection.BeginTransaction();
@@ -184,6 +187,9 @@ namespace CommonMethod
                     return null;
                 }
             }
+
+            if (!IsOpened())
+                return null;
 
             DataTable dt = new DataTable();
             using (SQLiteCommand cmd = m_Connection.CreateCommand())
