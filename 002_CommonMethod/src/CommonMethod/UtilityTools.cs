@@ -10,6 +10,7 @@ using System.Drawing;
 using System.ComponentModel;
 using Autodesk.Revit.DB.Architecture;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using Assist;
 
 namespace CommonMethod
@@ -114,7 +115,7 @@ namespace CommonMethod
         {
             try
             {
-                FileStream file = new FileStream(strFilePathName, FileMode.Open);
+                FileStream file = new FileStream(strFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
                 byte[] retVal = md5.ComputeHash(file);
                 file.Close();
@@ -307,6 +308,9 @@ namespace CommonMethod
             return string.Empty;
         }
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         // 相关的影响也captrue的函数
         public static Image CutAndCreateImage(Image fromImage, int width, int height, int iUpperLeftX, int iUpperLeftY)
         {
@@ -321,7 +325,9 @@ namespace CommonMethod
                 g.DrawImage(fromImage, 0, 0, new System.Drawing.Rectangle(upperLeftX, upperLeftY, width, height), GraphicsUnit.Pixel);
                 // The result is copied out through an HBITMAP, so disposing the drawing bitmap
                 // below does not affect the returned image.
-                Image toImage = System.Drawing.Image.FromHbitmap(bitmap.GetHbitmap());
+                IntPtr hBitmap = bitmap.GetHbitmap();
+                Image toImage = System.Drawing.Image.FromHbitmap(hBitmap);
+                DeleteObject(hBitmap);
                 bitmap.Dispose();
                 g.Dispose();
                 return toImage;
@@ -343,10 +349,10 @@ namespace CommonMethod
 
         public static Image Bytes2Image(byte[] buffer)
         {
-            using (MemoryStream stream = new MemoryStream(buffer))
+            MemoryStream stream = new MemoryStream(buffer);
             {
-                // Image.FromStream reads lazily from the stream, and the stream is disposed when
-                // this block ends.
+                // Image.FromStream reads lazily from the stream, so the stream is left open for
+                // the life of the image.
                 Image image = Image.FromStream(stream);
                 return image;
             }
@@ -575,8 +581,9 @@ namespace CommonMethod
 
         public static string GetSubSepacialtyName(string strCode)
         {
-            // This reuses the shared m_grid left by the last call, without creating a new one. In
+            // This creates a new shared m_grid before opening the table. In
             // subSpecialty.flx, column 2 holds the name and column 3 holds the code.
+            m_grid = new FlexCell.Grid();
             if (false == m_grid.OpenFile(WelviVio.LIB.Product.DataLocation + @"\subSpecialty.flx"))
             {
                 return "";
@@ -592,6 +599,7 @@ namespace CommonMethod
         }
         public static string GetSubSepacialtyCode(string strName)
         {
+            m_grid = new FlexCell.Grid();
             if (false == m_grid.OpenFile(WelviVio.LIB.Product.DataLocation + @"\subSpecialty.flx"))
             {
                 return "";
