@@ -159,6 +159,10 @@ namespace WallOperator
                     continue;
                 }
                 WallData wallData = GetWallData(wall);
+                if (wallData == null)
+                {
+                    continue;
+                }
                 wallDataList.Add(wallData);
             }
             return true;
@@ -191,8 +195,8 @@ namespace WallOperator
                 EdgeInfo centerEdge = new EdgeInfo(arc, false);
                 return new WallData(positiveEdge, negativeEdge, centerEdge, wall.Id);
             }
-            // Walls on curves other than lines and arcs give null, and that null is added to the
-            // list; callers iterate the list expecting WallData.
+            // Walls on curves other than lines and arcs give null, and such walls are left out of
+            // the list; callers iterate the list expecting WallData.
             return null;
         }
 
