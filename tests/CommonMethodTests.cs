@@ -44,6 +44,11 @@ namespace BelroVik.Tests
             Assert.Equal(Result.Failed, none);
             Assert.Contains("[TaskDialog] Error: Please select an element....!", output);
 
+            var untyped = Run("WelviVio.Public.CmdParaSetVisibility", model,
+                ui => ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(4) }), out output, out _);
+            Assert.Equal(Result.Failed, untyped);
+            Assert.Contains("[TaskDialog] Error: The selected element has no type....!", output);
+
             var selected = Run("WelviVio.Public.CmdParaSetVisibility", model,
                 ui => ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(3) }), out output, out Document doc);
             Assert.Equal(Result.Succeeded, selected);

@@ -50,9 +50,14 @@ namespace WelviVio.Public
             else
             {
                
-                // GetElement on an element with no type id yields null here, and the next line
-                // then throws.
+                // GetElement on an element with no type id yields null here, and the command
+                // then stops with an error message.
                 ElementType type = doc.GetElement(element.GetTypeId()) as ElementType;
+                if (type == null)
+                {
+                    TaskDialog.Show("Error", "The selected element has no type....!");
+                    return Autodesk.Revit.UI.Result.Failed;
+                }
                 var paras = type.Parameters.GetEnumerator();
                 List<Parameter> paralist = new List<Parameter>();
                 while (paras.MoveNext())
