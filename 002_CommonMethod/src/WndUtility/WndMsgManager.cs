@@ -231,8 +231,8 @@ namespace WndUtility
                         // For WM_MOUSEMOVE, lParam holds client-area coordinates.
                         Point ptScreenPos = new Point()
                         {
-                            X = (int)LOWORD(lParam.ToInt32()),
-                            Y = (int)HIWORD(lParam.ToInt32())
+                            X = (int)LOWORD(unchecked((int)lParam.ToInt64())),
+                            Y = (int)HIWORD(unchecked((int)lParam.ToInt64()))
                         };
                         MouseEventArgs e = new MouseEventArgs(button, nClicks, ptScreenPos.X, ptScreenPos.Y, 0);
                         OnMouseActivity(this, e);
