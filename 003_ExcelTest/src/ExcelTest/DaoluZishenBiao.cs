@@ -169,13 +169,13 @@ namespace ExcelTest
 
                                     if (pcd == null)
                                     {
-                                        d_key += "未知" + key + ",";
+                                        d_key += ",未知" + key;
                                         ExportCommonFunctions.dPrint($"导出自审表时,道路中心线不包含{key}属性,revitid={dianyuan.Id.IntegerValue.ToString() },nodeid={ExportSetting.ElementId_Node_dic[dianyuan.Id]}");
                                         break;
                                     }
                                     // Uses the formatted value when there is one, otherwise the
-                                    // raw string followed by a comma.
-                                    d_key += pcd.AsValueString() ?? (pcd.AsString() + ",");
+                                    // raw string.
+                                    d_key += "," + (pcd.AsValueString() ?? pcd.AsString());
                                 }
                                 break;
                         }
@@ -278,7 +278,7 @@ namespace ExcelTest
                                 default:
                                     // Unsupported attributes still go into the key as text, so
                                     // such markers group separately instead of being lost.
-                                    prefix += "未知" + str + ",";
+                                    prefix += ",未知" + str;
                                     ExportCommonFunctions.dPrint("导出自审表时，不支持" + str + "属性");
                                     break;
                             }
