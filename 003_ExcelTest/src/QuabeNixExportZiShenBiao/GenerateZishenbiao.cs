@@ -297,7 +297,7 @@ namespace QuabeNixExportZiShenBiao
                         }
                         else
                         {
-                            key += "," + tempParam.AsValueString() ?? tempParam.AsString();
+                            key += "," + (tempParam.AsValueString() ?? tempParam.AsString());
                         }
                     }
                 }
@@ -375,12 +375,12 @@ namespace QuabeNixExportZiShenBiao
                         var tempParam = group.LookupParameter(propName);
                         if (tempParam == null)
                         {
-                            key += "未知" + propName + ",";
+                            key += ",未知" + propName;
                             ExportCommonFunctions.dPrint("导出自审表时，管道不包含" + propName + "属性,revitid=" + group.Id.IntegerValue + ",nodeid=" + ExportSetting.ElementId_Node_dic[group.Id]);
                         }
                         else
                         {
-                            key = key + tempParam.AsValueString() ?? tempParam.AsString() + ",";
+                            key += "," + (tempParam.AsValueString() ?? tempParam.AsString());
                         }
                     }
                 }
@@ -449,7 +449,7 @@ namespace QuabeNixExportZiShenBiao
                     }
                     else
                     {
-                        key += "," + tempParam.AsValueString() ?? tempParam.AsString();
+                        key += "," + (tempParam.AsValueString() ?? tempParam.AsString());
                     }
                 }
                 // Nodes are counted only when the content lists 数量 and not 长度, so each matching
