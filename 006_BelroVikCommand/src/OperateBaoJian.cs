@@ -760,8 +760,13 @@ namespace BelroVik.Command
                             // The sketch plane's normal is the cross product of the two endpoint
                             // vectors measured from the origin. If the points are collinear with
                             // the origin, for example (1,0,0) and (2,0,0), the cross product is
-                            // zero and plane creation fails.
-                            Plane plane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(end.CrossProduct(start), start);
+                            // zero and another normal perpendicular to the segment is used.
+                            XYZ normal = end.CrossProduct(start);
+                            if (normal.IsZeroLength())
+                                normal = (end - start).CrossProduct(XYZ.BasisZ);
+                            if (normal.IsZeroLength())
+                                normal = XYZ.BasisX;
+                            Plane plane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(normal, start);
                             SketchPlane sketch = RevitVersionFuncs.NewSketchPlane(doc, plane);
                             Curve curve = null;
                             //直线
@@ -791,9 +796,9 @@ namespace BelroVik.Command
                         // select it through RoadCenterLineGroupFilter. An inner list that produced
                         // no curves gives an empty set here.
                         Group group = doc.CreatHYGroup(eleSet);
-                        // The timestamp makes each group type name distinct within one import.
+                        // The timestamp and group id make each group type name distinct within one import.
                         // Group type names must be unique in a document.
-                        group.GroupType.Name = "道路中心线-" + DateTime.Now.ToBinary().ToString();
+                        group.GroupType.Name = "道路中心线-" + DateTime.Now.ToBinary().ToString() + "-" + group.Id.IntegerValue.ToString();
                     }
                     trans.Commit();
                     HYMessageBox.Show("导入成功");
