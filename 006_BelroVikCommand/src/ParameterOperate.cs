@@ -143,6 +143,8 @@ namespace BelroVik.Command
                         doc.ParameterBindings.Insert(definition, instanceBinding);
                     }
                 }
+
+                bSuccess = true;
             }
             catch (Exception e)
             {
