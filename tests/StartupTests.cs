@@ -68,8 +68,8 @@ namespace BelroVik.Tests
             Assert.Equal("a.xml , b", IniHelper.GetSetting("Ribbon", "HYEZu", ini, "def"));
             File.Delete(ini);
 
-            // Without a WorkingLocation key the shipped ini gives the default, so user data is relative.
-            Assert.Equal("UserData", InitFunction.UserDataLocation);
+            // Without a WorkingLocation key the shipped ini gives the default, the install folder.
+            Assert.Equal(Path.Combine(InitFunction.GetAppDataPath(), "UserData"), InitFunction.UserDataLocation);
         }
     }
 }

@@ -37,8 +37,8 @@ namespace WelviVio.Public
         {
             string defConfFile = GetDefaultConfigFile();
             // The last argument is the default, so without a WorkingLocation setting this returns
-            // an empty string rather than the install folder.
-            string workingLocation = IniHelper.GetSetting("System", "WorkingLocation", defConfFile, "");
+            // the install folder.
+            string workingLocation = IniHelper.GetSetting("System", "WorkingLocation", defConfFile, GetAppDataPath());
 
             //将环境变量替换为实际值
             workingLocation = Environment.ExpandEnvironmentVariables(workingLocation);
@@ -51,7 +51,6 @@ namespace WelviVio.Public
         /// </summary>
         public static string UserDataLocation
         {
-            // With an empty working location, Path.Combine yields the relative path "UserData".
             get { return Path.Combine(GetWorkingLocation(), "UserData"); }
         }
 
