@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
+using System.Runtime.InteropServices;
 
 namespace WelviVio.Public
 {
@@ -62,14 +63,19 @@ namespace WelviVio.Public
             return image;
         }
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         //完成转换的方法
         private static BitmapSource ChangeBitmapToBitmapSource(System.Drawing.Bitmap bmp)
         {
             BitmapSource returnSource;
+            IntPtr hBitmap = IntPtr.Zero;
             try
             {
+                hBitmap = bmp.GetHbitmap();
                 returnSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    bmp.GetHbitmap(),
+                    hBitmap,
                     IntPtr.Zero,
                     System.Windows.Int32Rect.Empty,
                     BitmapSizeOptions.FromEmptyOptions());
@@ -77,6 +83,13 @@ namespace WelviVio.Public
             catch
             {
                 returnSource = null;
+            }
+            finally
+            {
+                if (hBitmap != IntPtr.Zero)
+                {
+                    DeleteObject(hBitmap);
+                }
             }
             return returnSource;
         }
