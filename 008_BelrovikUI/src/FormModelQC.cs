@@ -130,6 +130,7 @@ namespace Belrovik.UI
                 string strItmeName = CheckItemXmlReader.GetItemNameById((ushort)m_ShowData.TypeId, (ushort)m_ShowData.ItemId);
                 string strErrAll = "执行异常：" + strTypeName + "-" + strItmeName;
                 UnloadGifProcess();//开启异步卸载进度GIF
+                MessageBox.Show(strErrAll);
 
                 this.Invoke(new MethodInvoker(ShowFinishCheckForm));
                 #endregion
@@ -199,8 +200,9 @@ namespace Belrovik.UI
                         checkedItemLst.Add(kv.Key); //将已经检查的添加进去
                        
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        MessageBox.Show("执行异常：" + CheckItemXmlReader.GetTypeNameByTypeId(kv.Key) + " " + ex.Message);
                     }
                     Thread.Sleep(50);   //这个必须要加，延迟一下可以创建SQLite对象，有新的线程连接，而不是主线程连接
                 }
