@@ -91,9 +91,8 @@ namespace Belrovik.UI.TagUC
             // dicData is cleared and refilled in place, so a check that fails partway leaves only
             // the pairs added before it.
             dicData.Clear();
-            // SelectedItem is null when nothing is selected, so the road list must not be empty
-            // here.
-            if (!string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
+            // SelectedItem is null when nothing is selected, which gives the select-road message.
+            if (cbRoadName.SelectedItem != null && !string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
             {
                 dicData.Add("道路名称", cbRoadName.SelectedItem.ToString());
             }
