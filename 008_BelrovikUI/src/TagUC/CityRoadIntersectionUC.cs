@@ -69,9 +69,9 @@ namespace Belrovik.UI.TagUC
         public override bool GetUIData()
         {
             dicData.Clear();
-            // SelectedItem is never null after InitData, because both combo boxes are given a
-            // selection there.
-            if (!string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
+            // SelectedItem can be null after InitData when a stored value is not among the
+            // combo box items, so a missing selection is treated as empty.
+            if (!string.IsNullOrEmpty(Convert.ToString(cbRoadName.SelectedItem)))
             {
                 dicData.Add("道路名称", cbRoadName.SelectedItem.ToString());
             }
@@ -82,7 +82,7 @@ namespace Belrovik.UI.TagUC
             }
             // The type list ends with an empty item, so choosing it fails this check and shows the
             // prompt.
-            if (!string.IsNullOrEmpty(cbMarkType.SelectedItem.ToString()))
+            if (!string.IsNullOrEmpty(Convert.ToString(cbMarkType.SelectedItem)))
             {
                 dicData.Add("交叉口类型", cbMarkType.SelectedItem.ToString());
             }
