@@ -73,7 +73,7 @@ namespace Belrovik.UI.TagUC
            // so far.
            dicData.Clear();
 
-           if (!string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
+           if (cbRoadName.SelectedItem != null && !string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
            {
                dicData.Add("道路名称", cbRoadName.SelectedItem.ToString());
            }
@@ -82,9 +82,9 @@ namespace Belrovik.UI.TagUC
                WelviVio.Controls.HYMessageBox.Show("请选择道路名称");
                return false;
            }
-           // Both designer items are non-empty, so this check fails only if the selection text is
-           // empty.
-           if (!string.IsNullOrEmpty(cbMarkType.SelectedItem.ToString()))
+           // Both designer items are non-empty, so this check fails only when a stored type is not
+           // among them and nothing is selected.
+           if (!string.IsNullOrEmpty(Convert.ToString(cbMarkType.SelectedItem)))
            {
                dicData.Add("标记类型", cbMarkType.SelectedItem.ToString());
            }
