@@ -58,7 +58,7 @@ namespace Belrovik.UI.TagUC
             // This empties the caller's dictionary, so a failed check leaves it empty.
             dicData.Clear();
 
-            if (!string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
+            if (cbRoadName.SelectedItem != null && !string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
             {
                 dicData.Add("道路名称", cbRoadName.SelectedItem.ToString());
             }
