@@ -65,7 +65,7 @@ namespace Belrovik.UI.TagUC
             // The checks run in order and stop at the first empty field. The shared dictionary
             // then holds only the pairs added before that field.
             dicData.Clear();
-            if (!string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
+            if (cbRoadName.SelectedItem != null && !string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
             {
                 dicData.Add("铁路名称", cbRoadName.SelectedItem.ToString());
             }
