@@ -74,7 +74,7 @@ namespace Belrovik.UI.TagUC
             // This empties the caller's dictionary. The checks stop at the first empty field and
             // leave only the pairs added before it.
             dicData.Clear();
-            if (!string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
+            if (cbRoadName.SelectedItem != null && !string.IsNullOrEmpty(cbRoadName.SelectedItem.ToString()))
             {
                 dicData.Add("道路名称", cbRoadName.SelectedItem.ToString());
             }
