@@ -801,6 +801,17 @@ namespace BelroVik.Tests
             Assert.Equal("雨水口", Data(doc, 42)["节点类型"]);
             Assert.Equal("节点属性", Data(doc, 42)["数据类型"]);
 
+            // 查看修改属性 retypes the stored node to a type whose fields it does not hold.
+            result = Run("BelroVik.Command.ShowSystemInfoCmd", doc, "42\n\n", f =>
+            {
+                Choose(f, "cmbNodeType", "管道交叉井");
+                TestHost.Find<Control>(f, "tb2").Text = "2.5";
+                TestHost.Find<Control>(f, "tb3").Text = "1.5";
+                Ok(f);
+            }, out messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            Assert.Equal("管道交叉井", Data(doc, 42)["节点类型"]);
+
             Assert.Null(Statistics(doc, out bjsx));
             Assert.Equal("", bjsx);
         }

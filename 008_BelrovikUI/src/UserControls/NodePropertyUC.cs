@@ -302,7 +302,13 @@ namespace Belrovik.UI.UserControls
             InitDianliUIData();
             // Re-reads stored values on every selection change so switching back to a saved node
             // type restores its fields.
-            UpdateUIData(true);
+            try
+            {
+                UpdateUIData(true);
+            }
+            catch (KeyNotFoundException)
+            {
+            }
         }
 
         private void Tb2_TextChanged(object sender, EventArgs e)
