@@ -518,7 +518,7 @@ namespace BelroVik.Tests
         [Fact]
         public void ImportCenterLineThenMarkSectionsSetItsDataAndDeleteIt()
         {
-            var doc = TestHost.Model(RoadModel);
+            var doc = TestHost.Model(RoadModel.Replace(@"""立交名称"": ""幸福立交"", ", ""));
             List<string> messages;
             string output;
             string axisFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
@@ -557,6 +557,16 @@ namespace BelroVik.Tests
                 Assert.Equal("分段标记", Data(doc, mark.Id.IntegerValue)["标记类型"]);
                 Assert.Equal(group.Id.ToString(), Data(doc, mark.Id.IntegerValue)["关联Id"]);
             }
+
+            // 立交匝道 is refused while project information names no interchange.
+            result = Run("BelroVik.Command.CmdSetRoandCenterLine", doc, group.Id.IntegerValue + "\n", f =>
+            {
+                Choose(f, "cbLineType", "立交匝道");
+                TestHost.Find<Control>(f, "tbRoadName").Text = "A匝道";
+                Ok(f);
+                TestHost.Find<Button>(f, "btnCancel").PerformClick();
+            }, out messages, out output);
+            Assert.Equal(new[] { "请先在项目信息设置中设置立交名称再定义立交匝道中心线。" }, messages);
 
             // 审查道路: three sections (two marks); "选择起始线段" closes the form, the line is picked, the form comes back.
             int rows = -1;

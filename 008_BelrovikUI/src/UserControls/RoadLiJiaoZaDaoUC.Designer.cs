@@ -72,7 +72,7 @@ namespace Belrovik.UI.UserControls
             {
                 #region 新建界面处理
                 this.cbCheDaoType.SelectedIndex = 0;
-                this.cbLijiaoName.SelectedIndex = 0;
+                if (this.cbLijiaoName.Items.Count > 0) this.cbLijiaoName.SelectedIndex = 0;
                 this.numCheDaoCount.Value = 1;
                 #endregion
             }
