@@ -151,6 +151,8 @@ namespace Belrovik.UI.Utils
                 GetChkItemNode(node, arChkItemNode);
                 foreach (XmlNode ChkItem in arChkItemNode)
                 {
+                    if (ChkItem.Attributes == null)
+                    { continue;}
                     string ItemID = ChkItem.Attributes["ItemId"].Value;
                     // Nested type nodes are visited as well as their parent, so the same ItemId
                     // can be added more than once under one TypeId.
@@ -177,7 +179,7 @@ namespace Belrovik.UI.Utils
             XmlNode cTypeClassNode = null; ;
             foreach (XmlNode node in nodes)
             {
-                if (node.Attributes.Count < 1)
+                if (node.Attributes == null || node.Attributes.Count < 1)
                 { continue;}
                 else if (node.Attributes["TypeName"].Value.Equals(strTypeClsName))
                 {
