@@ -161,8 +161,7 @@ namespace Belrovik.UI.Utils
         }
 
         /// <summary>
-        /// Deletes the file and recreates an empty one, but this instance's loaded document still
-        /// holds the old data, and a later FinishReport will write it back.
+        /// Deletes the file, recreates an empty one and reloads it into this instance's document.
         /// </summary>
         public bool RemoveAllReportData()
         {
@@ -170,7 +169,7 @@ namespace Belrovik.UI.Utils
             {
                 string strDataFilePathName = GetReportDataFilePathName();
                 File.Delete(strDataFilePathName);
-                InitReportDataFile();
+                this.m_xmlDoc.Load(InitReportDataFile());
                 return true;
             }
             catch
@@ -311,8 +310,7 @@ namespace Belrovik.UI.Utils
             }
             catch
             { }
-            // An empty return makes the constructor's Load fail and RemoveAllReportData still
-            // report success.
+            // An empty return makes the Load in the constructor and in RemoveAllReportData fail.
             return string.Empty;
         }
 
