@@ -215,11 +215,10 @@ namespace Belrovik.UI.Utils
         {
             TreeListView tree = sender as TreeListView;
             List<string> listName = new List<string>();
-            if (tree!= null) {
-                // Child indexes 2, 3 and 4 under the first root are read without a bounds check,
-                // so the model-check group must hold at least five children or this handler throws
-                // on every check change.
-                if (tree.Items[0].Items[2].Text== "信息完整检查")
+            if (tree!= null && tree.Items.Count > 0) {
+                // Child indexes 2, 3 and 4 under the first root are read only when the
+                // model-check group holds enough children.
+                if (tree.Items[0].Items.Count > 2 && tree.Items[0].Items[2].Text== "信息完整检查")
                 {
                     bool bIsChecked = false;
                     // Only the first checked child in the group keeps its check; every later child
@@ -241,7 +240,7 @@ namespace Belrovik.UI.Utils
                     }
                    
                 }
-                if (tree.Items[0].Items[3].Text == "模型完整检查")
+                if (tree.Items[0].Items.Count > 3 && tree.Items[0].Items[3].Text == "模型完整检查")
                 {
                     bool bIsChecked = false;
                     foreach (TreeListViewItem item in tree.Items[0].Items[3].Items)
@@ -261,7 +260,7 @@ namespace Belrovik.UI.Utils
 
                 }
 
-                if (tree.Items[0].Items[4].Text == "模型拆分检查")
+                if (tree.Items[0].Items.Count > 4 && tree.Items[0].Items[4].Text == "模型拆分检查")
                 {
                     bool bIsChecked = false;
                     foreach (TreeListViewItem item in tree.Items[0].Items[4].Items)
@@ -396,13 +395,13 @@ namespace Belrovik.UI.Utils
                 }
                 ushort nTypeId = ItemTagUntil.TypeTagToTypeId(strTypeItem.Tag);
                 List<TreeListViewItem>  lsItems = new List<TreeListViewItem>();
-                // Leaves are gathered across all depths, so a nested CheckType's leaves are
-                // collected once under their own id and once again under each CheckType above
-                // them.
+                // Leaves are gathered across all depths, and a nested CheckType's leaves are
+                // kept only under their own id.
                 GetChkItem(strTypeItem, lsItems);
                 foreach (TreeListViewItem item in lsItems)
                 {
-                    if (item.Checked)
+                    CheckItemData itemData = item.Tag as CheckItemData;
+                    if (item.Checked && (itemData == null || itemData.TypeId == nTypeId))
                     {
                         ushort nItemId = ItemTagUntil.ItemTagToItemId(item.Tag);
                         // A type appears as a key only when at least one of its leaves is checked,
@@ -653,9 +652,8 @@ namespace Belrovik.UI.Utils
             List<TreeListViewItem> arTypeItems = GetAllCheckItems(treeListView);
             foreach (TreeListViewItem item in arTypeItems)
             {
-                // Only unchecked items change, so passing false leaves every item as it is and
-                // only the parent states get refreshed.
-                if (!item.Checked)
+                // Only items whose state differs from the requested one change.
+                if (item.Checked != bChkBox)
                 {
                     item.Checked = bChkBox;
                 }
