@@ -209,7 +209,7 @@ namespace WelviVio.MEP
                     // The circle is a full 0 to 2π arc in the XY plane, centred on the midpoint of
                     // a curve-based device. Devices with any other location kind return null, and
                     // the caller then uses that null.
-                    detailCurve = doc.CreatHYDetailCurve(doc.CreatHYArc(center, radius, 0.0, 2.0 * Math.PI, XYZ.BasisX, XYZ.BasisY));
+                    detailCurve = doc.Create.NewDetailCurve(view, doc.CreatHYArc(center, radius, 0.0, 2.0 * Math.PI, XYZ.BasisX, XYZ.BasisY));
                     subTransaction.Commit();
                 }
             }
@@ -220,7 +220,7 @@ namespace WelviVio.MEP
                 using (SubTransaction subTransaction = new SubTransaction(doc))
                 {
                     subTransaction.Start();
-                    detailCurve = doc.CreatHYDetailCurve(doc.CreatHYArc(center, radius, 0.0, 2.0 * Math.PI, XYZ.BasisX, XYZ.BasisY));
+                    detailCurve = doc.Create.NewDetailCurve(view, doc.CreatHYArc(center, radius, 0.0, 2.0 * Math.PI, XYZ.BasisX, XYZ.BasisY));
                     subTransaction.Commit();
                 }
             }
@@ -425,7 +425,7 @@ namespace WelviVio.MEP
             {
                 // These category ids must stay in step with the ids DefinitionLineType maps to
                 // line styles.
-                return elem.Category.Id.IntegerValue == -2001140 || elem.Category.Id.IntegerValue == -2008099;
+                return elem.Category != null && (elem.Category.Id.IntegerValue == -2001140 || elem.Category.Id.IntegerValue == -2008099);
             }
 
             /// <summary>
@@ -441,7 +441,7 @@ namespace WelviVio.MEP
         {
             public bool AllowElement(Element elem)
             {
-                return elem.Category.Id.IntegerValue == -2008085;
+                return elem.Category != null && elem.Category.Id.IntegerValue == -2008085;
             }
 
             public bool AllowReference(Reference reference, XYZ position)
