@@ -45,7 +45,7 @@ namespace WelviVio.MEP {
         public void WriteXml(XElement xe) {
             try {
                 // Description is not saved; a null Annotate, Segment or Schedule makes XAttribute
-                // throw, and the catch then leaves a partly written element.
+                // throw, and the catch passes the exception on to the caller.
                 xe.Add(new XAttribute("Name", Name),
                 new XAttribute("Type", TubeType),
                 new XAttribute("Annotate", Annotate),
@@ -61,6 +61,7 @@ namespace WelviVio.MEP {
                 xe.Add(specs);
             }
             catch {
+                throw;
             }
         }
 
