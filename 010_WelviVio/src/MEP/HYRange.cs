@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Drawing.Design;
 using System.Xml.Linq;
+using System.Globalization;
 
 namespace WelviVio.MEP {
     /// <summary>
@@ -129,9 +130,9 @@ namespace WelviVio.MEP {
         }
 
         public override string ToString() {
-            // Format is "min,max" in the current culture, matching the double.Parse in FromString;
-            // a culture whose decimal separator is a comma would break the split.
-            return m_Min.ToString("G") + "," + m_Max.ToString("G");
+            // Format is "min,max" in the invariant culture, matching the double.Parse in FromString,
+            // so the comma split is not affected by the current culture.
+            return m_Min.ToString("G", CultureInfo.InvariantCulture) + "," + m_Max.ToString("G", CultureInfo.InvariantCulture);
         }
         public static HYRange FromString(string str) {
             try {
@@ -139,8 +140,8 @@ namespace WelviVio.MEP {
                 double min = 0;
                 string[] nums = str.Split(',');
                 // A missing part or a parse failure gives 0..0, which IsValid treats as no range.
-                min = double.Parse(nums[0]);
-                max = double.Parse(nums[1]);
+                min = double.Parse(nums[0], CultureInfo.InvariantCulture);
+                max = double.Parse(nums[1], CultureInfo.InvariantCulture);
                 return new HYRange(min, max);
             }catch {
                 return new HYRange(0, 0);
