@@ -167,13 +167,13 @@ namespace WelviVio.MEP {
                     // it uses the 90° formula.
                     if (Angle > Math.PI / 2) {
                         return Hydrokinetics.DistributaryCLR_45Circle_B(Direction1Flow: plPrevious.Flow, Direction1Area: plPrevious.Size.Area,
-                         Direction2Flow: plThis.Flow, Direction2Area: plThis.Size.Area);
+                         Direction2Flow: plSide.Flow, Direction2Area: plSide.Size.Area);
                     }
                     return Hydrokinetics.DistributaryCLR_90Circle_B(Direction1Flow: plPrevious.Flow, Direction1Area: plPrevious.Size.Area,
-                        Direction2Flow: plThis.Flow, Direction2Area: plThis.Size.Area);
+                        Direction2Flow: plSide.Flow, Direction2Area: plSide.Size.Area);
                 }
                 return Hydrokinetics.DistributaryCLR_90Rectangle_B(Direction1Flow: plPrevious.Flow, Direction1Area: plPrevious.Size.Area,
-                       Direction2Flow: plThis.Flow, Direction2Area: plThis.Size.Area);
+                       Direction2Flow: plSide.Flow, Direction2Area: plSide.Size.Area);
             }
             catch {
                 // On failure, the existing side coefficient is kept.
