@@ -57,7 +57,7 @@ namespace WelviVio.MEP
                 return shape;
             else if ("矩形" == shapeString)
                 return HYTubeShape.Rectangular;
-            else if ("扁圆形" == shapeString)
+            else if ("扁圆形" == shapeString || ToString(HYTubeShape.Oval) == shapeString)
                 return HYTubeShape.Oval;
             return HYTubeShape.Round;
         }
