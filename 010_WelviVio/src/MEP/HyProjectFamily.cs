@@ -167,17 +167,17 @@ namespace WelviVio.MEP
                 }
                 Transaction transdelete = new Transaction(famDoc, "deleteLines");
                 transdelete.Start();
-                // Reuses the collector that was already filtered to views, so these further
-                // OfClass calls narrow an existing filter.
-                var referencelines = viewsCollector.OfClass(typeof(ReferencePlane)).ToElements().ToList();
-                var Dimensionlines = viewsCollector.OfClass(typeof(Dimension)).ToElements().ToList();
+                // Each element class is gathered with its own collector over the family document.
+                var referencelines = new FilteredElementCollector(famDoc).OfClass(typeof(ReferencePlane)).ToElements().ToList();
+                var Dimensionlines = new FilteredElementCollector(famDoc).OfClass(typeof(Dimension)).ToElements().ToList();
+                // Dimensions go first, as deleting a reference plane also deletes the dimensions on it.
+                foreach (var item in Dimensionlines)
+                {
+                    famDoc.DeleteElement(item);
+                }
                 foreach (var item in referencelines)
                 {
                     // Deleted so the preview shows only the geometry.
-                    famDoc.DeleteElement(item);
-                }
-                foreach (var item in Dimensionlines)
-                {
                     famDoc.DeleteElement(item);
                 }
                 famDoc.Regenerate();
