@@ -34,8 +34,8 @@ namespace WelviVio.MEP
             DefinitionFile spFile;
             try
             {
-                // Returns null after showing the error; callers then pass null on to
-                // GetOrCreateSharedParamsGroup.
+                // Returns null after showing the error; callers must check for null before
+                // calling GetOrCreateSharedParamsGroup.
                 spFile = app.OpenSharedParameterFile();
             }
             catch (Exception ex)
@@ -161,8 +161,12 @@ namespace WelviVio.MEP
             Document doc = uiApp.ActiveUIDocument.Document;
             //创建Shared参数文件
             DefinitionFile sharedParamsFile = CreateSharedParams(app, sharedParamsPath);
+            if (sharedParamsFile == null)
+                return;
             //创建组
             DefinitionGroup sharedGroup = GetOrCreateSharedParamsGroup(sharedParamsFile, sharedParamsGroupName);
+            if (sharedGroup == null)
+                return;
             // Computed but only passed to a parameter the callee ignores.
             bool bool_Visiable = category.AllowsBoundParameters;
             //创建定义
