@@ -928,11 +928,10 @@ namespace Assist
         {
             if (xyzList.Count > 2)
             {
-                // Interior vertices are removed from index 1 once for each interior point of
-                // xyzList, then the new interior points are inserted. The wire's own first and
-                // last vertices are kept, and xyzList[0] and its last point are not applied. The
-                // wire needs at least as many interior vertices as xyzList has.
-                for (int i = 1; i < xyzList.Count - 1; ++i)
+                // All interior vertices are removed from index 1, then the new interior points
+                // are inserted. The wire's own first and last vertices are kept, and xyzList[0]
+                // and its last point are not applied.
+                for (int i = 1; i < wire.NumberOfVertices - 1; )
                 {
                     wire.RemoveVertex(1);
                 }
@@ -1272,7 +1271,7 @@ namespace Assist
                 //三段情况
                 if (intersectPositionIndex < pickPointPositionIndex)
                 {
-                    AddAndDeleteChamferPoints(ref wire, intersectPositionIndex, intersectPoint, false);
+                    msg = AddAndDeleteChamferPoints(ref wire, intersectPositionIndex, intersectPoint, false);
                 }
                 else if (intersectPositionIndex == pickPointPositionIndex)
                 {
