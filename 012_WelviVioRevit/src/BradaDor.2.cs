@@ -271,6 +271,10 @@ namespace WelviVio.Revit
             string Value = "";
             try
             {
+                if (duct.MEPSystem == null)
+                {
+                    return;
+                }
                 String SysName = GetDuctSystemTypeCH((duct.MEPSystem as MechanicalSystem).SystemType.ToString());
                 switch (SysName)
                 {
@@ -708,6 +712,10 @@ namespace WelviVio.Revit
         {
             Space space = null;
             LocationPoint lPoint = room.Location as LocationPoint;
+            if (lPoint == null)
+            {
+                return space;
+            }
             UV uv = new UV();
             XYZ xyz = lPoint.Point + tsForm.Origin;
             uv = new UV(xyz.X, xyz.Y);
@@ -839,7 +847,7 @@ namespace WelviVio.Revit
 
                 Parameter paraBasicRoomId = space.GetParameter("基础房间ID");
 
-                if (paraBasicRoomId.AsString()==room.Id+"")
+                if (paraBasicRoomId != null && paraBasicRoomId.AsString()==room.Id+"")
                 {
                     Result = true;
                     break;
