@@ -1057,6 +1057,10 @@ namespace WelviVio.Revit
             Connector val2 = null;
             if (elem is FamilyInstance)
             {
+                if ((elem as FamilyInstance).MEPModel?.ConnectorManager == null)
+                {
+                    return null;
+                }
                 connectorSetIterator = (elem as FamilyInstance).MEPModel.ConnectorManager.Connectors.ForwardIterator();
                 while (connectorSetIterator.MoveNext())
                 {
@@ -1177,6 +1181,10 @@ namespace WelviVio.Revit
             Connector val2 = null;
             if (elem is FamilyInstance)
             {
+                if ((elem as FamilyInstance).MEPModel?.ConnectorManager == null)
+                {
+                    return null;
+                }
                 connectorSetIterator = (elem as FamilyInstance).MEPModel.ConnectorManager.Connectors.ForwardIterator();
                 while (connectorSetIterator.MoveNext())
                 {
@@ -1206,6 +1214,10 @@ namespace WelviVio.Revit
             Connector val2 = null;
             if (elem is FamilyInstance)
             {
+                if ((elem as FamilyInstance).MEPModel?.ConnectorManager == null)
+                {
+                    return null;
+                }
                 connectorSetIterator = (elem as FamilyInstance).MEPModel.ConnectorManager.Connectors.ForwardIterator();
                 while (connectorSetIterator.MoveNext())
                 {
@@ -1236,6 +1248,10 @@ namespace WelviVio.Revit
             double minZ = Double.MaxValue;
             if (elem is FamilyInstance)
             {
+                if ((elem as FamilyInstance).MEPModel?.ConnectorManager == null)
+                {
+                    return null;
+                }
                 connectorSetIterator = (elem as FamilyInstance).MEPModel.ConnectorManager.Connectors.ForwardIterator();
                 while (connectorSetIterator.MoveNext())
                 {
