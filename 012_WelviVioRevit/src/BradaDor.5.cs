@@ -820,9 +820,9 @@ namespace WelviVio.Revit
                 string str = parameter.AsString();
                 if (str != null)
                 {
-                    // This is a plain substring test on the raw parameter text. An id that appears
-                    // inside a longer id also counts as a match.
-                    if (str.Contains(element.Id.ToString()))
+                    // The raw parameter text is split on '*' and each part is compared with the
+                    // whole id, so an id inside a longer id does not count as a match.
+                    if (str.Split('*').Contains(element.Id.ToString()))
                     {
                         doc.DeleteElement(element);
                     }
