@@ -121,11 +121,11 @@ namespace WelviVio.Revit
             List<Element> lstEle = new List<Element>();
             foreach (var wall in newWalls)
             {
-                // No de-duplication follows: an opening near a curve reached through two walls
-                // appears twice in the result.
+                // An opening near a curve reached through two walls is found twice; results are
+                // de-duplicated by Id below.
                 lstEle.AddRange(GetDoorsOrWindowsInSpaceOrRoomByLink(wall, doorOrwindowBuiltInCategory, boundaryCurve));
             }
-            return lstEle;
+            return lstEle.GroupBy(d => d.Id).Select(d => d.FirstOrDefault()).ToList();
         }
 
         /// <summary>
@@ -457,7 +457,7 @@ namespace WelviVio.Revit
                 if (entity == null || entity.Schema == null)
                 {
                     var szSchemaName = BradaDor.HYBathroomPre + ((elem as FamilyInstance).Symbol.Family as Family).Name;
-                    schema = Schema.Lookup(BradaDor.SanitaryGuid);
+                    schema = GetSchema(szSchemaName);
 
                     if (schema != null)
                     {
@@ -578,11 +578,11 @@ namespace WelviVio.Revit
             if (field != null)
             {
                 // Values are read in metres regardless of how they were stored; a missing field
-                // returns the passed object cast to T, which throws for value types.
+                // returns the default value of T.
                 return entity.Get<T>(field, DisplayUnitType.DUT_METERS);
             }
             else
-                return (T)obj;
+                return default(T);
         }
 
         /// <summary>
