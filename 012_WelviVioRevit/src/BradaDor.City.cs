@@ -136,7 +136,12 @@ namespace WelviVio.Revit
             double theArcA = GetAngleOnPlaneTo(defalutAxix, XYZ.BasisX, XYZ.BasisZ);
             // This solves for where the rotated rectangle touches the edges of its axis-aligned
             // box, using the box size and the tangent of the rotation angle. The denominator
-            // tan²−1 becomes zero at 45°, so the result there is infinite or NaN.
+            // tan²−1 becomes zero at 45°, where the box does not fix the outline, so null is
+            // returned there.
+            if (Math.Abs(Math.Pow(Math.Tan(theArcA), 2) - 1) < 0.0000001)
+            {
+                return null;
+            }
             double xChange = ((Math.Tan(theArcA) * yLength - xLength) / (Math.Pow(Math.Tan(theArcA), 2) - 1));
             double yChange = xChange * Math.Tan(theArcA);
             // The four corners of the rotated outline lie on the sides of the box: two are stepped
