@@ -761,12 +761,12 @@ namespace WelviVio.Revit
             XYZ tempSPnt = new XYZ(startPnt.X, startPnt.Y, 0);
             XYZ tempEPnt = new XYZ(endPnt.X, endPnt.Y, 0);
             double tempDis = tempSPnt.DistanceTo(tempEPnt);
-            double tempDis1 = intersectionPnt.DistanceTo(tempSPnt);
+            double tempDis1 = new XYZ(intersectionPnt.X, intersectionPnt.Y, 0).DistanceTo(tempSPnt);
             double tempHei = intersectionPnt.Z - startPnt.Z;
             // The rise from start to intersection is scaled over the full plan length. For
             // example, a rise of 0.2 over 4 across a length of 10 gives an end 0.5 above the
-            // start. intersectionPnt is measured against the start flattened to Z = 0, so its own
-            // Z affects that distance.
+            // start. intersectionPnt is also flattened to Z = 0, so only its plan distance from
+            // the start counts.
             double endHei = tempHei * tempDis / tempDis1;
             endPnt = new XYZ(endPnt.X, endPnt.Y, startPnt.Z + endHei);
             line = doc.CreatHYLine(startPnt, endPnt);
