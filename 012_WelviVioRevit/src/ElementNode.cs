@@ -47,7 +47,7 @@ namespace WelviVio.Revit
 			Connector conn = null;
 			// If every connector is joined, conn stays null and InitNode picks the first
 			// qualifying end connector as the entry instead.
-			while(csi.MoveNext())
+			while(csi != null && csi.MoveNext())
 			{
 				Connector connTemp = csi.Current as Connector;
 				//如果当前构件链接点未被占用
@@ -78,11 +78,12 @@ namespace WelviVio.Revit
 			elemConnectorCount = GetElementConnectorCount();
 			connectorIn = conn;
 			ConnectorSetIterator csi = GetCSI();
-			while(csi.MoveNext())
+			while(csi != null && csi.MoveNext())
 			{
 				Connector connTemp = csi.Current as Connector;
 				//去除与与输入链接点一致的链接点
-				if(connTemp == connectorIn)
+				if(connTemp == connectorIn || (connTemp != null && connectorIn != null
+					&& connTemp.Id == connectorIn.Id && connTemp.Owner.Id.Equals(connectorIn.Owner.Id)))
 					continue;
 				// Wires keep only electrical connectors, and every other kind keeps only duct,
 				// pipe and tray or conduit connectors, so mixed-domain fittings do not branch into
@@ -319,7 +320,7 @@ namespace WelviVio.Revit
 		{
 			int number = 0;
 			ConnectorSetIterator csiElemCoonIn = GetCSI();
-			while(csiElemCoonIn.MoveNext())
+			while(csiElemCoonIn != null && csiElemCoonIn.MoveNext())
 			{
 				Connector conn = csiElemCoonIn.Current as Connector;
 				if(conn != null && (conn.ConnectorType == ConnectorType.Curve || conn.ConnectorType == ConnectorType.End
@@ -346,7 +347,7 @@ namespace WelviVio.Revit
 		}
 
 		/// <summary>
-		/// Returns null for Unknown elements. Callers loop on the result without checking for null.
+		/// Returns null for Unknown elements, so callers check the result for null before looping.
 		/// </summary>
 		public ConnectorSetIterator GetCSI()
 		{

@@ -144,7 +144,7 @@ namespace Autodesk.Revit.DB
         private ConnectorData Data { get { return Source.GetConnectorData(Id, false); } }
 
         public Element Owner { get; }
-        internal int Id { get; }
+        public int Id { get; }
         public ConnectorType ConnectorType { get { return Source.ConnectorTypeOf(Id); } }
         public Domain Domain { get { return Source.ConnectorDomain(Id); } }
         public ConnectorProfileType Shape { get { return Source.ConnectorShape(Id); } }
