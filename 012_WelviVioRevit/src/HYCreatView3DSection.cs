@@ -102,7 +102,7 @@ namespace WelviVio.Revit
             Level upLevel = null;
 
             // Walks levels in collector order. A level at the same elevation is kept only as a
-            // fallback. The first level strictly higher ends the search.
+            // fallback. The lowest level strictly higher is returned.
             FilteredElementCollector allLevel = new FilteredElementCollector(doc);
             allLevel.OfClass(typeof(Level));
             FilteredElementIterator allLevelIte = allLevel.GetElementIterator();
@@ -114,12 +114,11 @@ namespace WelviVio.Revit
                 {
                     continue;
                 }
-                if (bLevel.Elevation == aLevel.Elevation)
+                if (bLevel.Elevation == aLevel.Elevation && (upLevel == null || upLevel.Elevation <= bLevel.Elevation))
                     upLevel = aLevel;
-                if (bLevel.Elevation < aLevel.Elevation)
+                if (bLevel.Elevation < aLevel.Elevation && (upLevel == null || upLevel.Elevation <= bLevel.Elevation || aLevel.Elevation < upLevel.Elevation))
                 {
                     upLevel = aLevel;
-                    break;
                 }
             }
             return upLevel;
