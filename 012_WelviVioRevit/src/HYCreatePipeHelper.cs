@@ -263,8 +263,8 @@ namespace WelviVio.Revit
             document.Regenerate();
             
             //生成后移动，否则无法修改系统颜色
-            ElementTransformUtils.MoveElement(examplePipe.Document, pipe.Id, new XYZ(1, 1, 1));
-            ElementTransformUtils.MoveElement(examplePipe.Document, pipe.Id, -1 * new XYZ(1, 1, 1));
+            ElementTransformUtils.MoveElement(examplePipe.Document, examplePipe.Id, new XYZ(1, 1, 1));
+            ElementTransformUtils.MoveElement(examplePipe.Document, examplePipe.Id, -1 * new XYZ(1, 1, 1));
             return examplePipe;
         }
         /// <summary>
