@@ -335,6 +335,10 @@ namespace WelviVio.Revit
             {
                 
                 pnextLine = line.IntersectionPoint(hyline2, false);
+                if (pnextLine == null)
+                {
+                    pnextLine = line1.GetHYEndPoint(1);
+                }
             }
             else
             {
