@@ -260,7 +260,8 @@ namespace WelviVio.Revit
             {
                 // Only elements on the given level and not hidden in the active view are kept, so
                 // the result depends on which view is active when this runs.
-                if(ele.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM).AsElementId() == levelId && !ele.IsHidden(doc.ActiveView))
+                Parameter levelParam = ele.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM);
+                if(levelParam != null && levelParam.AsElementId() == levelId && !ele.IsHidden(doc.ActiveView))
                 {
                     elements.Add(ele);
                 }
@@ -316,7 +317,8 @@ namespace WelviVio.Revit
             {
                 // Unlike the class-based overload, this keeps elements hidden in the active view;
                 // only the reference level is compared.
-                if(ele.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM).AsElementId() == levelId)
+                Parameter levelParam = ele.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM);
+                if(levelParam != null && levelParam.AsElementId() == levelId)
                 {
                     eles.Add(ele);
                 }
