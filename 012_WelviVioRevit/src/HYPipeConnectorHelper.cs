@@ -321,9 +321,9 @@ namespace WelviVio.Revit
             XYZ pt4 = linetest2.GetHYEndPoint(1);
             double angle1 = riserPipe.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER).AsDouble();
             double angle2 = pipe.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER).AsDouble();
-            // 60 / 3.048 converts 60 mm to feet (≈0.197 ft). This is the largest offset the pipes
+            // 60 / 304.8 converts 60 mm to feet (≈0.197 ft). This is the largest offset the pipes
             // may be shifted to line up before joining.
-            double safeLength1 = 60 * 1.0 / 3.048;
+            double safeLength1 = 60 * 1.0 / 304.8;
             XYZ k1 = BradaDor.GetDLineP(pt1, pt2, pt3, pt4);
             // This is the horizontal distance from the riser start to the nearest point on the
             // other pipe, measured at that point's height. For example, k1 = (1,0,5) and pt1 =
@@ -924,7 +924,7 @@ namespace WelviVio.Revit
                             //根据勾股定理计算出的长度和果实
                             double newLength = Math.Sqrt(safeLength * safeLength - IsNewPipeOK * IsNewPipeOK);
                             //找到距离大主管距离大的那个点
-                            XYZ newXYZ1 = (pt1.DistanceTo(newXYZINT2) > pt2.DistanceTo(newXYZINT2)) ? pt3 : pt4;//大主管距离大的那个点
+                            XYZ newXYZ1 = (pt3.DistanceTo(newXYZINT2) > pt4.DistanceTo(newXYZINT2)) ? pt3 : pt4;//大主管距离大的那个点
                             XYZ newXYZ2 = (pt3.DistanceTo(newXYZINT2) < pt4.DistanceTo(newXYZINT2)) ? pt3 : pt4;//大主管距离大的那个点
                                                                                                                 //根据三角函数算出主管点开始计算
                             if (newXYZ1.DistanceTo(newXYZINT2) < newLength)
