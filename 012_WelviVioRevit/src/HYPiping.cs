@@ -800,6 +800,10 @@ namespace WelviVio.Revit
             HYPiping<T> hyPiping = new HYPiping<T>(pipingOther);
             HYLine thisHyLine = hyPiping.GetXYProject();
             HYLine otherHyLine = this.GetXYProject();
+            if (thisHyLine == null || otherHyLine == null)
+            {
+                return resultPoint;
+            }
 
             XYZ xYZ=otherHyLine.IntersectionPoint(thisHyLine.Line, true);
             // The plan crossing is accepted only when the two start points differ in height by no
@@ -1091,6 +1095,8 @@ namespace WelviVio.Revit
         {
             SubTransaction subTransaction = new SubTransaction(document);
             subTransaction.Start();
+            try
+            {
             foreach (Parameter param in newPiping.Parameters)
             {
                 switch (param.StorageType)
@@ -1135,6 +1141,12 @@ namespace WelviVio.Revit
                 Parameter paramOffSet = newPiping.get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM);
                 paramOffSet.Set(sourcePiping.get_Parameter(paramOffSet.Definition).AsDouble());
             }
+            }
+            catch
+            {
+                subTransaction.RollBack();
+                throw;
+            }
             // Runs inside a sub-transaction, which is rolled back when Commit reports Error.
             TransactionStatus ts = subTransaction.Commit();
             if (ts == TransactionStatus.Error)
@@ -1152,6 +1164,8 @@ namespace WelviVio.Revit
         {
             SubTransaction subTransaction = new SubTransaction(document);
             subTransaction.Start();
+            try
+            {
             foreach (Parameter param in newfi.Parameters)
             {
                 switch (param.StorageType)
@@ -1187,6 +1201,12 @@ namespace WelviVio.Revit
             // loop already wrote it.
             Parameter paramOffSet = newfi.get_Parameter(BuiltInParameter.RBS_HOST_OFFSET_PARAM);
             paramOffSet.Set(sourcefi.get_Parameter(paramOffSet.Definition).AsDouble());
+            }
+            catch
+            {
+                subTransaction.RollBack();
+                throw;
+            }
             TransactionStatus ts = subTransaction.Commit();
             if (ts == TransactionStatus.Error)
             {
@@ -2583,7 +2603,8 @@ namespace WelviVio.Revit
             }
             if (param != null)
             {
-                if (param.Definition.Name == fsName)
+                Element fitting = this.piping.Document.GetElement(param.AsElementId());
+                if (fitting is Autodesk.Revit.DB.ElementType && (fitting as Autodesk.Revit.DB.ElementType).FamilyName == fsName)
                 {
                     b = true;
                 }
@@ -2667,7 +2688,8 @@ namespace WelviVio.Revit
             }
             if (param != null)
             {
-                if (param.Definition.Name == fsName)
+                Element fitting = this.piping.Document.GetElement(param.AsElementId());
+                if (fitting is Autodesk.Revit.DB.ElementType && (fitting as Autodesk.Revit.DB.ElementType).FamilyName == fsName)
                 {
                     b = true;
                 }
@@ -2751,7 +2773,8 @@ namespace WelviVio.Revit
             }
             if (param != null)
             {
-                if (param.Definition.Name == fsName)
+                Element fitting = this.piping.Document.GetElement(param.AsElementId());
+                if (fitting is Autodesk.Revit.DB.ElementType && (fitting as Autodesk.Revit.DB.ElementType).FamilyName == fsName)
                 {
                     b = true;
                 }
@@ -2835,7 +2858,8 @@ namespace WelviVio.Revit
             }
             if (param != null)
             {
-                if (param.Definition.Name == fsName)
+                Element fitting = this.piping.Document.GetElement(param.AsElementId());
+                if (fitting is Autodesk.Revit.DB.ElementType && (fitting as Autodesk.Revit.DB.ElementType).FamilyName == fsName)
                 {
                     b = true;
                 }
@@ -2919,7 +2943,8 @@ namespace WelviVio.Revit
             }
             if (param != null)
             {
-                if (param.Definition.Name == fsName)
+                Element fitting = this.piping.Document.GetElement(param.AsElementId());
+                if (fitting is Autodesk.Revit.DB.ElementType && (fitting as Autodesk.Revit.DB.ElementType).FamilyName == fsName)
                 {
                     b = true;
                 }
