@@ -380,7 +380,7 @@ namespace WelviVio.Revit
 
             //选择的顶部裁剪标高
             Level toplevel = doc.GetElementById(topId) as Level;
-            double tarHeight = toplevel.Elevation;
+            double tarHeight = toplevel != null ? toplevel.Elevation : view.GenLevel.Elevation;
             // The top is the top-clip level elevation plus topClipPlane, which may already include
             // a level elevation, so that elevation is counted twice.
             viewRange[1] = tarHeight + topClipPlane;//最高高度线高度
