@@ -208,9 +208,12 @@ namespace WelviVio.Revit
             ModelLine modelLine = null;
             Line line = CreatHYLine(revDoc, sPnt, ePnt, true);
 
-            // The sketch plane always has an X normal through sPnt, so the two points must share
-            // the same X for the line to lie on it.
-            Plane plane = Plane.CreateByNormalAndOrigin(new XYZ(1, 0, 0), sPnt);
+            // The sketch plane is vertical through sPnt and contains the line. A vertical line
+            // uses an X normal.
+            XYZ normal = line.Direction.CrossProduct(XYZ.BasisZ);
+            if (normal.IsZeroLength())
+                normal = new XYZ(1, 0, 0);
+            Plane plane = Plane.CreateByNormalAndOrigin(normal.Normalize(), sPnt);
             SketchPlane ScPlane = SketchPlane.Create(revDoc, plane);
 
             modelLine = revDoc.Create.NewModelCurve(line, ScPlane) as ModelLine;
@@ -508,7 +511,7 @@ namespace WelviVio.Revit
         public static bool GetHYVisibility(this Document doc, Category cate)
         {
             bool bReault = false;
-            bReault = doc.ActiveView.GetCategoryHidden(cate.Id);
+            bReault = !doc.ActiveView.GetCategoryHidden(cate.Id);
             return bReault;
         }
         public static void SetHYVisibility(this View view, Category category, bool visible)
@@ -957,7 +960,7 @@ namespace WelviVio.Revit
             tnOption.TypeId = tnt.Id;
 
             textNote = TextNote.Create(doc, view.Id, view.Origin, lineWidth, strText, tnOption);
-            ElementTransformUtils.MoveElement(doc, textNote.Id, origin);
+            ElementTransformUtils.MoveElement(doc, textNote.Id, origin - view.Origin);
 
             // The leader is added after the move, so leaderEnd and leaderElbow are given in the
             // note's final position.
@@ -1233,7 +1236,7 @@ namespace WelviVio.Revit
         public static Document GetLinkDocument(this Document document, ElementId elementIdInLinkDocument)
         {
             IEnumerable<Document> linkDocuments = document.GetLinkDocuments();
-            return linkDocuments == null ? null : linkDocuments.FirstOrDefault(doc => doc.Contains(elementIdInLinkDocument));
+            return linkDocuments == null ? null : linkDocuments.FirstOrDefault(doc => doc != null && doc.Contains(elementIdInLinkDocument));
         }
 
         /// <summary>
@@ -1267,9 +1270,10 @@ namespace WelviVio.Revit
                 }
                 else
                 {
-                    // The first link document that has any element with this id is used, so the
-                    // same id in two links resolves to the earlier one.
-                    Document linkDoc = document.GetLinkDocument(linkElemId);
+                    // The link document is taken from the link instance that the reference points
+                    // to.
+                    RevitLinkInstance linkInstance = document.GetElementById(reference.ElementId) as RevitLinkInstance;
+                    Document linkDoc = linkInstance == null ? null : linkInstance.GetLinkDocument();
                     return linkDoc == null ? null : linkDoc.GetElementById(linkElemId);
                 }
             }
