@@ -604,7 +604,7 @@ namespace WelviVio.Revit
         {
             var flag = true;
             var sysName = elem.GetSystemName();
-            if (sysName != null)
+            if (!string.IsNullOrEmpty(sysName))
                 flag = sysName.Contains(systemName);
             return flag;
         }
@@ -623,16 +623,16 @@ namespace WelviVio.Revit
 
         /// <summary>
         /// The duct system type parameter holds an element id. That id is resolved to a
-        /// MechanicalSystem, and a missing parameter or a non-matching element gives false.
+        /// MechanicalSystemType, and a missing parameter or a non-matching element gives false.
         /// </summary>
         public static bool IsDuctReturnSystem(this Element elem)
         {
             var sysTypeParam = elem.get_Parameter(BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM);
             if (sysTypeParam == null) return false;
             var elemId = sysTypeParam.AsElementId();
-            var ductSysType = elem.Document.GetElementById(elemId) as MechanicalSystem;
+            var ductSysType = elem.Document.GetElementById(elemId) as MechanicalSystemType;
             if (ductSysType == null) return false;
-            return ductSysType.SystemType == DuctSystemType.ReturnAir;
+            return ductSysType.SystemClassification == MEPSystemClassification.ReturnAir;
         }
 
         /// <summary>
@@ -833,7 +833,11 @@ namespace WelviVio.Revit
         public static LeaderArray HyGetLeaders(this AnnotationSymbol symbol)
         {
             LeaderArray leaderArrayTxt = null;
-            leaderArrayTxt = symbol.GetLeaders() as LeaderArray;
+            leaderArrayTxt = new LeaderArray();
+            foreach (Leader item in symbol.GetLeaders())
+            {
+                leaderArrayTxt.Append(item);
+            }
             return leaderArrayTxt;
         }
 

@@ -652,7 +652,7 @@ namespace Autodesk.Revit.DB
     public class MEPSystemType : ElementType
     {
         [JsonProperty("SystemClassification"), JsonConverter(typeof(StringEnumConverter))]
-        internal MEPSystemClassification SystemClassification { get; set; }
+        public MEPSystemClassification SystemClassification { get; set; }
     }
 
     public class MEPSize
