@@ -41,6 +41,7 @@ namespace WelviVio.Revit
 		{
 			rootElement = elemNode;
 			element = elemNode.Element;
+			systemTypeCheck = true;
 			searchElem = searchType;
 		}
 		public SearchBranch( UIDocument uiDoc )
@@ -101,7 +102,7 @@ namespace WelviVio.Revit
 				// upper bound on the distance.
 				double maxDistance = 10000.0;
 				double distance = -1;
-				while(elemCsi.MoveNext())
+				while(elemCsi != null && elemCsi.MoveNext())
 				{
 					Connector conn = elemCsi.Current as Connector;
 					if(conn != null)
@@ -141,7 +142,7 @@ namespace WelviVio.Revit
 				// at the far end and heads back through the clicked side.
 				double maxDistance = 0.0;
 				double distance = -1;
-				while(elemCsi.MoveNext())
+				while(elemCsi != null && elemCsi.MoveNext())
 				{
 					Connector conn = elemCsi.Current as Connector;
 					if(conn != null)
