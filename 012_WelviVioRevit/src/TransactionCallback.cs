@@ -20,8 +20,8 @@ namespace WelviVio.Revit
 
         public int GetHashCode(Connector obj)
         {
-            // A null connector hashes to 0; any other connector hashes by its string form.
-            return obj == null ? 0 : obj.ToString().GetHashCode();
+            // Every connector hashes to 0, so connectors equal within the tolerance always share a hash.
+            return 0;
         }
     }
 
@@ -35,8 +35,8 @@ namespace WelviVio.Revit
 
         public int GetHashCode(XYZ obj)
         {
-            // A null point hashes to 0; any other point hashes by its string form.
-            return obj == null ? 0 : obj.ToString().GetHashCode();
+            // Every point hashes to 0, so points equal within the tolerance always share a hash.
+            return 0;
         }
     }
 
@@ -293,7 +293,11 @@ namespace WelviVio.Revit
             List<GeometryObject> ge = new List<GeometryObject>();
             // Every top-level geometry object is copied into a new list, so the caller can change
             // the list without touching the element's geometry.
-            ge = elem.get_Geometry(options).ToList();
+            GeometryElement geomElem = elem.get_Geometry(options);
+            if (geomElem != null)
+            {
+                ge = geomElem.ToList();
+            }
             return ge;
         }
 
