@@ -24,11 +24,15 @@ namespace WelviVio.Revit
         }
 
         /// <summary>
-        /// True for the ceilings and OST_CLines categories. The element must have a category.
+        /// True for the ceilings and OST_CLines categories. False for an element without a category.
         /// </summary>
         private bool IsWorkPlane(Element elem)
         {
             Category category = elem.Category;
+            if (category == null)
+            {
+                return false;
+            }
             BuiltInCategory bulitInCate=(BuiltInCategory)category.Id.IntegerValue;
             if (bulitInCate==BuiltInCategory.OST_Ceilings||bulitInCate==BuiltInCategory.OST_CLines)
             {
