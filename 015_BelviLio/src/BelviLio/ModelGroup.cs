@@ -25,9 +25,8 @@ namespace BelviLio
                 // 向字符串中写入数据
                 UTF8Encoding encoding = new UTF8Encoding(true);
                 StreamWriter sw;
-                // Opens in append mode, so writing to an existing file adds to its end instead of
-                // replacing it.
-                sw = new StreamWriter(groupFilePath, true, encoding);
+                // Opens in overwrite mode, so writing to an existing file replaces its content.
+                sw = new StreamWriter(groupFilePath, false, encoding);
                 sw.Write(ExportCommonFunctions.GetUft8(ExportCommonFunctions.ConvertToJson(groupsStr)));
                 //关闭此文件
                 sw.Close();
