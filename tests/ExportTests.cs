@@ -157,6 +157,17 @@ namespace BelroVik.Tests
             Assert.Equal("BIM市政管线自审表", rows[0][0]);
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水管道" && r[2] == "管径=d299" && Math.Abs(double.Parse(r[3]) - 18.288) < 1e-9);
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水检查井" && r[4] == "2");
+
+            // Telecom pipes whose properties were never defined are written without a hole count.
+            outdir = NewDir();
+            result = Export(TestHost.Model(RainModel.Replace("雨水", "通信")), outdir, messages, out output);
+            Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
+            using (var zip = ZipFile.OpenRead(Path.Combine(outdir, "NJ2024-001.njm")))
+            {
+                var pipes = JObject.Parse(Entry(zip, "files/hc_pipe.json"))["pipe"]["value"];
+                Assert.Equal(2, pipes.Count());
+                Assert.All(pipes, p => Assert.Null(p["holeNum"]));
+            }
         }
 
         // A road drawn in Revit: plan and fine 3D views, the project number, a lamp, a bridge body (a model group) and a

@@ -106,9 +106,9 @@ namespace BelviLio.PipeJson
                         onePipe["ownerunit"] = ownerunit.AsString() ?? ownerunit.AsValueString();
                         onePipe["权属单位"] = ownerunit.AsString() ?? ownerunit.AsValueString();
                     }
-                    // This reads the schema data without the null check used above, so telecom
-                    // pipes are expected to carry schema data with a hole count.
-                    onePipe.Add("holeNum", (cDic["孔数"]).ToInt());
+                    // Hole count is added only when the schema data carries it.
+                    if (null != cDic && cDic.ContainsKey("孔数"))
+                        onePipe.Add("holeNum", (cDic["孔数"]).ToInt());
                 }
 
 
