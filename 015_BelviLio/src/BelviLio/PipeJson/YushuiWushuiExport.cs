@@ -176,9 +176,8 @@ namespace BelviLio.PipeJson
                         {
                             StreamInfo info = new StreamInfo();
                             info.pipe = pipeEle;
-                            // Unlike the upstream branch, there is no check for -1 here. Any
-                            // parsed value is passed straight to GetEndPoint.
-                            if(dicInfo.ContainsKey("下游管道端点"))
+                            // As in the upstream branch, an index of -1 leaves nodeId at -1.
+                            if(dicInfo.ContainsKey("下游管道端点") && dicInfo["下游管道端点"].ToInt(0) != -1)
                             {
                                 info.duandianPos = dicInfo["下游管道端点"].ToInt(0);
 
