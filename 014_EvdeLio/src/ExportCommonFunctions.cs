@@ -387,8 +387,14 @@ namespace EvdeLio
                 }
                 // Insert at index to place the segment before, or at index + 1 to place it after,
                 // the matched neighbour.
+                // A joined segment leaves the list and the scan starts again, so a segment that
+                // meets the chain only after a later one has joined is not lost.
                 if (oldDist < 1)
+                {
                     newSL.Insert(isStart ? index : index + 1, lines[i]);
+                    lines.RemoveAt(i);
+                    i = 0;
+                }
             }
             if (startId == -1)
             {

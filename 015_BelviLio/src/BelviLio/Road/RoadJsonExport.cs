@@ -248,8 +248,14 @@ namespace BelviLio.Road
             // end meets its start.
             List<RoadLineType> allLineTypes = new List<RoadLineType>();
             allLineTypes.Add(roadLineTypes[0]);
+            bool[] joinedFlags = new bool[roadLineTypes.Count];
+            bool progress = true;
+            while (progress)
+            {
+            progress = false;
             for (int i = 1; i < roadLineTypes.Count; i++)
             {
+                if (joinedFlags[i]) continue;
                 XYZ sta = roadLineTypes[i].sta;
                 XYZ end = roadLineTypes[i].end;
 
@@ -279,10 +285,15 @@ namespace BelviLio.Road
                         disMin = d2;
                     }
                 }
-                // A segment joins only if its gap is under 1 internal unit; otherwise it is left
-                // out of the result without any message.
+                // A segment joins only if its gap is under 1 internal unit; otherwise it is tried
+                // again on the next pass, and left out without any message if no pass joins it.
                 if (disMin < 1)
+                {
                     allLineTypes.Insert(isstaFirst ? staInd : staInd + 1, roadLineTypes[i]);
+                    joinedFlags[i] = true;
+                    progress = true;
+                }
+            }
             }
             if (staid != -1)
             {
