@@ -291,10 +291,11 @@ namespace GarveVo
             int nNewElementID = -1;
             nNewElementID = m_Property.OnElement(m_CurElement);
 
-            // Element ids from linked documents can collide with host ids, and a later entry
-            // overwrites an earlier one.
+            // Element ids from linked documents can collide with host ids, so only host
+            // elements are recorded in ElementId_Node_dic.
             ExportSetting.Node_ElementId_dic[nNewElementID] = elementId;
-            ExportSetting.ElementId_Node_dic[elementId] = nNewElementID;
+            if (m_StackDocument.Count == 1)
+                ExportSetting.ElementId_Node_dic[elementId] = nNewElementID;
 
             RenderNodeAction action = (RenderNodeAction)m_Exporter.BeginElement(nNewElementID);
             return action;
