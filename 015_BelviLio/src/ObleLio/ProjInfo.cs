@@ -257,9 +257,9 @@ namespace ObleLio
                 lampPost = new Hashtable();
                 lampPost.Add("ownerCompany", lampPostOwnerCompany);
 
-                // This uses the key "telecom". When both the telecom and street-lamp groups exist,
-                // this Add throws ArgumentException because the key is already present.
-                json.Add("telecom", lampPost);
+                // This uses the key "telecom" too. When both the telecom and street-lamp groups exist,
+                // the street-lamp block replaces the telecom one; both hold the same 权属单位.
+                json["telecom"] = lampPost;
             }
 
             // 坐标转换数据
