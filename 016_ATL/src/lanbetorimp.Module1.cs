@@ -885,7 +885,7 @@ internal partial class Module1
 
 	internal unsafe static float* GetFloatDequeItem(NativeLayouts.Blob24W* h, ulong _Pos)
 	{
-		return (float*)(*(long*)Module1.ofv((NativeLayouts.NativeLayout24_86*)h) + (long)(_Pos * 4UL));
+		return (float*)(*(long*)Module1.ofu((NativeLayouts.NativeLayout24_86*)h) + (long)(_Pos * 4UL));
 	}
 
 	internal unsafe static NativeLayouts.NativeLayout08_106* GetFloatDequeBegin(NativeLayouts.Blob24W* h, NativeLayouts.NativeLayout08_106* n)
