@@ -624,8 +624,7 @@ namespace WelviVio.Revit
                     if (conn.IsConnected)
                     {
                         Connector connectConnector = GetConnectConnector(conn);
-                        // If no connected connector is found, connectConnector is null and this
-                        // line throws.
+                        if (connectConnector == null) continue;
                         FamilyInstance familyFitting = connectConnector.Owner as FamilyInstance;
                         if (familyFitting == null)
                         {

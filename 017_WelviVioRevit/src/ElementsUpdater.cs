@@ -74,9 +74,9 @@ namespace WelviVio.Revit
                 // Regenerate before commit so that the changed diameters and connector radii are
                 // resolved in a single model update.
                 this.document.Regenerate();
-                // The commit status replaces the flag built up by the loop, so an earlier false,
-                // including a title mismatch, is overwritten when the commit succeeds.
-                updated = transUpdateEle.Commit() == TransactionStatus.Committed;
+                // The commit status is combined with the flag built up by the loop, so an earlier
+                // false, including a title mismatch, is kept when the commit succeeds.
+                updated &= transUpdateEle.Commit() == TransactionStatus.Committed;
             }
             catch (Exception ex)
             {
@@ -226,9 +226,13 @@ namespace WelviVio.Revit
                     {
                         Connector connFitting = this.GetConnectConnector(conn);
 
-                        // connFitting can be null when no qualifying partner is found. A
-                        // non-family owner, such as another pipe, ends the scan of the remaining
-                        // connectors.
+                        // connFitting is null when no qualifying partner is found, and that
+                        // connector is skipped. A non-family owner, such as another pipe, ends
+                        // the scan of the remaining connectors.
+                        if (connFitting == null)
+                        {
+                            continue;
+                        }
                         FamilyInstance fiFitting = connFitting.Owner as FamilyInstance;
                         if (fiFitting == null)
                         {
@@ -359,9 +363,9 @@ namespace WelviVio.Revit
 
         protected override bool Update(string docTitle)
         {
-            // This starts as false, and false combined with &= stays false. Only the commit status
-            // and the sprinkler writes set the final result.
-            bool updated = false;
+            // This starts as true. A false from a pipe, a title mismatch, the commit status or a
+            // sprinkler write makes the final result false.
+            bool updated = true;
 
             List<HYUpdateElementInfo> connectorEleInfos = new List<HYUpdateElementInfo>();
 
@@ -397,7 +401,7 @@ namespace WelviVio.Revit
                     }
                 }
                 this.document.Regenerate();
-                updated = transUpdateEle.Commit() == TransactionStatus.Committed;
+                updated &= transUpdateEle.Commit() == TransactionStatus.Committed;
 
                 // Runs after the commit. A failed flow write makes the result false but does not
                 // undo the pipe changes already committed.
