@@ -98,7 +98,8 @@ namespace WelviVio.Revit
                 // the result is reported as false.
                 if (transaction != null && transaction.GetStatus() != TransactionStatus.Committed)
                 {
-                    transaction.RollBack();
+                    if (transaction.GetStatus() == TransactionStatus.Started)
+                        transaction.RollBack();
                     isOK = false;
                 }
             }
