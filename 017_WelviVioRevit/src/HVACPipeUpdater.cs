@@ -64,7 +64,7 @@ namespace WelviVio.Revit
                     }
                 }
                 this.document.Regenerate();
-                ret = transUpdateEle.Commit() == TransactionStatus.Committed;
+                ret &= transUpdateEle.Commit() == TransactionStatus.Committed;
             }
             catch (Exception ex)
             {
