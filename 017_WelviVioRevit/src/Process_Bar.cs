@@ -891,7 +891,8 @@ namespace WelviVio.Revit
                     }
                 }
                 document.Regenerate();
-                updatePipeSucceed = tran.Commit() == TransactionStatus.Committed;
+                if (updatePipeSucceed)
+                    updatePipeSucceed = tran.Commit() == TransactionStatus.Committed;
             }
             catch (Exception e)
             {
