@@ -284,8 +284,10 @@ namespace WelviVio.Revit
 
             var result = new List<SearchNode>();
 
-            // The element must be point-based, because its location is cast to LocationPoint.
-            var nextElems = GetElementsByPoint(connector.Document, ((LocationPoint)connector.Location).Point, connector.Id);
+            // A point-based element is searched from its location point, a curve-based one from its midpoint.
+            var locPoint = connector.Location as LocationPoint;
+            var searchPoint = locPoint != null ? locPoint.Point : ((LocationCurve)connector.Location).Curve.Evaluate(0.5, true);
+            var nextElems = GetElementsByPoint(connector.Document, searchPoint, connector.Id);
             if (nextElems == null)
             {
                 Log.Warning("Next Element is Null ");
@@ -316,7 +318,7 @@ namespace WelviVio.Revit
                     continue;
                 }
 
-                searchNode = new SearchNode(System, nextElem, ((LocationPoint)connector.Location).Point) { PreviousNode = this };
+                searchNode = new SearchNode(System, nextElem, searchPoint) { PreviousNode = this };
 
 
                 this.System.Add(searchNode);
@@ -433,12 +435,12 @@ namespace WelviVio.Revit
             {
                 int r; if (!int.TryParse(sysName[i].ToString(), out r))
                 {
-                    if (i <= 0)
+                    if (i == sysName.Length - 1)
                     {
                         return sysName;
                     }
 
-                    result = sysName.Substring(0, i);
+                    result = sysName.Substring(0, i + 1);
                     break;
                 }
             }
@@ -452,12 +454,12 @@ namespace WelviVio.Revit
 
             Log.Info($"GetElementByPoint_None  000 ");
 
-            Element exceptElement = doc.GetElementById(exceptId);
+            Element exceptElement = exceptId == ElementId.InvalidElementId ? null : doc.GetElementById(exceptId);
             FilteredElementCollector filteredElements = new FilteredElementCollector(doc);
-            ElementIntersectsElementFilter intersectsFilter = new ElementIntersectsElementFilter(exceptElement);
+            ElementIntersectsElementFilter intersectsFilter = exceptElement == null ? null : new ElementIntersectsElementFilter(exceptElement);
 
             //方案二  火喷之类的无连接
-            var fiNoHaveCon = filteredElements.OfClass(typeof(FamilyInstance)).WherePasses(intersectsFilter).ToElements().Where(f => f.HasConnectors()).ToList();
+            var fiNoHaveCon = exceptElement == null ? new List<Element>() : filteredElements.OfClass(typeof(FamilyInstance)).WherePasses(intersectsFilter).ToElements().Where(f => !f.HasConnectors()).ToList();
 
             // The candidate is rejected if another end of the pipe is closer to it in plan. That
             // way an element is only taken at the end it belongs to.
@@ -678,6 +680,11 @@ namespace WelviVio.Revit
                     {
                         exceptId = (connector as Element).Id;
                     }
+
+                    // An owner from another document is not in this one, so nothing is excluded.
+                    var ownerDoc = connector is Connector ? (connector as Connector).Owner.Document : (connector as Element).Document;
+                    if (!ownerDoc.Equals(doc))
+                        exceptId = ElementId.InvalidElementId;
 
                     searchId = GetElementByPoint(doc, point, exceptId);
                     break;
