@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BelroVik.Tests
 {
-    /// <summary>The commands of 006 (BelroVik.Command) run through the host with their forms answered.</summary>
+    /// <summary>The commands of BelroVik.Command run through the host with their forms answered.</summary>
     public class BelroVikCommandTests
     {
         const string EmptyModel = @"{ ""Title"": ""t"", ""ActiveViewId"": 2, ""Elements"": [

@@ -171,7 +171,7 @@ namespace BelroVik.Tests
         }
 
         // A road drawn in Revit: plan and fine 3D views, the project number, a lamp, a bridge body (a model group) and a
-        // corner radius dimension. The rest comes from the 006 commands.
+        // corner radius dimension. The rest comes from the BelroVik.Command commands.
         const string RoadModel = @"{ ""Title"": ""road"", ""ActiveViewId"": 2, ""Elements"": [
   { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
   { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1, ""SketchPlaneId"": 4 },
@@ -195,7 +195,7 @@ namespace BelroVik.Tests
   { ""type"": ""0"", ""start"": [""500040"", ""3500005""], ""end"": [""500070"", ""3500005""] } ] },
   { ""AxisData"": [ { ""type"": ""0"", ""start"": [""500010"", ""3500030""], ""end"": [""500040"", ""3500040""] } ] } ]";
 
-        /// <summary>Sets up the road project with the 006 commands, as a user does, each answered through its form.</summary>
+        /// <summary>Sets up the road project with the BelroVik.Command commands, as a user does, each answered through its form.</summary>
         internal static Document RoadProject()
         {
             var doc = TestHost.Model(RoadModel);

@@ -100,7 +100,7 @@ namespace BelroVik.Tests
             return messages;
         }
 
-        // Pipes and nodes for the 006 commands to define; a pipe runs along y = its id.
+        // Pipes and nodes for the BelroVik.Command commands to define; a pipe runs along y = its id.
         static string UtilityModel(params string[] elements) => @"{ ""Title"": ""utility"", ""ActiveViewId"": 2, ""Elements"": [
   { ""Class"": ""Level"", ""Id"": 1, ""Name"": ""1F"", ""Elevation"": 0.0, ""Category"": ""OST_Levels"" },
   { ""Class"": ""ViewPlan"", ""Id"": 2, ""Name"": ""1F"", ""ViewType"": 1, ""LevelId"": 1 },
@@ -114,7 +114,7 @@ namespace BelroVik.Tests
         static string NodeJson(int id, string system) =>
             "{\"Class\":\"FamilyInstance\",\"Id\":" + id + ",\"Name\":\"井\",\"Location\":{\"Point\":[" + id + ",50,0]},\"Parameters\":{\"系统类型\":\"" + system + "\",\"直径\":3.0}}";
 
-        /// <summary>Runs a 006 define command on the picks; each form it opens is filled by the next action, then OK.</summary>
+        /// <summary>Runs a BelroVik.Command define command on the picks; each form it opens is filled by the next action, then OK.</summary>
         static void Define(string command, Document doc, string picks, params Action<Form>[] fills)
         {
             var queue = new Queue<Action<Form>>(fills);

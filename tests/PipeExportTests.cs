@@ -11,7 +11,7 @@ using Xunit;
 
 namespace BelroVik.Tests
 {
-    /// <summary>Exports of projects set up by the 006 commands: a utility tunnel and a sponge-city project.</summary>
+    /// <summary>Exports of projects set up by the BelroVik.Command commands: a utility tunnel and a sponge-city project.</summary>
     public class PipeExportTests
     {
         // Three continuous lines (100 ft, 70.71 ft, 100 ft), a fine realistic 3D view; Revit's own project number.

@@ -14,7 +14,7 @@ using static BelroVik.Tests.BelroVikCommandTests;
 
 namespace BelroVik.Tests
 {
-    /// <summary>BelroVik.Command.CmdRoadModelCheck on road projects set up by the 006 commands.</summary>
+    /// <summary>BelroVik.Command.CmdRoadModelCheck on road projects set up by the BelroVik.Command commands.</summary>
     public class RoadModelCheckTests
     {
         // Two model groups (a plate and a structure) and, when asked, a radius dimension.

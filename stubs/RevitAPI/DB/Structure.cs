@@ -137,6 +137,6 @@ namespace Autodesk.Revit.DB.Structure
 
 namespace Autodesk.Revit.DB.Structure.StructuralSections
 {
-    // The namespace that 012's using directives name.
+    // The namespace that WelviVio.Revit's using directives name.
     public enum StructuralSectionShape { }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Revit's API (RevitAPI.dll): members 002_CommonMethod calls — Transform.ScaleBasis and Document.Create.NewRoom.
+// Stand-in for Revit's API (RevitAPI.dll): members CommonMethod calls — Transform.ScaleBasis and Document.Create.NewRoom.
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;

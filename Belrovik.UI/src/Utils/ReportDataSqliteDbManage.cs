@@ -31,7 +31,7 @@ namespace Belrovik.UI.Utils
     }
 
     /// <summary>
-    /// 报告数据库的操作。连接不带密码（002 的 SQLiteDatabaseAssist 带的密码，这里的 SQLite 无法使用），每次操作后关闭。
+    /// 报告数据库的操作。连接不带密码（CommonMethod 的 SQLiteDatabaseAssist 带的密码，这里的 SQLite 无法使用），每次操作后关闭。
     /// </summary>
     public class ReportDataDb
     {
