@@ -425,7 +425,7 @@ namespace WelviVio.MEP
             {
                 // These category ids must stay in step with the ids DefinitionLineType maps to
                 // line styles.
-                return elem.Category != null && (elem.Category.Id.IntegerValue == -2001140 || elem.Category.Id.IntegerValue == -2008099);
+                return elem.Category != null && (elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_MechanicalEquipment || elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Sprinklers);
             }
 
             /// <summary>
@@ -441,7 +441,7 @@ namespace WelviVio.MEP
         {
             public bool AllowElement(Element elem)
             {
-                return elem.Category != null && elem.Category.Id.IntegerValue == -2008085;
+                return elem.Category != null && elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_FireAlarmDevices;
             }
 
             public bool AllowReference(Reference reference, XYZ position)

@@ -15,17 +15,17 @@ namespace WelviVio.MEP
             ElementId toChangeLineStyleId = null;
             // Maps each of the three device category ids to its own line style name. These ids
             // must match the selection filters.
-            if (elem.Category.Id.IntegerValue == -2008099)
+            if (elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Sprinklers)
             {
                 string newLineStyleName = "Hy_SprinklersProtectRangeLineStyle";
                 toChangeLineStyleId = ReturnLineStyleId(doc, detailCurve, newLineStyleName);
             }
-            else if (elem.Category.Id.IntegerValue == -2001140)
+            else if (elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_MechanicalEquipment)
             {
                 string newLineStyleName = "Hy_MechanicalEquipmentProtectRangeLineStyle";
                 toChangeLineStyleId = ReturnLineStyleId(doc, detailCurve, newLineStyleName);
             }
-            else if (elem.Category.Id.IntegerValue == -2008085)
+            else if (elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_FireAlarmDevices)
             {
                 string newLineStyleName = "Hy_FireAlarmDevicesProtectRangeLineStyle";
                 toChangeLineStyleId = ReturnLineStyleId(doc, detailCurve, newLineStyleName);
