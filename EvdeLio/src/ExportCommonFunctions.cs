@@ -83,7 +83,7 @@ namespace EvdeLio
         /// Leaves all four outputs unchanged for an empty list. The else-if is sound only because
         /// the first point sets min and max to the same value.
         /// </summary>
-        public static void GetExt(List<ZalneRen> boundarys, ref double dMinX, ref double dMinY, ref double dMaxX, ref double dMaxY)
+        public static void GetExt(List<ElevationPoint> boundarys, ref double dMinX, ref double dMinY, ref double dMaxX, ref double dMaxY)
         {
             for (int i = 0; i < boundarys.Count; i++)
             {
@@ -121,7 +121,7 @@ namespace EvdeLio
         /// reaches 100 on either axis are left out of the index. With the cell sizes chosen in
         /// SimplifyFunction, that cannot happen.
         /// </summary>
-        public static void BuildGridIndex(List<ZalneRen> arrPos, double dGridMinX, double dGridMinY, double dGridXSize, double dGridYSize, ref List<List<int>> pGridBuffer)
+        public static void BuildGridIndex(List<ElevationPoint> arrPos, double dGridMinX, double dGridMinY, double dGridXSize, double dGridYSize, ref List<List<int>> pGridBuffer)
         {
             pGridBuffer = new List<List<int>>();
             for (int i = 0; i < 10000; i++)
@@ -147,9 +147,9 @@ namespace EvdeLio
         /// is kept only when nothing in the searched cells is higher and it is more than 1.0 above
         /// that kept point. Otherwise it is dropped.
         /// </summary>
-        public static void SimplifyFunction(double dDist, ref List<ZalneRen> m_elevPts)
+        public static void SimplifyFunction(double dDist, ref List<ElevationPoint> m_elevPts)
         {
-            List<ZalneRen> newPts = new List<ZalneRen>();
+            List<ElevationPoint> newPts = new List<ElevationPoint>();
             double dMaxX = 0.0, dMaxY = 0.0, dMinX = 0.0, dMinY = 0.0;
             double dXSize = 0.0, dYSize = 0.0;
             GetExt(m_elevPts, ref dMinX, ref dMinY, ref dMaxX, ref dMaxY);
@@ -166,8 +166,8 @@ namespace EvdeLio
             int nPass = 0;
             int nHigh;
             bool bHigher = false;
-            ZalneRen pt;
-            ZalneRen refPt;
+            ElevationPoint pt;
+            ElevationPoint refPt;
             int iMinX, iMaxX, iMinY, iMaxY;
             //抽点
             for (int pi = 0; pi < m_elevPts.Count; pi++)
@@ -262,7 +262,7 @@ namespace EvdeLio
         /// skipped. Fields that do not parse become 0.0. The result is false only when the list is
         /// empty afterwards, including when the file is missing.
         /// </summary>
-        public static bool XyzToPoints(string input, string sSplit, ref List<ZalneRen> tinPts)
+        public static bool XyzToPoints(string input, string sSplit, ref List<ElevationPoint> tinPts)
         {
             if (File.Exists(input))
             {
@@ -272,7 +272,7 @@ namespace EvdeLio
                     string strLs = sr.ReadLine();
                     string[] words = strLs.Split(new string[] { sSplit }, StringSplitOptions.RemoveEmptyEntries);
                     if (words.Count<string>() < 3) continue;
-                    ZalneRen item = new ZalneRen();
+                    ElevationPoint item = new ElevationPoint();
                     item.x = words[0].ToDouble(0.0);
                     item.y = words[1].ToDouble(0.0);
                     item.z = words[2].ToDouble(0.0);
@@ -287,10 +287,10 @@ namespace EvdeLio
         /// Appends to an existing file, in the system default encoding, with three decimals per
         /// value.
         /// </summary>
-        public static bool PointsToXyz(string output, string sSplit, ref List<ZalneRen> tinPts)
+        public static bool PointsToXyz(string output, string sSplit, ref List<ElevationPoint> tinPts)
         {
             StreamWriter sw = new StreamWriter(output, true, Encoding.Default);
-            foreach (ZalneRen item in tinPts)
+            foreach (ElevationPoint item in tinPts)
             {
                 string s = item.x.ToString("f3") + sSplit + item.y.ToString("f3") + sSplit + item.z.ToString("f3");
                 sw.WriteLine(s);

@@ -130,7 +130,7 @@ namespace BelviLio.view
         {
             string separator = m_Dixing.GetFengefu();
             if (separator == "") separator = " ";
-            var points = new List<ZalneRen>();
+            var points = new List<ElevationPoint>();
             if (!ExportCommonFunctions.XyzToPoints(input, separator, ref points))
             {
                 MessageBox.Show("地形文件读取失败！");
