@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using System.Runtime.InteropServices;
 
 namespace WelviVio.Public
 {
@@ -63,9 +62,6 @@ namespace WelviVio.Public
             return image;
         }
 
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         //完成转换的方法
         private static BitmapSource ChangeBitmapToBitmapSource(System.Drawing.Bitmap bmp)
         {
@@ -88,7 +84,7 @@ namespace WelviVio.Public
             {
                 if (hBitmap != IntPtr.Zero)
                 {
-                    DeleteObject(hBitmap);
+                    GDIDraw.GDI.DeleteObject(hBitmap);
                 }
             }
             return returnSource;

@@ -10,7 +10,6 @@ using System.Drawing;
 using System.ComponentModel;
 using Autodesk.Revit.DB.Architecture;
 using System.Drawing.Imaging;
-using System.Runtime.InteropServices;
 using Assist;
 
 namespace CommonMethod
@@ -308,9 +307,6 @@ namespace CommonMethod
             return string.Empty;
         }
 
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         // 相关的影响也captrue的函数
         public static Image CutAndCreateImage(Image fromImage, int width, int height, int iUpperLeftX, int iUpperLeftY)
         {
@@ -327,7 +323,7 @@ namespace CommonMethod
                 // below does not affect the returned image.
                 IntPtr hBitmap = bitmap.GetHbitmap();
                 Image toImage = System.Drawing.Image.FromHbitmap(hBitmap);
-                DeleteObject(hBitmap);
+                GDIDraw.GDI.DeleteObject(hBitmap);
                 bitmap.Dispose();
                 g.Dispose();
                 return toImage;
