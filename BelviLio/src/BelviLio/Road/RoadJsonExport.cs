@@ -248,14 +248,8 @@ namespace BelviLio.Road
             // end meets its start.
             List<RoadLineType> allLineTypes = new List<RoadLineType>();
             allLineTypes.Add(roadLineTypes[0]);
-            bool[] joinedFlags = new bool[roadLineTypes.Count];
-            bool progress = true;
-            while (progress)
-            {
-            progress = false;
             for (int i = 1; i < roadLineTypes.Count; i++)
             {
-                if (joinedFlags[i]) continue;
                 XYZ sta = roadLineTypes[i].sta;
                 XYZ end = roadLineTypes[i].end;
 
@@ -285,15 +279,15 @@ namespace BelviLio.Road
                         disMin = d2;
                     }
                 }
-                // A segment joins only if its gap is under 1 internal unit; otherwise it is tried
-                // again on the next pass, and left out without any message if no pass joins it.
+                // A segment joins only if its gap is under 1 internal unit; otherwise it is left
+                // out without any message. After a join the scan starts again, so a segment passed
+                // by may meet the chain now.
                 if (disMin < 1)
                 {
                     allLineTypes.Insert(isstaFirst ? staInd : staInd + 1, roadLineTypes[i]);
-                    joinedFlags[i] = true;
-                    progress = true;
+                    roadLineTypes.RemoveAt(i);
+                    i = 0;
                 }
-            }
             }
             if (staid != -1)
             {
