@@ -84,7 +84,7 @@ namespace Belrovik.UI.TagUC
            }
            // Both designer items are non-empty, so this check fails only when a stored type is not
            // among them and nothing is selected.
-           if (!string.IsNullOrEmpty(Convert.ToString(cbMarkType.SelectedItem)))
+           if (cbMarkType.SelectedItem != null && !string.IsNullOrEmpty(cbMarkType.SelectedItem.ToString()))
            {
                dicData.Add("标记类型", cbMarkType.SelectedItem.ToString());
            }
