@@ -815,12 +815,17 @@ namespace BelroVik.Tests
             result = Run("BelroVik.Command.ShowSystemInfoCmd", doc, "42\n\n", f =>
             {
                 Choose(f, "cmbNodeType", "管道交叉井");
-                TestHost.Find<Control>(f, "tb2").Text = "2.5";
+                // 断面高度 is typed key by key, through a value below one.
+                var tb2 = TestHost.Find<System.Windows.Forms.TextBox>(f, "tb2");
+                var wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                foreach (char c in "0.5")
+                    wndProc.Invoke(tb2, new object[] { Message.Create(tb2.Handle, 0x0102 /* WM_CHAR */, (IntPtr)c, IntPtr.Zero) });
                 TestHost.Find<Control>(f, "tb3").Text = "1.5";
                 Ok(f);
             }, out messages, out output);
             Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
             Assert.Equal("管道交叉井", Data(doc, 42)["节点类型"]);
+            Assert.Equal("0.5", Data(doc, 42)["断面高度"]);
 
             Assert.Null(Statistics(doc, out bjsx));
             Assert.Equal("", bjsx);

@@ -126,8 +126,12 @@ namespace BelroVik.Tests
             result = Run("BelroVik.Command.CmdSetRadiusTag", doc, "42\n" + good + "\n", f => { Choose(f, "cb道路名称", "和平路"); Ok(f); }, out messages, out output);
             Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
 
-            // Project information is complete: no 1050 row. The count rows (tag name, count) are left out here.
+            // Project information is complete: no 1050 row, and one line in the sub-item log. The count rows
+            // (tag name, count) are left out here.
+            string log = Path.Combine(Path.GetTempPath(), "SubItemLog.dat");
+            File.Delete(log);
             var rows = Check(doc, "项目信息检查", "道路中心线检查", "模型定义统计检查", "审查标记", "转角红线半径标注").Where(r => r.Split('|')[3] == "");
+            Assert.Single(File.ReadAllLines(log), l => l.StartsWith("项目信息检查"));
             Assert.Equal(new[]
             {
                 $"1055|1|{lines[0]}|||正确|",

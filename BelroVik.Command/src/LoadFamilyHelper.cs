@@ -57,8 +57,8 @@ namespace BelroVik.Command
         }
 
         /// <summary>
-        /// Unlike Load, an existing family of the same name is deleted and reloaded from the file.
-        /// Both steps sit in one transaction, so they commit or roll back together.
+        /// Unlike Load, an existing family of the same name is reloaded over from the file; its
+        /// placed instances stay on it.
         /// </summary>
         public Family LoadForUpload(Document doc)
         {
@@ -80,8 +80,7 @@ namespace BelroVik.Command
                 else
                 {
                     trans.Start();
-                    doc.Delete(family.Id);
-                    doc.LoadFamily(fileinfo.FullName, out family);
+                    doc.LoadFamily(fileinfo.FullName, new HYFamilyOptions(), out _);
                     trans.Commit();
                 }                
             }

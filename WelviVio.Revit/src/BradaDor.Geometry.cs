@@ -577,10 +577,10 @@ namespace WelviVio.Revit
             // The radius parameter is tried first and is set to half the value. The diameter
             // parameter is used only when the radius parameter is read-only. Millimetres are
             // converted to feet.
-            if (para.IsReadOnly)
+            if (para == null || para.IsReadOnly)
             {
                 para = fi.GetParameter("公称直径");
-                if (para.IsReadOnly)
+                if (para == null || para.IsReadOnly)
                 {
                     errormsg = "族实例的公称直径和公称半径均为只读";
                 }

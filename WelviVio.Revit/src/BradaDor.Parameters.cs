@@ -721,13 +721,13 @@ namespace WelviVio.Revit
             // Default boundary options are used for both the space and the room.
             IList<IList<BoundarySegment>> spaceList = space.GetBoundarySegments(new SpatialElementBoundaryOptions());
             IList<IList<BoundarySegment>> roomList = room.GetBoundarySegments(new SpatialElementBoundaryOptions());
-            Curve boundaryS = null;
-            Curve boundaryR = null;
+            List<Curve> boundaryS = new List<Curve>();
+            List<Curve> boundaryR = new List<Curve>();
             foreach (IList<BoundarySegment> segments in spaceList)
             {
                 foreach (BoundarySegment segment in segments)
                 {
-                    boundaryS = UnifiedModified.GetBoundarySegmentCurve(segment);
+                    boundaryS.Add(UnifiedModified.GetBoundarySegmentCurve(segment));
                 }
             }
 
@@ -735,27 +735,18 @@ namespace WelviVio.Revit
             {
                 foreach (BoundarySegment segment in segments)
                 {
-                    boundaryR = UnifiedModified.GetBoundarySegmentCurve(segment);
+                    boundaryR.Add(UnifiedModified.GetBoundarySegmentCurve(segment));
                 }
             }
-            sucessFull = false;
+            sucessFull = boundaryS.Count == boundaryR.Count;
             // The curves match if their end points coincide in either direction, so a curve traced
             // the opposite way still counts as equal.
-            if (boundaryS.GetHYEndPoint(0).IsAlmostEqualTo(boundaryR.GetHYEndPoint(0)))
+            foreach (Curve curveS in boundaryS)
             {
-                if (boundaryS.GetHYEndPoint(1).IsAlmostEqualTo(boundaryR.GetHYEndPoint(1)))
+                if (!boundaryR.Any(curveR => (curveS.GetHYEndPoint(0).IsAlmostEqualTo(curveR.GetHYEndPoint(0)) && curveS.GetHYEndPoint(1).IsAlmostEqualTo(curveR.GetHYEndPoint(1)))
+                    || (curveS.GetHYEndPoint(0).IsAlmostEqualTo(curveR.GetHYEndPoint(1)) && curveS.GetHYEndPoint(1).IsAlmostEqualTo(curveR.GetHYEndPoint(0)))))
                 {
-                    sucessFull = true;
-                }
-            }
-            else
-            {
-                if (boundaryS.GetHYEndPoint(0).IsAlmostEqualTo(boundaryR.GetHYEndPoint(1)))
-                {
-                    if (boundaryS.GetHYEndPoint(1).IsAlmostEqualTo(boundaryR.GetHYEndPoint(0)))
-                    {
-                        sucessFull = true;
-                    }
+                    sucessFull = false;
                 }
             }
             return sucessFull;

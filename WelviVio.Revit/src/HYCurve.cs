@@ -195,7 +195,7 @@ namespace WelviVio.Revit
                     }
                     else
                     {
-                        result.Add(xyzs[(int)(xyzs.Count * (1 - radio) + 0.5)]);
+                        result.Add(xyzs[(int)xcount - 1 - (int)(xyzs.Count * radio + 0.5)]);
                     }
                 }
             }
@@ -216,6 +216,10 @@ namespace WelviVio.Revit
                         i1 = (int)Math.Floor(Lamda * (i + radio));
                         i2 = (int)Math.Ceiling(Lamda * (i + radio));
                         dLamda = Lamda * (i + radio) - i1;
+                        if (i2 > xcount - 1)
+                        {
+                            i2 = (int)xcount - 1;
+                        }
                         StartPoint = xyzs[i1];
                         EndPoint = xyzs[i2];
                         XYZ vec = EndPoint - StartPoint;
@@ -509,17 +513,17 @@ namespace WelviVio.Revit
         /// <returns></returns>
         public XYZ GetProject(XYZ point, bool unBound = false)
         {
-            // MakeUnbound changes the shared curve permanently. Later calls see it unbound, and
-            // the cached isBound flag is not updated.
+            Curve projectCurve = curve;
             if (unBound)
             {
-                curve.MakeUnbound();
+                projectCurve = curve.Clone();
+                projectCurve.MakeUnbound();
             }
 
             IntersectionResult result = new IntersectionResult();
             // Project clamps to the bounded range, so a point beyond an end projects onto that
             // endpoint.
-            result = curve.Project(point);
+            result = projectCurve.Project(point);
 
             XYZ PntTo = null;
             if (result != null)
@@ -570,7 +574,7 @@ namespace WelviVio.Revit
             {
                 // A projection landing on either endpoint counts as off the curve. This covers
                 // points beyond either end, because Project clamps them there.
-                if (projectPoint.IsAlmostEqualTo(startPoint) || projectPoint.IsAlmostEqualTo(endPoint))
+                if (projectPoint.IsAlmostEqualTo(startPoint) || projectPoint.IsAlmostEqualTo(endPoint) || !projectPoint.IsAlmostEqualTo(point))
                 {
                     result = false;
                 }

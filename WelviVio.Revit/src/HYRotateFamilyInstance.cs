@@ -142,9 +142,8 @@ namespace WelviVio.Revit
             if (null == fi) return "族实例不能为空！";
             Autodesk.Revit.DB.Document doc = fi.Document;
             Autodesk.Revit.DB.Line lineAxis = doc.CreatHYLine(basePnt, vector, false);
-            // Unlike the methods above, degree is passed straight through as radians with no
-            // conversion.
-            ElementTransformUtils.RotateElement(doc, fi.Id, lineAxis, degree);
+            double angle = degree / 180 * System.Math.PI;
+            ElementTransformUtils.RotateElement(doc, fi.Id, lineAxis, angle);
             return "";
         }
 

@@ -175,7 +175,7 @@ namespace WelviVio.Revit
             {
                 return elementList;
             }
-            IEnumerable<Document> linkDocuments = doc.GetLinkDocuments();
+            List<LinkedDocument> linkDocuments = RevitUtility.GetLinkedDocuments(doc);
             double[] viewRange = GetViewRange2(doc.ActiveView, beConnFixtures);
             if (viewRange == null)
             {
@@ -186,7 +186,7 @@ namespace WelviVio.Revit
             // the Outline.
             Outline outline = CreatOutLine(viewRange, pickedBox.Max, pickedBox.Min);
             BoundingBoxIntersectsFilter intersectsFilter = new BoundingBoxIntersectsFilter(outline);
-            // Host elements keep pipes; linked documents go through the same filter with pipes
+            // Host elements keep pipes; linked documents go through the same box with pipes
             // removed.
             elementList = GetElementFormDoc(doc, intersectsFilter, true);
             if (linkDocuments == null)
@@ -199,9 +199,8 @@ namespace WelviVio.Revit
                 {
                     continue;
                 }
-                // The same outline is used in linked documents, which uses host coordinates and
-                // ignores any link transform.
-                var list = GetElementFormDoc(linkDoc, intersectsFilter, false);
+                // The picked box is taken into the link's own coordinates.
+                var list = GetElementFormDoc(linkDoc.Document, new BoundingBoxIntersectsFilter(linkDoc.GetOutlineInDocument(outline.MinimumPoint, outline.MaximumPoint)), false);
                 elementList.AddRange(list);
 
             }

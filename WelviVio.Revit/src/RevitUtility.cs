@@ -96,6 +96,15 @@ namespace WelviVio.Revit
         }
 
         /// <summary>
+        /// 当前文档中的范围框换算到链接文档坐标：取换算后各角点的外包框（链接只绕竖轴转动）
+        /// </summary>
+        public Outline GetOutlineInDocument(XYZ min, XYZ max)
+        {
+            var corners = new[] { min, max, new XYZ(min.X, max.Y, min.Z), new XYZ(max.X, min.Y, max.Z) }.Select(p => GetPointInDocument(p)).ToList();
+            return new Outline(new XYZ(corners.Min(p => p.X), corners.Min(p => p.Y), corners.Min(p => p.Z)), new XYZ(corners.Max(p => p.X), corners.Max(p => p.Y), corners.Max(p => p.Z)));
+        }
+
+        /// <summary>
         /// 当前文档中的点是否落在链接文档的构件范围内
         /// </summary>
         public bool ContainsPoint(XYZ point)

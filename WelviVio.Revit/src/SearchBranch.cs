@@ -230,6 +230,7 @@ namespace WelviVio.Revit
 		{
 			element = Node.Element;
 			rootElement = Node;
+			allElement.Clear();
 			if(element == null)
 			{
 				throw new Exception("请正确构造类");

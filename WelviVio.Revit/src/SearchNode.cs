@@ -754,9 +754,7 @@ namespace WelviVio.Revit
             //此情况为先一来就在链接文档中点一处,通过起始文档中相应构件的点查找当前链接文档中图元,实现拾取外链文档构件
             if (curLinkedDoc != null)
             {
-                // Only the translation of the link transform is applied. A rotated link instance
-                // would put this point elsewhere.
-                searchPointInCurDoc = connector.Origin + curLinkedDoc.Transform.Origin;
+                searchPointInCurDoc = curLinkedDoc.Transform.OfPoint(connector.Origin);
             }
 
             Log.Info($"GetNextElementInLinkDocument  链接文档个数： {documents.Count()}");
@@ -857,9 +855,7 @@ namespace WelviVio.Revit
             if (linkInst == null)
                 return null;
 
-            // The link point is moved into host coordinates by translation alone, like the forward
-            // search.
-            var curPoint = linkInst.GetTransform().Origin + connectorInLinkDocument.Origin;
+            var curPoint = linkInst.GetTransform().OfPoint(connectorInLinkDocument.Origin);
             return GetElementByPoint(RevitUtility.CurrentDocument, curPoint, connectorInLinkDocument, searchSystemFilter);
         }
 

@@ -324,9 +324,9 @@ namespace Belrovik.UI.Check
                     {
                         System.Windows.Forms.MessageBox.Show(ex.Message, "提示");
                     }
-                    //向主UI窗口发送主检查项的“检测结束”消息
-                    SendMainCheckItemEndMessage2MainForm(CheckItemID);
                 }
+                //向主UI窗口发送主检查项的“检测结束”消息
+                SendMainCheckItemEndMessage2MainForm(CheckItemID);
                 #endregion
             }
             catch (Exception MyEx)
@@ -388,9 +388,6 @@ namespace Belrovik.UI.Check
                                 break;
                             }
                         }
-
-                        SendEndMessage2MainForm(subCheckId);
-                        LogManager.WriteSubItemLogReport(CheckItemID, subCheckId);
                     }
                 }
                 else
@@ -407,7 +404,6 @@ namespace Belrovik.UI.Check
                 // At most one report row is made per run, and it has no element attached.
                 lstDatas.Add(new ReportDataBase(doc.PathName) { CheckDateTime = DateTime.Now, CheckTypeID = checkId, CheckSubTypeID = subCheckId, WarningDescription = errorStr });
             }
-            SendMainCheckItemEndMessage2MainForm(CheckItemID);
             return lstDatas;
         }
 

@@ -91,7 +91,7 @@ namespace Belrovik.UI.Check
                     {
                         Dictionary<string, string> data = manager.GetData(ele);
                         //检查交叉口类型是否含有数据值
-                        if (data.ContainsKey("交叉口类型"))
+                        if (data != null && data.ContainsKey("交叉口类型"))
                         {
                             string typeValue = data.First(q => q.Key == "交叉口类型").Value;
                             //这些情况下不需检查
@@ -105,10 +105,9 @@ namespace Belrovik.UI.Check
                             var joinDimension = cornerDimensionList.Where(q => GetRightTag(q, manager, ele.Id.ToString())).ToList();
                             if (joinDimension.Count == 0)
                             {
-                                // Both road name keys must exist; a missing one throws and the
-                                // catch ends the check for all remaining tags.
-                                var laneName = data.First(q => q.Key == "道路名称").Value;
-                                var joinLaneName = data.First(q => q.Key == "相交道路名称").Value;
+                                // A missing road name key leaves that name empty in the message.
+                                var laneName = data.FirstOrDefault(q => q.Key == "道路名称").Value;
+                                var joinLaneName = data.FirstOrDefault(q => q.Key == "相交道路名称").Value;
                                 string errMessage = string.Format("{0}与{1}的交叉口没有设置转弯红线半径标注", laneName, joinLaneName);
                                 AddReportDataBase(ele, ref m_lstDatas, errMessage, "错误", checkid);
                             }
@@ -131,10 +130,10 @@ namespace Belrovik.UI.Check
                 Dictionary<string, string> data = manager.GetData(ele);
                 // ContainsValue checks all values, so "转角红线半径" may sit under any key, not only
                 // "标记类型".
-                if (data.ContainsKey("标记类型") && data.ContainsValue("转角红线半径"))
+                if (data != null && data.ContainsKey("标记类型") && data.ContainsValue("转角红线半径"))
                 {
                     //获取交叉口
-                    if (data.First(q => q.Key == "关联交叉口ID").Value == id)
+                    if (data.FirstOrDefault(q => q.Key == "关联交叉口ID").Value == id)
                     {
                         return true;
                     }

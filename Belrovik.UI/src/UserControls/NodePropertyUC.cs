@@ -328,8 +328,9 @@ namespace Belrovik.UI.UserControls
         }
 
         /// <summary>
-        /// Accepts only values above zero; zero, empty or unparsable text is rolled back with Undo
-        /// and focus returns to the box, so zero is refused even though the box allows it.
+        /// Runs when focus leaves the box, so partial input such as "0." is not judged. Accepts only
+        /// values above zero; zero, empty or unparsable text is rolled back with Undo, so zero is
+        /// refused even though the box allows it.
         /// </summary>
         private void CheckValueMoreThan0(object sender, EventArgs e)
         {
@@ -348,7 +349,6 @@ namespace Belrovik.UI.UserControls
             {
             }
             hyTextBox.Undo();
-            hyTextBox.Focus();
         }
     }
 }

@@ -73,9 +73,8 @@ namespace CommonMethod
             {
                 MessageBox.Show("数据库打开失败！" + e.Message, "提示", MessageBoxButtons.RetryCancel);
             }
-            // Returns true once the file exists, even if opening the connection failed and only a
-            // message box was shown; callers must check IsOpened for the real state.
-            return true;
+            // A connection that failed to open (only a message box was shown) gives false.
+            return IsOpened();
         }
 
         public bool IsOpened()

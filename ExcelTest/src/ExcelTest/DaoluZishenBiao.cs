@@ -153,8 +153,9 @@ namespace ExcelTest
                                 d_key += "," + fendianData.StandardWidth;
                                 break;
                             case "敷设形式":
-                                d_key += "," + fendianData.StandardWidth;
-                                break;
+                                // A segment record holds no laying form; it is read like any
+                                // other attribute.
+                                goto default;
                             case "横断面形式":
                                 d_key += "," + fendianData.CrossSectionStyle;
                                 break;

@@ -147,9 +147,9 @@ namespace QuabeNixExportZiShenBiao
                 }
                 var neirongs = allShemchaNeirong[leixing];
                 string key = "";
-                if (!ExportCommonFunctions.ExtringKey(neirongs, "压力/电压") || systempName != "燃气" ||
-                    !ExportCommonFunctions.ExtringKey(neirongs, "压力/电压") || systempName != "长输管道" ||
-                    !schemaDic.ContainsKey("介质") || schemaDic["介质"] != "液化石油气")
+                if ((!ExportCommonFunctions.ExtringKey(neirongs, "压力/电压") || systempName != "燃气") &&
+                    (!ExportCommonFunctions.ExtringKey(neirongs, "压力/电压") || systempName != "长输管道" ||
+                    !schemaDic.ContainsKey("介质") || schemaDic["介质"] != "液化石油气"))
                 {
                     key += leixing;
                 }

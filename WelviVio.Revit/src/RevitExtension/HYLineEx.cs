@@ -31,9 +31,7 @@ namespace WelviVio.Revit.RevitExtension
         public static Line HYGetUnBound(XYZ startPoint, XYZ endPoint)
         {
             Line line = null;
-            // CreateUnbound takes an origin and a direction, so endPoint is used as the direction,
-            // not as a second point.
-            line = Line.CreateUnbound(startPoint, endPoint);
+            line = Line.CreateUnbound(startPoint, endPoint - startPoint);
             return line;
         }
 

@@ -54,12 +54,10 @@ namespace BelviLio.PipeJson
                 {
                     continue;
                 }
-                // Runs before the system name check, so elements of other systems still pass
-                // through the shared virtual node dictionary.
-                FindsStaEndNode(item, ref sNodeid, ref eNodeid, ref sP, ref eP, ref nodeIndex, ref ExportSetting.xujiedianDic);
-                Hashtable pipesHa = new Hashtable();
                 string systemName = ExportCommonFunctions.GetSystemName(item);
                 if (!nameList.Contains(systemName)) continue;
+                FindsStaEndNode(item, ref sNodeid, ref eNodeid, ref sP, ref eP, ref nodeIndex, ref ExportSetting.xujiedianDic);
+                Hashtable pipesHa = new Hashtable();
                 Dictionary<string, string> datas = manager.GetData(item);
                 // End points are converted to projected coordinates, and the slope below is worked
                 // out from these converted points.

@@ -47,12 +47,10 @@ namespace BelviLio.PipeJson
                 XYZ eP = new XYZ();
                 SystemPipeElementFilter sysfilter = new SystemPipeElementFilter(ExportSetting.curDoc, SystemElementFilter.pipeSystemNames);
                 if (!sysfilter.IsPipe(item)) continue;
-                // Runs for every pipe before the system name check, so other systems still pass
-                // through the shared virtual node dictionary.
-                FindsStaEndNode(item, ref sNodeid, ref eNodeid, ref sP, ref eP, ref nodeIndex, ref ExportSetting.xujiedianDic);
-                Hashtable pipesHa = new Hashtable();
                 string systemName = ExportCommonFunctions.GetSystemName(item);
                 if (!nameList.Contains(systemName)) continue;
+                FindsStaEndNode(item, ref sNodeid, ref eNodeid, ref sP, ref eP, ref nodeIndex, ref ExportSetting.xujiedianDic);
+                Hashtable pipesHa = new Hashtable();
                 XYZ projsp = Coordinate.GetProjOffXyzMi(GetEndPoint(item, 0));
                 XYZ projep = Coordinate.GetProjOffXyzMi(GetEndPoint(item, 1));
                 Dictionary<string, string> datas = manager.GetData(item);

@@ -216,13 +216,16 @@ namespace BelviLio.PipeJson
             if (-1 != stId)
             {
                 // If the marked start segment landed at the tail, the whole list is reversed so
-                // the path begins there. Only list order changes; each segment's start and end
-                // stay as they are.
+                // the path begins there, and each segment's start and end are swapped so every
+                // end still meets the next segment's start.
                 if (getRlst[getRlst.Count - 1].id.IntegerValue == stId)
                 {
                     List<RoadLineType> getRlst2 = new List<RoadLineType>();
                     for (int iii = getRlst.Count - 1; iii >= 0; iii--)
                     {
+                        var temp = getRlst[iii].sta;
+                        getRlst[iii].sta = getRlst[iii].end;
+                        getRlst[iii].end = temp;
                         getRlst2.Add(getRlst[iii]);
                     }
                     return getRlst2;

@@ -54,13 +54,11 @@ namespace BelviLio.PipeJson
                 
                 XYZ st = new XYZ();
                 XYZ ed = new XYZ();
-                // Runs before the system-name filter, so virtual nodes may be recorded for
-                // elements that are skipped afterwards.
+                string sysName = ExportCommonFunctions.GetSystemName(curPipe);
+                if (!nameList.Contains(sysName)) continue;
                 PipeBase.FindsStaEndNode(curPipe, ref stId, ref edId, ref st, ref ed, ref curHostId, ref ExportSetting.xujiedianDic);
 
                 Hashtable onePipe = new Hashtable();
-                string sysName = ExportCommonFunctions.GetSystemName(curPipe);
-                if (!nameList.Contains(sysName)) continue;
                 var cDic = cmsm.GetData(curPipe);
 
                 var projSt = Coordinate.GetProjOffXyzMi(GetEndPoint(curPipe, 0));

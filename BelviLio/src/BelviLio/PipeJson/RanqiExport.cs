@@ -56,14 +56,12 @@ namespace BelviLio.PipeJson
                 
                 XYZ st = new XYZ();
                 XYZ ed = new XYZ();
-                // Node lookup happens before the gas filter, so skipped elements may still leave
-                // entries in the shared virtual-node dictionary.
+                string sysName = ExportCommonFunctions.GetSystemName(curPipe);
+                if (!nameList.Contains(sysName)) continue;
                 PipeBase.FindsStaEndNode(curPipe, ref stId, ref edId, ref st, ref ed, ref curHostId, ref ExportSetting.xujiedianDic);
 
                 Hashtable onePipe = new Hashtable();
 
-                string sysName = ExportCommonFunctions.GetSystemName(curPipe);
-                if (!nameList.Contains(sysName)) continue;
                 var cDic = cmsm.GetData(curPipe);
 
                 var projSt = Coordinate.GetProjOffXyzMi(GetEndPoint(curPipe, 0));

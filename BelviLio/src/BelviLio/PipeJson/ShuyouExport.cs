@@ -60,22 +60,19 @@ namespace BelviLio.PipeJson
                     continue;
                 }
 
-                // This runs before the system-name check below. Pipes of other systems still
-                // update minShuiWenDianId and xujiedianDic even though they are skipped
-                // afterwards.
-                PipeBase.FindsStaEndNode(pipeEle, ref startNodeId, ref endNodeId, ref startPoint, ref endPoint,ref minShuiWenDianId,ref ExportSetting.xujiedianDic);
-
-                Hashtable json = new Hashtable();
-
-
                 string name = ExportCommonFunctions.GetSystemName(pipeEle);
 
-                // Pipes outside the accepted systems are dropped here, so no JSON record is
-                // written for them.
+                // Pipes outside the accepted systems are dropped here, before node lookup, so
+                // they leave no virtual node and no JSON record.
                 if (!nameList.Contains(name))
                 {
                     continue;
                 }
+
+                PipeBase.FindsStaEndNode(pipeEle, ref startNodeId, ref endNodeId, ref startPoint, ref endPoint,ref minShuiWenDianId,ref ExportSetting.xujiedianDic);
+
+                Hashtable json = new Hashtable();
+
 
                 Dictionary<string,string> dicInfo = manager.GetData(pipeEle);
 

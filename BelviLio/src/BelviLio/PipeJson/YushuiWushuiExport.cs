@@ -88,17 +88,17 @@ namespace BelviLio.PipeJson
                 }
 
 
-                PipeBase.FindsStaEndNode(pipeEle, ref startNodeId, ref endNodeId, ref startPoint, ref endPoint, ref minShuiWenDianId,ref ExportSetting.xujiedianDic);
-
-                Hashtable json = new Hashtable();
-
-
                 string name = ExportCommonFunctions.GetSystemName(pipeEle);
 
                 if (!nameList.Contains(name))
                 {
                     continue;
                 }
+
+                PipeBase.FindsStaEndNode(pipeEle, ref startNodeId, ref endNodeId, ref startPoint, ref endPoint, ref minShuiWenDianId,ref ExportSetting.xujiedianDic);
+
+                Hashtable json = new Hashtable();
+
 
                 Dictionary<string, string> dicInfo = manager.GetData(pipeEle);
 

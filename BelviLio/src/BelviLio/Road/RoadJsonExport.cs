@@ -292,12 +292,15 @@ namespace BelviLio.Road
             if (staid != -1)
             {
                 // When the chosen start segment is at the tail, the whole list is reversed so that
-                // it comes first. Segment directions are not swapped.
+                // it comes first, and each segment's start and end are swapped to match.
                 if (allLineTypes[allLineTypes.Count - 1].id.IntegerValue == staid)
                 {
                     List<RoadLineType> all = new List<RoadLineType>();
                     for (int j = allLineTypes.Count - 1; j >= 0; j--)
                     {
+                        XYZ temp = allLineTypes[j].sta;
+                        allLineTypes[j].sta = allLineTypes[j].end;
+                        allLineTypes[j].end = temp;
                         all.Add(allLineTypes[j]);
                     }
                     return all;
