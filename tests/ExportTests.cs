@@ -158,15 +158,22 @@ namespace BelroVik.Tests
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水管道" && r[2] == "管径=d299" && Math.Abs(double.Parse(r[3]) - 18.288) < 1e-9);
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "雨水检查井" && r[4] == "2");
 
-            // Telecom pipes whose properties were never defined are written without a hole count.
+            // Telecom pipes whose properties were never defined are written without a hole count; a gas pipe
+            // away from them is left out and leaves no node behind.
             outdir = NewDir();
-            result = Export(TestHost.Model(RainModel.Replace("雨水", "通信")), outdir, messages, out output);
+            result = Export(TestHost.Model(RainModel.Replace("雨水", "通信").Replace("\n] }", @",
+  { ""Class"": ""Pipe"", ""Id"": 22, ""Diameter"": 1.0, ""Location"": { ""Curve"": { ""Type"": ""Line"", ""Start"": [0, 50, 0], ""End"": [30, 50, 0] } },
+    ""Parameters"": { ""系统类型"": ""燃气"", ""长度"": 30.0, ""开始偏移"": 0.0, ""端点偏移"": 0.0 } }
+] }")), outdir, messages, out output);
             Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
             using (var zip = ZipFile.OpenRead(Path.Combine(outdir, "NJ2024-001.njm")))
             {
-                var pipes = JObject.Parse(Entry(zip, "files/hc_pipe.json"))["pipe"]["value"];
+                var pipeJson = JObject.Parse(Entry(zip, "files/hc_pipe.json"));
+                var pipes = pipeJson["pipe"]["value"];
                 Assert.Equal(2, pipes.Count());
                 Assert.All(pipes, p => Assert.Null(p["holeNum"]));
+                var ends = pipes.SelectMany(p => new[] { (int)p["snodeid"], (int)p["enodeid"] }).ToList();
+                Assert.All(pipeJson["node"]["common"], n => Assert.Contains((int)n["id"], ends));
             }
         }
 
@@ -196,7 +203,7 @@ namespace BelroVik.Tests
   { ""AxisData"": [ { ""type"": ""0"", ""start"": [""500010"", ""3500030""], ""end"": [""500040"", ""3500040""] } ] } ]";
 
         /// <summary>Sets up the road project with the BelroVik.Command commands, as a user does, each answered through its form.</summary>
-        internal static Document RoadProject()
+        internal static Document RoadProject(int startPiece = 0)
         {
             var doc = TestHost.Model(RoadModel);
             List<string> messages = null;
@@ -226,8 +233,8 @@ namespace BelroVik.Tests
             try { run("CmsImportRoandCenterLine", f => { }); }
             finally { Environment.SetEnvironmentVariable("HYIMPORTAXIS_FILE", null); }
             var lines = doc.Elements.OfType<Group>().Where(g => g.Name.StartsWith("道路中心线-")).ToList();
-            // 审查道路 中山路, one section; "选择起始线段" closes the form, the first piece is picked, the form comes back.
-            run("CmdSetRoandCenterLine|" + lines[0].Id.IntegerValue + "\n" + lines[0].GetMemberIds()[0].IntegerValue + "\n", f =>
+            // 审查道路 中山路, one section; "选择起始线段" closes the form, the start piece is picked, the form comes back.
+            run("CmdSetRoandCenterLine|" + lines[0].Id.IntegerValue + "\n" + lines[0].GetMemberIds()[startPiece].IntegerValue + "\n", f =>
             {
                 BelroVikCommandTests.Choose(f, "cbLineType", "审查道路");
                 BelroVikCommandTests.Choose(f, "cb道路名称", "中山路");
@@ -291,10 +298,10 @@ namespace BelroVik.Tests
         public void RoadExportWritesTheRoadFileTerrainAndRoadTallies()
         {
             var doc = RoadProject();
-            string outdir = NewDir(), terrain = Path.Combine(NewDir(), "dx.xyz"), output;
+            string outdir = NewDir(), terrain = Path.Combine(NewDir(), "dx.xyz"), output = null;
             File.WriteAllText(terrain, "1 2 3\n4 5 6\nbad\n");
             var messages = new List<string>();
-            var result = TestHost.Run("BelviLio.CmdExport", doc, "", f =>
+            Func<Document, Result> export = d => TestHost.Run("BelviLio.CmdExport", d, "", f =>
             {
                 if (!(f is BelviLio.view.MainDialog)) { messages.Add(TestHost.CloseMessageBox(f)); return; }
                 Assert.True(TestHost.Find<GroupBox>(f, "groupBox_dixing").Visible);
@@ -303,6 +310,7 @@ namespace BelroVik.Tests
                 TestHost.Find<System.Windows.Forms.TextBox>(f, "textBox_dixing").Text = terrain;
                 TestHost.Find<Button>(f, "button_export").PerformClick();
             }, out output);
+            var result = export(doc);
 
             Assert.True(result == Result.Succeeded, output + string.Join("\n", messages));
             Assert.Empty(messages);
@@ -338,6 +346,15 @@ namespace BelroVik.Tests
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "主干路" && r[2] == "标准断面宽/宽度=40；横断面形式=四幅路；双向机动车道数=6" && Math.Abs(double.Parse(r[3]) - 60) < 1e-6);
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "交叉口" && r[4] == "1");
             Assert.Contains(rows, r => r.Length == 6 && r[1] == "桥梁" && r[2] == "标准断面宽/宽度=30" && r[3] == "120");
+
+            // The last piece picked as the start: the centre line runs back from it, each piece from its start to its end.
+            outdir = NewDir();
+            Assert.True(export(RoadProject(1)) == Result.Succeeded, output + string.Join("\n", messages));
+            using (var zip = ZipFile.OpenRead(Path.Combine(outdir, "中山路.njm")))
+            {
+                var centerLine = JObject.Parse(Entry(zip, "files/hc_road.json"))["roadDatas"].Single(d => (string)d["lineType"] == "审查道路")["centerLine"];
+                Assert.Equal(new[] { 500070.0, 500040, 500040, 500010 }, centerLine.SelectMany(c => new[] { c["sP"][0], c["eP"][0] }).Select(v => Math.Round((double)v, 6)));
+            }
         }
 
         [Fact]
