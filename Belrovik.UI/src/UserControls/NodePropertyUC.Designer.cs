@@ -63,7 +63,7 @@ namespace Belrovik.UI.UserControls
             this.tb2.Size = new System.Drawing.Size(148, 21);
             this.tb2.TabIndex = 6;
             this.tb2.Visible = false;
-            this.tb2.Leave += new System.EventHandler(this.Tb2_TextChanged);
+            this.tb2.Leave += new System.EventHandler(this.Tb2_Leave);
             // 
             // tb3
             // 
@@ -84,7 +84,7 @@ namespace Belrovik.UI.UserControls
             this.tb3.Size = new System.Drawing.Size(148, 21);
             this.tb3.TabIndex = 6;
             this.tb3.Visible = false;
-            this.tb3.Leave += new System.EventHandler(this.Tb3_TextChanged);
+            this.tb3.Leave += new System.EventHandler(this.Tb3_Leave);
             // 
             // label3
             // 

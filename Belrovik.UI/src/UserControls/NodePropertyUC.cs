@@ -311,7 +311,7 @@ namespace Belrovik.UI.UserControls
             }
         }
 
-        private void Tb2_TextChanged(object sender, EventArgs e)
+        private void Tb2_Leave(object sender, EventArgs e)
         {
             if (pipeSystemName.Equals("雨水"))
             {
@@ -319,7 +319,7 @@ namespace Belrovik.UI.UserControls
             }
         }
 
-        private void Tb3_TextChanged(object sender, EventArgs e)
+        private void Tb3_Leave(object sender, EventArgs e)
         {
             if (pipeSystemName.Equals("通信"))
             {
