@@ -173,7 +173,8 @@ namespace WelviVio.Revit
 
             double xcount = xyzs.Count;
             // With a single point and radio ≈ 0, the endpoint nearer globalPoint is returned.
-            // Otherwise the vertex at round(n × radio), measured from the nearer end, is returned.
+            // Otherwise the vertex at round(n × radio), measured from the nearer end and clamped to
+            // the last vertex, is returned. Its Z is replaced by offSet, as for several points.
             if (count == 1)
             {
                 if (radio < 0.0001)
@@ -191,13 +192,14 @@ namespace WelviVio.Revit
                 {
                     if (globalPoint.DistanceTo(xyzs[0]) < globalPoint.DistanceTo(xyzs[(int)xcount - 1]))
                     {
-                        result.Add(xyzs[(int)(xyzs.Count * radio + 0.5)]);
+                        result.Add(xyzs[Math.Min((int)(xyzs.Count * radio + 0.5), (int)xcount - 1)]);
                     }
                     else
                     {
-                        result.Add(xyzs[(int)xcount - 1 - (int)(xyzs.Count * radio + 0.5)]);
+                        result.Add(xyzs[(int)xcount - 1 - Math.Min((int)(xyzs.Count * radio + 0.5), (int)xcount - 1)]);
                     }
                 }
+                result[0] = new XYZ(result[0].X, result[0].Y, offSet);
             }
             else
             {

@@ -813,9 +813,7 @@ namespace WelviVio.Revit
             {
                 textNote = TextNote.Create(doc, view.Id, view.Origin, lineWidth, strText, tnOption);
             }
-            // origin is used as a move vector from the view origin, so the note ends at
-            // view.Origin + origin rather than at origin itself.
-            ElementTransformUtils.MoveElement(doc, textNote.Id, origin);
+            ElementTransformUtils.MoveElement(doc, textNote.Id, origin - view.Origin);
             return textNote;
 
         }
@@ -866,9 +864,7 @@ namespace WelviVio.Revit
             tnOption.TypeId = tnt.Id;
 
             textNote = TextNote.Create(doc, view.Id, view.Origin, lineWidth, strText, tnOption);
-            // As in the other overloads, origin is a displacement from view.Origin and not an
-            // absolute point.
-            ElementTransformUtils.MoveElement(doc, textNote.Id, origin);
+            ElementTransformUtils.MoveElement(doc, textNote.Id, origin - view.Origin);
             // width is taken in millimetres and converted to feet. For example, 50 / 304.8 ≈ 0.164
             // ft.
             textNote.Width = width / 304.8;

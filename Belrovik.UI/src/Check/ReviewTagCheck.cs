@@ -461,7 +461,7 @@ namespace Belrovik.UI.Check
             {
                 AddReportDataBase(ele, ref m_lstDatas, tagName + "属性已定义", "正确", checkid);
                 var data = manager.GetData(ele);
-                if (data.ContainsKey("交叉口标记ID"))
+                if (data != null && data.ContainsKey("交叉口标记ID"))
                 {
                     var jkid = data.First(q => q.Key == "交叉口标记ID").Value;
                     // The stored ID is compared with the element ID written as an integer string,
@@ -503,7 +503,7 @@ namespace Belrovik.UI.Check
         private int CheckChildTag(Element ele, CommonModelSchemaManager manager, ushort checkid, string propertyName, string childTagName)
         {
             var data = manager.GetData(ele);
-            string ownerName = data.First(q => q.Key == propertyName).Value;
+            string ownerName = data?.FirstOrDefault(q => q.Key == propertyName).Value;
             List<Element> childtags = lstElement.Where(q => q.Name == childTagName).ToList();
             // A count row for the child tag name is added on every call, so it appears once for
             // each parent tag checked.
@@ -514,7 +514,7 @@ namespace Belrovik.UI.Check
                 if (manager.CheckIsHaveNumData(item))
                 {
                     var item2 = manager.GetData(item);
-                    if (item2.ContainsKey(propertyName))
+                    if (item2 != null && item2.ContainsKey(propertyName))
                     {
                         if (item2.First(q => q.Key == propertyName).Value == ownerName)
                         {
